@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+
+
+
+public interface BaseClickStyle
+{
+    void PressOn();
+    void PressOff();
+}

@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+public enum GameMode
+{
+    ENDLESS_MODE = 0,
+    CHALLENGE_MODE,
+    DISTANCE_MODE
+};
+
+[System.Serializable]
+public struct GameModeConfig
+{
+    public GameMode mode;
+}

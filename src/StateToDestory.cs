@@ -1,0 +1,8 @@
+using UnityEngine;
+ 
+public class StateToDestory : StateMachineBehaviour {
+	// OnStateExit is called when a transition ends and the state machine finishes evaluating this state
+	override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex){
+		Destroy(animator.gameObject);
+	}
+}
