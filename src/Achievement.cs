@@ -1,5 +1,4 @@
 using UnityEngine;
-using CatData;
 
 /// <summary>
 /// Read-only panel filling labels with the career stats of the car returned by GetCarIdByState.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG;
 
 /// <summary>
 /// Extra stats for a car; Init resets the motor bonus to zero.

@@ -27,7 +27,7 @@ public class BossHpUIControl : MonoBehaviour
 
         // Single-game mode reads the live boss name; other modes use the boss name from the
         // current scene's map.
-        if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.EGameModeSingleGame)
+        if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.ENDLESS_MODE)
         {
             BossName.text = BattleFieldManager.GetInstance().GetBossData().Name;
         }

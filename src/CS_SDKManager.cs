@@ -12,6 +12,7 @@ using LitJson;
 /// <summary>
 /// Callback shapes for SDK results carrying string or int data.
 /// </summary>
+public delegate void VoidDelegate();
 public delegate void VoidDelegateString( string str );		
 public delegate void VoidDelegateStringString( string str1,string str2 );		
 public delegate void VoidDelegateInt(int i);

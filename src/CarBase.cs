@@ -964,7 +964,7 @@ public class CarBase : MonoBehaviour
         }
         BattleFieldManager.GetInstance().MainCamera.SetStopOfEnd();
         BattleFieldManager.GetInstance().MainUI.changeOperationState(false);
-        BattleFieldManager.GetInstance().GameOver(cachedDeathReason );
+        BattleFieldManager.GetInstance().GameOver(cachedDeathReason, false);
     }
 
     public void ReLive()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using GameTools;
 
 /// <summary>
 /// 挂载在车体节点的组件,

@@ -80,7 +80,7 @@ public class CarBoss : CarBase
 	{
 		// This multiplies the serialized MaxHp in place, so each call compounds it. With loop
 		// count 2, a base of 10000 becomes 40000 on the first call and 160000 on the second.
-		if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.normalCompetition && BattleFieldManager.GetInstance().BossLoopCount() != 0)
+		if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.ENDLESS_MODE && BattleFieldManager.GetInstance().BossLoopCount() != 0)
 		{
 			//自身最大血量 = 原始最大血量 * (当前难度等级(0为初始, 1为15圈 2为30圈 3为45圈) * 2)
 			MaxHp *= BattleFieldManager.GetInstance().BossLoopCount() * 2;
@@ -180,7 +180,7 @@ public class CarBoss : CarBase
 	[Header("颜色")]
 	public float Hue = 0.0f;
 	
-	public void Init(CarConfig config, Vector3 TerrainPos, DefineEnum.CarControlType Type = DefineEnum.CarControlType.ai)
+	public void Init(CarConfig config, Vector3 TerrainPos, DefineEnum.CarControlType Type = DefineEnum.CarControlType.Boss)
 	{
 		base.Init(config, Type);
 		
@@ -268,7 +268,7 @@ public class CarBoss : CarBase
 		transform.parent = GetPlayerCar().transform.parent;
 
 		var gameMode = BattleFieldManager.GetInstance().GetGameMode();
-		if (gameMode == GameMode.normalCompetition)
+		if (gameMode == GameMode.ENDLESS_MODE)
 		{
 			GetPlayerCar().AddScore(BattleFieldManager.GetInstance().GetBossData().Point);
 			BattleFieldManager.GetInstance().MainUI.NextBoss();
@@ -337,7 +337,7 @@ public class CarBoss : CarBase
 			item.Frequency = WeaponAttackList[i].FrequencyOnce;
 			item.Attack = WeaponAttackList[i].Attack;
 			// Attack is scaled by loop count times 2, so at loop 3 it is six times the base.
-			if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.normalCompetition && BattleFieldManager.GetInstance().BossLoopCount() != 0)
+			if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.ENDLESS_MODE && BattleFieldManager.GetInstance().BossLoopCount() != 0)
 			{
 				//自身武器攻击力 = 原始攻击力 * (当前难度等级(0为初始, 1为15圈 2为30圈 3为45圈) * 2)
 				item.Attack *= BattleFieldManager.GetInstance().BossLoopCount() * 2;

@@ -49,6 +49,11 @@ public static class DefineEnum
         EnemyPlane = 4   // 敌机
     }
     ///////////////////////////////////////
+    public enum PersionStepState
+    {
+        reborn = 2  // 复活
+    }
+    ///////////////////////////////////////
     public enum DisplayZorder
     {
         Robot = 1000,

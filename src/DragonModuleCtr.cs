@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameTools;
 
 /// <summary>
 /// Drives the dragon transformation for one car: a jointed body and head that follow a slot, plus a

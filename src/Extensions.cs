@@ -81,7 +81,7 @@ public static class Extensions
     {
         // A missing key or null data yields 0; a non-integer value makes int.Parse throw.
         int resut = 0;
-        if (jData != null && jData.Contains(name))
+        if (jData != null && jData.ContainsKey(name))
         {
             resut = int.Parse(jData[name].ToString());
         }
@@ -92,7 +92,7 @@ public static class Extensions
     public static string GetString(this JsonData jData, string name)
     {
         Debug.Log(name);
-        if (jData.Contains(name) )
+        if (jData.ContainsKey(name) )
 		{
             return jData[name].ToString();
 		}

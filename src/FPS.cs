@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using zlib;
 using LitJson;
 
 public class FPS : MonoBehaviour {

@@ -141,7 +141,7 @@ public class GameData
             NewCarData.SetFirstData();
            
             TaskData.InitTask();
-            
+            ReadMapPaths();
             ReadCar.SetEvent = InitGrades;
             _titleLevelUpNeedStarNum = GetNeedStarNum();
             return;
@@ -153,6 +153,11 @@ public class GameData
             Deserialize(SavePath);
             Instance.NewRoleData.SetFirstData();
             Instance.NewCarData.SetFirstData();
+            // A save written before the map table was read holds no map paths yet.
+            if (Instance.MapPaths.Count == 0)
+            {
+                ReadMapPaths();
+            }
             ReadCar.SetEvent = InitGrades;
             GetInstance().TaskData.InitTask();
         }

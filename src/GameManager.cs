@@ -415,7 +415,7 @@ public class GameManager : CInstance<GameManager>
         CInstance<DataManager>.GetInstance();
 
         StartCoroutine(coGameState());
-        StartCoroutine(coLoadSecret(secretUrl));
+        StartCoroutine(coLoadSecret(GameSetting.Instance.VersionNoticeUrl));
 
         AddGameState(GameState.EGameStateStart);
     }

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public enum GameMode
 {
+    none = -1,
     ENDLESS_MODE = 0,
     CHALLENGE_MODE,
     DISTANCE_MODE

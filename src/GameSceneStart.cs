@@ -69,7 +69,7 @@ public class GameSceneStart : MonoBehaviour {
 
             // Task effects stay off only when the game mode is none.
             bool effectOn = true;
-            if (BattleFieldManager.GetInstance().GetGameMode() == DefineEnum.MissionEntrance.none)
+            if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.none)
             {
                 effectOn = false;
             }

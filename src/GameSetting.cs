@@ -104,4 +104,7 @@ public class GameSettingData : ScriptableObject
 
     //判断礼包关闭样式
     public int GifCloseButtonStyle;
+
+    //版本公告地址
+    public string VersionNoticeUrl;
 }

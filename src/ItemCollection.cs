@@ -22,7 +22,7 @@ public class ItemCollection : ItemBase
         {
             switch (type)
             {
-                case ItemCollectionType.Ruby:
+                case ItemCollectionType.ruby:
                     CInstance<BattleFieldManager>.GetInstance().GetClearingData().RubyCount++;
                     if (ChangeRubyNum != null)
                     {

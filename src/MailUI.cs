@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Entity;
 using LitJson;
 using UnityEngine;
 

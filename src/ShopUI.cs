@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Extensions;
-using GameTools;
 using DG.Tweening;
 using LitJson;
 using System;

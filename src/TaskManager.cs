@@ -50,6 +50,10 @@ public class TaskManager  {
 
 	public string CacheTaskName = "TaskData.txt";
 
+	// 物品表中图标和名字的列名
+	public string itemIcon = "img";
+	public string itemName = "name";
+
 	private TaskManager(){
 	}
 	// 得到任务管理

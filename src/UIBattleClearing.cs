@@ -114,7 +114,7 @@ using UnityEngine;
     {
         if (CInstance<BattleFieldManager>.GetInstance().GetGameMode() == GameMode.ENDLESS_MODE)
         {
-            using (Dictionary<int, CarSeverData>.Enumerator enumerator = CInstance<DataManager>.GetInstance().read.CarDataDict.Values.GetEnumerator())
+            using (Dictionary<int, CarSeverData>.ValueCollection.Enumerator enumerator = CInstance<DataManager>.GetInstance().read.CarDataDict.Values.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -131,7 +131,7 @@ using UnityEngine;
         }
         else if (CInstance<BattleFieldManager>.GetInstance().GetGameMode() == GameMode.CHALLENGE_MODE)
         {
-            using (Dictionary<int, CarSeverData>.Enumerator enumerator2 = CInstance<DataManager>.GetInstance().read.CarDataDict.Values.GetEnumerator())
+            using (Dictionary<int, CarSeverData>.ValueCollection.Enumerator enumerator2 = CInstance<DataManager>.GetInstance().read.CarDataDict.Values.GetEnumerator())
             {
                 while (enumerator2.MoveNext())
                 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CatProtocol; 
-using CatMessage;
 
 /// <summary>
 /// Loading screen: runs queued actions one per frame, animates a percent label to 100, then fires

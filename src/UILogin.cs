@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CatProtocol;
-using CatServerData;
 
 public class UILogin : UIBase
 {
@@ -36,7 +34,7 @@ public class UILogin : UIBase
 		// request twice if both fire.
 		this.btnEventEable = true;
 		
-		DataManager.GetInstance().ReceiveData (CatProtocol.NetCommand.ELoginUser, null);
+		DataManager.GetInstance().ReceiveData (NetCommand.ELoginUser, null);
 		GameMusic.Instance.PlayBGM(effectAudio);
         GameObject enter = transform.FindChild("Pic_LoginFrame/Enter").gameObject;
         EventTriggerListener.Get(enter).onClick = ClickEnter;

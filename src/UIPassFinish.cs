@@ -49,7 +49,7 @@ public class UIPassFinish : MonoBehaviour
     /// </summary>
     private void SetCarAndRole()
     {
-        BattleFieldConfig battleConfig = CInstance<BattleFieldManager>.GetInstance().battleConfig;
+        BattleConfig battleConfig = CInstance<BattleFieldManager>.GetInstance().battleConfig;
         int CarId = battleConfig.PlayerConfig.CarID;
         int RoleId = battleConfig.PlayerConfig.RoleID;
         //转场胜利人物展示/

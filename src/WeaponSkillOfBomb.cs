@@ -1,5 +1,4 @@
 using UnityEngine;
-using Spine;
 
 /// <summary>
 /// Runs its child colliders one after another, one every Frequency seconds, then stops.

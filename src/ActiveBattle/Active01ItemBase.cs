@@ -52,7 +52,7 @@ namespace ActiveBattle
             // The collider is assumed to belong to the player car. Any other trigger would return
             // null here and the next line would throw.
             Active01_Player componentInParent = other.GetComponentInParent<Active01_Player>();
-            if (this.Type == Active01ItemType.金币)
+            if (this.Type == Active01ItemType.宝石)
             {
                 componentInParent.score += this.Value;
             }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The car port's paint tab.
+/// </summary>
+public class CarScrawl : UIBase
+{
+}

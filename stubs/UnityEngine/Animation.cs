@@ -1,0 +1,96 @@
+// Plain stand-in for Unity's animation: Animator holds its trigger and integer parameters and
+// reports a state of length 0; Animation holds the clip it plays and each state's speed. Nothing
+// moves and no state machine runs.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>The state an Animator reports; it has no clip, so its length is 0.</summary>
+    public struct AnimatorStateInfo
+    {
+        /// <summary>Always 0: no clip is played.</summary>
+        public float length
+        {
+            get { return 0f; }
+        }
+    }
+
+    /// <summary>Holds the parameters set on it.</summary>
+    public class Animator : Behaviour
+    {
+        internal readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+        internal readonly List<string> triggers = new List<string>();
+
+        public void SetTrigger(string name)
+        {
+            triggers.Add(name);
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            integers[name] = value;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo();
+        }
+    }
+
+    /// <summary>One clip of an Animation; only its speed is held.</summary>
+    public class AnimationState
+    {
+        public float speed { get; set; } = 1f;
+    }
+
+    /// <summary>An animation asset; it has no curves here.</summary>
+    public class AnimationClip : Object
+    {
+    }
+
+    /// <summary>Play and CrossFade set the clip name and isPlaying; the indexer gives a state per name.</summary>
+    public class Animation : Behaviour
+    {
+        private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        [SerializeField]
+        private AnimationClip clipValue;
+
+        /// <summary>The default clip; a blank one named "Default" when none was given.</summary>
+        public AnimationClip clip
+        {
+            get { return clipValue ?? (clipValue = new AnimationClip { name = "Default" }); }
+            set { clipValue = value; }
+        }
+
+        /// <summary>The name of the clip last played.</summary>
+        internal string playing;
+
+        public bool isPlaying { get; private set; }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!states.TryGetValue(name, out state))
+                {
+                    states[name] = state = new AnimationState();
+                }
+                return state;
+            }
+        }
+
+        public bool Play(string animation)
+        {
+            playing = animation;
+            isPlaying = true;
+            return true;
+        }
+
+        public void CrossFade(string animation, float fadeLength)
+        {
+            Play(animation);
+        }
+    }
+}
