@@ -88,6 +88,12 @@ namespace Player
         private static void Tap(string path)
         {
             GameObject target = Find(path);
+            Collider collider = target == null ? null : target.GetComponent<Collider>();
+            if (collider != null && !collider.enabled)
+            {
+                Console.WriteLine("not tappable: " + path);
+                return;
+            }
             if (target != null)
             {
                 target.SendMessage("OnPress", true);

@@ -23,14 +23,34 @@ public class UIRoot : MonoBehaviour
 /// <summary>Marks the camera that sees the UI.</summary>
 public class UICamera : MonoBehaviour
 {
-    /// <summary>The UI camera; the first UICamera to wake sets it to its own Camera.</summary>
-    public static Camera currentCamera;
+    private static Camera mCurrentCamera;
+
+    /// <summary>
+    /// The UI camera: the Camera of the first UICamera to wake, else the first Camera under the
+    /// UIRoot.
+    /// </summary>
+    public static Camera currentCamera
+    {
+        get
+        {
+            if (mCurrentCamera == null)
+            {
+                UIRoot root = Object.FindObjectOfType<UIRoot>();
+                if (root != null)
+                {
+                    mCurrentCamera = root.GetComponentInChildren<Camera>();
+                }
+            }
+            return mCurrentCamera;
+        }
+        set { mCurrentCamera = value; }
+    }
 
     private void Awake()
     {
-        if (currentCamera == null)
+        if (mCurrentCamera == null)
         {
-            currentCamera = GetComponent<Camera>();
+            mCurrentCamera = GetComponent<Camera>();
         }
     }
 }
