@@ -1228,7 +1228,7 @@ public class GameManager : CInstance<GameManager>
                 dialog.Close();
             }
             dialog._btnLabel.text = "确 定";
-            dialog.OnClickOKFunc = () =>
+            dialog.OnClickColseFunc = () =>
             {
                 Application.OpenURL(data["url"].ToString());
                 dialog.Close();

@@ -8,7 +8,7 @@ public class MusicManager : CInstance<MusicManager>
     bool MusicOff;
     float _currentVolume;
 
-    public MusicManager()
+    void Awake()
     {
         OtherPlayerList = new List<AudioSource>();
         // Background music uses this source. One-shot sounds use it too.

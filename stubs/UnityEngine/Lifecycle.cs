@@ -20,7 +20,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                throw e.InnerException;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
             }
             c.gameObjectRef = go;
             go.components.Add(c);

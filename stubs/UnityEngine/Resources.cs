@@ -137,7 +137,7 @@ namespace UnityEngine
             {
                 return found;
             }
-            return Placeholder(key, type);
+            return Placeholder(key, type, LastSegment(path.Replace('\\', '/').Trim('/')));
         }
 
         /// <summary>The asset from a file at the key that fits the type, or null.</summary>
@@ -171,20 +171,19 @@ namespace UnityEngine
                 string text = FileWith(key, TextExtensions);
                 if (text != null)
                 {
-                    return Cached(key + "|text", () => new TextAsset(File.ReadAllBytes(text)) { name = LastSegment(key) });
+                    return Cached(key + "|text", () => new TextAsset(File.ReadAllBytes(text)) { name = Path.GetFileNameWithoutExtension(text) });
                 }
             }
             return null;
         }
 
         /// <summary>A blank asset named after the last path segment, the same one for each path and type.</summary>
-        internal static Object Placeholder(string key, Type type)
+        internal static Object Placeholder(string key, Type type, string name)
         {
             if (type == typeof(TextAsset) || typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 return null;
             }
-            string name = LastSegment(key);
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go = (GameObject)Cached(key + "|placeholder", () => NewAssetObject(name));

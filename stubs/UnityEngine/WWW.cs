@@ -93,7 +93,7 @@ namespace UnityEngine
 
         public T LoadAsset<T>(string name) where T : Object
         {
-            return (T)Resources.Placeholder("assetbundle/" + name, typeof(T));
+            return (T)Resources.Placeholder("assetbundle/" + name.ToLowerInvariant(), typeof(T), name);
         }
 
         public void Unload(bool unloadAllLoadedObjects)

@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game as a player does: a fresh Player.exe process under Mono with its own data folder,
+/// fed typed commands on standard input. Returns what it printed.
+/// </summary>
+public static class PlayerRun
+{
+    /// <summary>
+    /// The hidden tutorial skip, then Enter: the commands that reach the main menu.
+    /// </summary>
+    public static readonly string[] ToMenu =
+    {
+        "wait 1", "tap closeguide", "tap closeguide", "tap closeguide", "tap closeguide", "tap closeguide",
+        "tap Pic_LoginFrame/Enter", "wait 8",
+    };
+
+    public static string NewDataFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    public static string Run(string dataFolder, params string[] commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("mono", "Player.exe")
+        {
+            WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            StandardOutputEncoding = System.Text.Encoding.UTF8,
+        };
+        start.EnvironmentVariables["PERSISTENT_DATA_PATH"] = dataFolder;
+        using (Process process = Process.Start(start))
+        {
+            System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
+            process.StandardInput.Write(string.Join("\n", commands) + "\n");
+            process.StandardInput.Close();
+            if (!process.WaitForExit(180000))
+            {
+                process.Kill();
+                throw new TimeoutException("Player.exe did not end: " + output.Result);
+            }
+            return output.Result;
+        }
+    }
+
+    public static string[] Concat(params string[][] parts)
+    {
+        int length = 0;
+        foreach (string[] part in parts)
+        {
+            length += part.Length;
+        }
+        string[] all = new string[length];
+        int index = 0;
+        foreach (string[] part in parts)
+        {
+            part.CopyTo(all, index);
+            index += part.Length;
+        }
+        return all;
+    }
+}
