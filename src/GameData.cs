@@ -150,7 +150,18 @@ public class GameData
         {
             //存在
             GameLog.Log("联系切换");
-            Deserialize(SavePath);
+            try
+            {
+                Deserialize(SavePath);
+            }
+            catch (Exception e)
+            {
+                // A damaged save is dropped and the game starts as on a first run.
+                GameLog.Log("出现意外" + e);
+                File.Delete(SavePath);
+                Init();
+                return;
+            }
             Instance.NewRoleData.SetFirstData();
             Instance.NewCarData.SetFirstData();
             // A save written before the map table was read holds no map paths yet.

@@ -1,25 +1,22 @@
-// Plain stand-in for Unity's WWW and AssetBundle: a real GET (http, https, file) with WebClient
-// on a background thread; isDone when it has finished, then text, bytes and error (non-null when
-// it failed). There is no cache, and asset bundles hold nothing.
+// Plain stand-in for Unity's WWW and AssetBundle: a real GET (http, https, file) with WebClient,
+// made at once so that runs are the same every time whatever the network takes; then text, bytes
+// and error (non-null when it failed). There is no cache, and asset bundles hold nothing.
 using System;
 using System.Net;
 using System.Text;
-using System.Threading;
 
 namespace UnityEngine
 {
     /// <summary>A download that can be yielded in a coroutine until it is done.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        private volatile bool done;
+        private bool done;
         private byte[] data;
         private string errorValue;
 
         public WWW(string url)
         {
-            Thread worker = new Thread(() => Download(url));
-            worker.IsBackground = true;
-            worker.Start();
+            Download(url);
         }
 
         private void Download(string url)
