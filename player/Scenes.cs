@@ -16,6 +16,7 @@ namespace Player
         public static void Build()
         {
             EngineLoop.RegisterScene("Main", () => { });
+            EngineLoop.RegisterScene("BattleField", BattleFieldScene.Build);
             BuildBoot();
         }
 

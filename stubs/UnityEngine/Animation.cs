@@ -1,7 +1,10 @@
 // Plain stand-in for Unity's animation: Animator holds its trigger and integer parameters and
-// reports a state of length 0; Animation holds the clip it plays and each state's speed. Nothing
-// moves and no state machine runs.
+// reports a state of length 0; the events of the clip it plays on enabling (a view's
+// `events=[Method@seconds, ...]`) are sent to its object as the clip's time passes. Animation holds
+// the clip it plays and each state's speed. Nothing moves and no state machine runs.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -15,11 +18,42 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Holds the parameters set on it.</summary>
+    /// <summary>Holds the parameters set on it and sends the events of the clip it plays on enabling.</summary>
     public class Animator : Behaviour
     {
         internal readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         internal readonly List<string> triggers = new List<string>();
+
+        /// <summary>The events of the clip played on enabling, each "Method@seconds".</summary>
+        [SerializeField]
+        private List<string> events = new List<string>();
+
+        private float clipTime = -1f;
+
+        /// <summary>Advances the played clip by the scaled frame time and sends the events passed.</summary>
+        internal void Tick()
+        {
+            if (events.Count == 0 || isDestroyed)
+            {
+                return;
+            }
+            if (!isActiveAndEnabled)
+            {
+                clipTime = -1f;
+                return;
+            }
+            float from = clipTime;
+            clipTime = from < 0f ? 0f : from + Time.deltaTime;
+            foreach (string e in events.ToArray())
+            {
+                int at = e.IndexOf('@');
+                float time = at < 0 ? 0f : float.Parse(e.Substring(at + 1), CultureInfo.InvariantCulture);
+                if (time > from && time <= clipTime)
+                {
+                    gameObject.SendMessage(at < 0 ? e.Trim() : e.Substring(0, at).Trim());
+                }
+            }
+        }
 
         public void SetTrigger(string name)
         {

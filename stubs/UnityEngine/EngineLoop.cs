@@ -31,6 +31,7 @@ namespace UnityEngine
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> rigidbodies = new List<Rigidbody>();
         internal static readonly List<Camera> cameras = new List<Camera>();
+        internal static readonly List<Animator> animators = new List<Animator>();
         internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         internal static readonly List<AsyncOperation> pendingOperations = new List<AsyncOperation>();
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
@@ -80,6 +81,11 @@ namespace UnityEngine
                 CoroutineRunner.RunWaiting(Coroutine.Wait.FixedUpdate);
             }
             RunMessage(0);
+            animators.RemoveAll(a => a.isDestroyed);
+            foreach (Animator animator in animators.ToArray())
+            {
+                animator.Tick();
+            }
             RunInvokes();
             CoroutineRunner.RunFramePhase();
             RunStarts();
@@ -114,6 +120,7 @@ namespace UnityEngine
             colliders.Clear();
             rigidbodies.Clear();
             cameras.Clear();
+            animators.Clear();
             pendingStarts.Clear();
             pendingOperations.Clear();
             pendingDestroys.Clear();
@@ -163,6 +170,10 @@ namespace UnityEngine
             else if (c is Camera)
             {
                 cameras.Add((Camera)c);
+            }
+            else if (c is Animator)
+            {
+                animators.Add((Animator)c);
             }
         }
 
