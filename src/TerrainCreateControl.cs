@@ -21,7 +21,7 @@ public class TerrainCreateControl : MonoBehaviour
     /// <summary>
     /// Where a boss comes in, from the player's car.
     /// </summary>
-    public Vector3 BossOffset = new Vector3(60, 30, 0);
+    public Vector3 BossOffset = new Vector3(60, 0, 0);
 
     private bool isRunning;
 
