@@ -18,7 +18,7 @@ namespace Player
 
             GameObject playerLayer = Child(scene, "PlayerLayer");
             playerLayer.transform.localEulerAngles = new Vector3(0, 90, 0);
-            Child(scene, "TerrainLayer").AddComponent<TerrainCreateControl>();
+            Child(scene, "TerrainLayer").AddComponent<TerrainCreateControl>().GroupLength = 120;
             Child(scene, "BackGroundLayer");
             Child(scene, "EffectLayer");
             Child(scene, "CameraFollowLayer");

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rules the battle rests on, in a battle booted in this process the way the player starts
+/// one (login with the tutorial off, then the level map's call): the goal checks of
+/// BattleCompleteConditions, the reward coGameOver pays and RobotCreate's choice of robot by range.
+/// </summary>
+public class BattleRulesTests : IDisposable
+{
+    public BattleRulesTests()
+    {
+        // The shared in-process data folder is made (and the tables read) before this boot reads
+        // them again, so the other rule tests find them as they left them.
+        GameTools.CachePlayerDataPath = InProcessGame.DataFolder;
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        GameTools.CachePlayerDataPath = InProcessGame.DataFolder;
+    }
+
+    private static void Frames(float seconds)
+    {
+        for (int i = 0; i < seconds * 30; i++)
+        {
+            EngineLoop.RunFrame();
+        }
+    }
+
+    /// <summary>
+    /// A fresh boot on a new save, the menu, then the battle as the level map starts it; returns
+    /// once the countdown is over.
+    /// </summary>
+    private static BattleFieldManager StartBattle(int sceneId, GameMode mode)
+    {
+        EngineLoop.Reset();
+        GameTools.CachePlayerDataPath = PlayerRun.NewDataFolder();
+        LocalData.AllTable.Clear();
+        typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ReadCar.SetEvent = null;
+        Player.Scenes.Build();
+        Frames(1);
+        GameData.GetInstance().IsGuide = false;
+        UnityEngine.Object.FindObjectOfType<UILogin>().ClickEnter(null);
+        Frames(8);
+        DataManager.GetInstance().SceneID = sceneId;
+        DataManager.GetInstance().mode = mode;
+        GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
+        Frames(14);
+        return BattleFieldManager.GetInstance();
+    }
+
+    private static GameObject Find(string path)
+    {
+        return GameObject.Find("UI_Root/Anchor/" + path);
+    }
+
+    [Fact]
+    public void EveryGoalMetAtTheFinishLightsEveryStar()
+    {
+        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        Assert.False(battle.CompleteCondition.isEndlessMap);
+        Assert.False(battle.CompleteCondition.HasTimeLimit());
+
+        battle.PlayerCar.AddScore(1000);
+        GameData.GetInstance().TaskData.Kills = 3;
+        battle.PlayerCtr.Nitrogen();
+        Frames(25);
+
+        Assert.True(battle.GetClearingData().isArrive);
+        Assert.NotNull(Find("Panel_Second1/PassFinishUI(Clone)/FinishFrame/Goal/star1/light"));
+        Assert.NotNull(Find("Panel_Second1/PassFinishUI(Clone)/FinishFrame/Goal/star2/light"));
+        Assert.NotNull(Find("Panel_Second1/PassFinishUI(Clone)/FinishFrame/Goal/star3/light"));
+        Assert.Equal(3, GameData.GetInstance().Grades[0].mapdata[0].starNum);
+    }
+
+    [Fact]
+    public void TimeLimitEndsTheLevelOnlyOncePassed()
+    {
+        BattleFieldManager battle = StartBattle(203, GameMode.CHALLENGE_MODE);
+        Assert.True(battle.CompleteCondition.HasTimeLimit());
+        Assert.Equal(120f, battle.CompleteCondition.GetLimitTime());
+
+        battle.CompleteCondition.Callback_TimeUpdate(120f);
+        Assert.False(battle.IsOver());
+        battle.CompleteCondition.Callback_TimeUpdate(120.1f);
+        Frames(1);
+
+        Assert.True(battle.IsOver());
+        Assert.NotNull(Find("Panel_Second/UI-Fail(Clone)"));
+        Assert.Null(Find("Panel_Second1/PassFinishUI(Clone)"));
+    }
+
+    [Fact]
+    public void EndlessRunPaysItsRewardOnceFromTheScore()
+    {
+        BattleFieldManager battle = StartBattle(101, GameMode.ENDLESS_MODE);
+        Assert.True(battle.CompleteCondition.isEndlessMap);
+        int money = GameData.GetInstance().GetMoney();
+
+        battle.PlayerCar.AddScore(800);
+        battle.GameOver(DeathReason.EXIT, false);
+        battle.GameOver(DeathReason.EXIT, false);
+        Frames(1);
+
+        int score = battle.GetClearingData().Score;
+        int reward = (int)Math.Sqrt(score / 2.0);
+        Assert.True(score >= 800);
+        Assert.Equal(reward, battle.GetClearingData().RewardGold);
+        Assert.Equal(money + reward, GameData.GetInstance().GetMoney());
+        Assert.NotNull(Find("Panel_Second/BattleFieldFinishUI(Clone)"));
+    }
+
+    [Fact]
+    public void LostLevelPaysNoReward()
+    {
+        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        int money = GameData.GetInstance().GetMoney();
+
+        battle.PlayerCar.AddScore(800);
+        battle.GameOver(DeathReason.EXIT, false);
+        Frames(1);
+
+        Assert.Equal(0, battle.GetClearingData().RewardGold);
+        Assert.Equal(money, GameData.GetInstance().GetMoney());
+        Assert.NotNull(Find("Panel_Second/UI-Fail(Clone)"));
+    }
+
+    [Fact]
+    public void RobotsComeFromTheRangeTheDistanceIsInByTheirBounds()
+    {
+        Dictionary<int, RobotOfMapConfig> maps = NativeDataOfBattle.GetInstance().MapForRobotData.MapDic;
+        RobotOfMapConfig shipped = maps[202];
+        RobotOfMapConfig config = new RobotOfMapConfig(LitJson.JsonMapper.ToObject(
+            "{\"mapID\":\"202\",\"interval\":\"100\",\"range\":\"0:300\",\"robot1\":\"0:501\",\"robot2\":\"0:501\",\"robot3\":\"10000:502\"}"));
+        config.Interval.Add(100);
+        config.Range.Add(new Vector2(300, 99999999));
+        config.RobotList.Add(new List<Vector2> { new Vector2(10000, 503), new Vector2(10000, 501), new Vector2(10000, 502) });
+        maps[202] = config;
+        try
+        {
+            BattleFieldManager battle = StartBattle(202, GameMode.CHALLENGE_MODE);
+            Transform car = battle.PlayerCar.transform;
+            car.position = new Vector3(450, car.position.y, car.position.z);
+            Frames(0.5f);
+
+            List<string> names = battle.RobotList.ConvertAll(robot => robot.name);
+            Assert.Equal(new[] { "Robot02(Clone)", "Robot02(Clone)", "Robot02(Clone)", "Robot03(Clone)" }, names);
+        }
+        finally
+        {
+            maps[202] = shipped;
+        }
+    }
+}
