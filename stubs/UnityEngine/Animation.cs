@@ -2,7 +2,6 @@
 // reports a state of length 0; the events of the clip it plays on enabling (a view's
 // `events=[Method@seconds, ...]`) are sent to its object as the clip's time passes. Animation holds
 // the clip it plays and each state's speed. Nothing moves and no state machine runs.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 

@@ -1,7 +1,8 @@
 // Stand-in only (no such class in Unity): the frame loop that Unity's player runs natively. The
 // player program calls RunFrame once per frame and registers the scene builders; tests call
 // Reset. One frame: time, input, scene loads and async loads, Start, FixedUpdate and the physics
-// step, Update, Invoke and coroutines, LateUpdate, end-of-frame yields, destroys, then quit.
+// step, Update, Animator clip events, Invoke and coroutines, LateUpdate, end-of-frame yields,
+// destroys, then quit.
 using System;
 using System.Collections.Generic;
 
