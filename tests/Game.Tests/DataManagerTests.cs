@@ -103,7 +103,7 @@ public class DataManagerTests
     public void MapPathsAreReadOnceAndNotAgainFromASaveThatHoldsThem()
     {
         InProcessGame.NewRun(true);
-        GameData.GetInstance().Init();
+        InProcessGame.StartGameData();
         int count = GameData.GetInstance().MapPaths.Count;
         Assert.True(count > 0);
         Assert.Equal(2, GameData.GetInstance().MapPaths[201]);

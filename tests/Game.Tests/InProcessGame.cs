@@ -9,6 +9,8 @@ public static class InProcessGame
 {
     private static string dataFolder;
 
+    private static bool gameDataReady;
+
     public static string DataFolder
     {
         get
@@ -21,6 +23,19 @@ public static class InProcessGame
             }
             return dataFolder;
         }
+    }
+
+    /// <summary>
+    /// GameData read as GameInit reads it at boot, once in this process.
+    /// </summary>
+    public static GameData StartGameData()
+    {
+        if (!gameDataReady)
+        {
+            gameDataReady = true;
+            GameData.GetInstance().Init();
+        }
+        return GameData.GetInstance();
     }
 
     /// <summary>

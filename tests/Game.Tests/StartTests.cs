@@ -118,8 +118,7 @@ public class StartTests
     public void ANewDayAtLoginRefreshesTheDailyDataOnce()
     {
         InProcessGame.NewRun(true);
-        GameData.GetInstance().Init();
-        GameData data = GameData.GetInstance();
+        GameData data = InProcessGame.StartGameData();
         data.LoginDayIsChange();
         int day = data.OnGameDay;
         data.GoldPlayNum = 0;
