@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
+using Xunit;
+
+/// <summary>
+/// The daily task list opened from the menu: claims, the five stars and their bonus, "go", the red
+/// dot, saving on close, and the reset on a new login day.
+/// </summary>
+public class UITaskTests
+{
+    private const string Close = "tap UI-task(Clone)/pic_bg/top/close";
+
+    /// <summary>
+    /// The game as saved in GameData.bin, read without touching the game's static instance.
+    /// </summary>
+    internal static GameData SavedGame(string folder)
+    {
+        using (Stream stream = File.OpenRead(Path.Combine(folder, "GameData.bin")))
+        {
+            return (GameData)new BinaryFormatter().Deserialize(stream);
+        }
+    }
+
+    /// <summary>
+    /// What the player printed for one typed command, up to the next command.
+    /// </summary>
+    internal static string After(string output, string command)
+    {
+        int start = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "not typed: " + command);
+        start += command.Length + 3;
+        int end = output.IndexOf("\n> ", start - 1, StringComparison.Ordinal);
+        return end < 0 ? output.Substring(start) : output.Substring(start, end + 1 - start);
+    }
+
+    [Fact]
+    public void MetTaskIsClaimedOnceAndSortedDownAndGoOpensItsScreen()
+    {
+        string folder = PlayerRun.NewDataFolder();
+        string output = PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[]
+        {
+            "show btn_task/pic_point", "tap btn_task", "show grid/task", "tap item/2", "tap item/1",
+            "show top/pic_gold/Lab_number", "show UI-reward/Label", "show grid", "tap item/9", "show Anchor/btn_task",
+            Close, "tap btn_task", "tap item/begin/3", "show Panel_Second/UI-Shop(Clone)", "show UI-task(Clone)", "quit",
+        }));
+
+        Assert.Contains("btn_task/pic_point", After(output, "show btn_task/pic_point"));
+        string first = After(output, "show grid/task");
+        Assert.Contains("grid/task/title/des label=\"拥有1辆战车\"", first);
+        Assert.Contains("grid/task/item/begin/Label label=\"1/1\"", first);
+        Assert.Contains("grid/task/item/begin/slider slider=1", first);
+        Assert.Contains("no active object at item/2", After(output, "tap item/2"));
+        Assert.Contains("label=\"700\"", After(output, "show top/pic_gold/Lab_number"));
+        Assert.Contains("label=\"恭喜获得金币\"", After(output, "show UI-reward/Label"));
+        string sorted = After(output, "show grid");
+        Assert.Contains("grid/task/title label=\"车手\"", sorted);
+        Assert.Contains("label=\"无尽模式单局行驶1000米\"", sorted);
+        Assert.Contains("item/begin/Label label=\"0/1000\"", sorted);
+        Assert.True(sorted.LastIndexOf("label=\"车库\"", StringComparison.Ordinal) > sorted.LastIndexOf("label=\"大富\"", StringComparison.Ordinal));
+        Assert.EndsWith("item/over\n", sorted);
+        Assert.DoesNotContain("pic_point", After(output, "show Anchor/btn_task"));
+        Assert.Contains("Cache.bin", After(output, Close));
+        Assert.Contains("Panel_Second/UI-Shop(Clone)", After(output, "show Panel_Second/UI-Shop(Clone)"));
+        Assert.DoesNotContain("UI-task", After(output, "show UI-task(Clone)"));
+
+        GameData saved = SavedGame(folder);
+        Assert.Equal(1, saved.TaskData.DayTasks[1].isOver);
+        Assert.Equal(0, saved.TaskData.DayTasks[2].isOver);
+        Assert.Equal(1000, saved.GetMoney());
+    }
+
+    [Fact]
+    public void FifthClaimLightsTheLastStarAndTheBonusIsGrantedOnce()
+    {
+        string folder = PlayerRun.NewDataFolder();
+        string output = PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[]
+        {
+            "tap btn_task", "tap item/1", "tap item/9", "tap sure/pic_gold", "show top/pic_gem/Lab_number", Close,
+            "tap btn_task", "tap item/10", "tap item/11", Close,
+            "tap btn_task", "tap item/12", "show gridsure", "tap sure/pic_gold", "show sure", "show pic_gem/Lab_number", "quit",
+        }));
+
+        Assert.Contains("label=\"0\"", After(output, "show top/pic_gem/Lab_number"));
+        Assert.Contains("star5/light", After(output, "show gridsure"));
+        string sure = After(output, "show sure");
+        Assert.Contains("sure/over", sure);
+        Assert.DoesNotContain("pic_gold", sure);
+        Assert.Contains("label=\"30\"", After(output, "show pic_gem/Lab_number"));
+
+        GameData saved = SavedGame(folder);
+        Assert.Equal(5, saved.TaskData.SumOverDayTask);
+        Assert.Equal(1, saved.TaskData.IsGetOther);
+        Assert.Equal(30, saved.GetGold());
+    }
+
+    [Fact]
+    public void NewLoginDayResetsTheDailyTasksAndTheirClaims()
+    {
+        string folder = PlayerRun.NewDataFolder();
+        PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[] { "tap btn_task", "tap item/1", Close, "quit" }));
+        GameData saved = SavedGame(folder);
+        Assert.Equal(1, saved.TaskData.DayTasks[1].isOver);
+        FieldInfo loginDay = typeof(GameData).GetField("LoginDay", BindingFlags.NonPublic | BindingFlags.Instance);
+        loginDay.SetValue(saved, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
+        using (Stream stream = File.Create(Path.Combine(folder, "GameData.bin")))
+        {
+            new BinaryFormatter().Serialize(stream, saved);
+        }
+
+        string output = PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[]
+        {
+            "tap btn_task", "show item/1", "show gridsure", "show top/pic_gold/Lab_number", "quit",
+        }));
+
+        Assert.Contains("difDay", output);
+        Assert.Contains("item/1", After(output, "show item/1"));
+        Assert.DoesNotContain("light", After(output, "show gridsure"));
+        Assert.Contains("label=\"700\"", After(output, "show top/pic_gold/Lab_number"));
+        Assert.Equal(0, SavedGame(folder).TaskData.DayTasks[1].isOver);
+    }
+}
