@@ -44,7 +44,7 @@ public class Levels : UIBase
         // endless mode.
         GameTools.IsChooseEndLess = false;
 
-        menu = GameManager.GetInstance().uiMain.GetComponentInChildren<UIMainMenu>();
+        menu = GameManager.GetInstance().uiMain.GetComponentInChildren<UIMainMenu>(true);
 
         var clickBnt = transform.Find("Btn_Race/Btn_Race").gameObject;
         EventTriggerListener.Get(clickBnt).onClick = SendLevelData;
