@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -24,7 +25,8 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// A new run: no objects, and with clearSaves no save files either.
+    /// A new run: no objects, and with clearSaves no save files either and, as at a first start, no
+    /// GameData in memory (it keeps its one instance in a private static) waiting for the tables.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
@@ -35,6 +37,8 @@ public static class InProcessGame
             {
                 File.Delete(file);
             }
+            typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ReadCar.SetEvent = null;
         }
     }
 }
