@@ -103,7 +103,7 @@ public class DataManagerTests
     public void MapPathsAreReadOnceAndNotAgainFromASaveThatHoldsThem()
     {
         InProcessGame.NewRun(true);
-        InProcessGame.StartGameData();
+        GameData.GetInstance().Init();
         int count = GameData.GetInstance().MapPaths.Count;
         Assert.True(count > 0);
         Assert.Equal(2, GameData.GetInstance().MapPaths[201]);

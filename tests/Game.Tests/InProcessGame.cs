@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +9,6 @@ using UnityEngine;
 public static class InProcessGame
 {
     private static string dataFolder;
-
-    private static bool gameDataReady;
 
     public static string DataFolder
     {
@@ -26,20 +25,8 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// GameData read as GameInit reads it at boot, once in this process.
-    /// </summary>
-    public static GameData StartGameData()
-    {
-        if (!gameDataReady)
-        {
-            gameDataReady = true;
-            GameData.GetInstance().Init();
-        }
-        return GameData.GetInstance();
-    }
-
-    /// <summary>
-    /// A new run: no objects, and with clearSaves no save files either.
+    /// A new run: no objects, and with clearSaves no save files either and, as at a first start, no
+    /// GameData in memory (it keeps its one instance in a private static) waiting for the tables.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
@@ -50,6 +37,9 @@ public static class InProcessGame
             {
                 File.Delete(file);
             }
+            typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            TaskManager.SetInstance(null);
+            ReadCar.SetEvent = null;
         }
     }
 }

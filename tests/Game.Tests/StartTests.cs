@@ -118,7 +118,8 @@ public class StartTests
     public void ANewDayAtLoginRefreshesTheDailyDataOnce()
     {
         InProcessGame.NewRun(true);
-        GameData data = InProcessGame.StartGameData();
+        GameData.GetInstance().Init();
+        GameData data = GameData.GetInstance();
         data.LoginDayIsChange();
         int day = data.OnGameDay;
         data.GoldPlayNum = 0;
