@@ -180,6 +180,11 @@ namespace UnityEngine
         /// <summary>A blank asset named after the last path segment, the same one for each path and type.</summary>
         internal static Object Placeholder(string key, Type type, string name)
         {
+            // The game keeps its pictures under Image/; untyped, Unity gives the texture there.
+            if (type == typeof(Object) && key.StartsWith("image/", StringComparison.Ordinal))
+            {
+                type = typeof(Texture2D);
+            }
             if (type == typeof(TextAsset) || typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 return null;
