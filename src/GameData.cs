@@ -675,9 +675,6 @@ public class GameData
         GameLog.Log(GameTools.CachePlayerDataPath);
         GameData saveData = GetInstance();
 
-        //测试switch
-        saveData.OnGameDay = 10;
-
         IFormatter formatter = new BinaryFormatter();
         GameLog.Log(CachePath);
         Stream stream = new FileStream(CachePath, FileMode.Create, FileAccess.Write, FileShare.None);
