@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,14 +6,13 @@ using Xunit;
 /// taken in gold or gems from the level-up table, refused when short and not asked at the top level.
 /// Each test starts from a new profile and leaves none behind.
 /// </summary>
-public class UIRoleRulesTests : IDisposable
+public class UIRoleRulesTests
 {
     private UIRole role;
     private GameData data;
 
     public UIRoleRulesTests()
     {
-        Dispose();
         InProcessGame.NewRun(true);
         data = GameData.GetInstance();
         data.Init();
@@ -24,17 +21,6 @@ public class UIRoleRulesTests : IDisposable
         GameObject assetTool = new GameObject("AssetTool");
         new GameObject("Effect").transform.parent = assetTool.transform;
         assetTool.AddComponent<AssetTool>();
-    }
-
-    /// <summary>
-    /// Drops the profile, its task records and the grade listener it gave the table reader, so
-    /// that the next GameData is a new one.
-    /// </summary>
-    public void Dispose()
-    {
-        ReadCar.SetEvent = null;
-        TaskManager.SetInstance(null);
-        typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>
