@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -24,11 +25,13 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// A new run: no objects, and with clearSaves no save files either.
+    /// A new run: no objects and no GameData held, and with clearSaves no save files either.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
         EngineLoop.Reset();
+        typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ReadCar.SetEvent = null;
         if (clearSaves)
         {
             foreach (string file in Directory.GetFiles(DataFolder))
