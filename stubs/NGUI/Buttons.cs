@@ -1,6 +1,6 @@
-// A plain stand-in for NGUI's buttons, toggles, sliders and inputs as this game uses them (a
-// modified NGUI). They hold their values and react to the OnPress and OnClick messages that a tap
-// sends; no colour tween, sprite swap, keyboard or thumb drawing is done.
+// A plain stand-in for NGUI's buttons, toggles (with the tab pages they show), sliders and inputs as
+// this game uses them (a modified NGUI). They hold their values and react to the OnPress and OnClick
+// messages that a tap sends; no colour tween, sprite swap, keyboard or thumb drawing is done.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -185,6 +185,33 @@ public class UIToggle : MonoBehaviour
         if (enabled)
         {
             value = !mIsActive;
+        }
+    }
+}
+
+/// <summary>
+/// Beside a toggle: shows the activate objects while the toggle is on and hides them while it is
+/// off (a tab's pages).
+/// </summary>
+public class UIToggledObjects : MonoBehaviour
+{
+    public List<GameObject> activate;
+
+    private void Awake()
+    {
+        UIToggle toggle = GetComponent<UIToggle>();
+        EventDelegate.Add(toggle.onChange, Toggle);
+    }
+
+    public void Toggle()
+    {
+        bool val = UIToggle.current.value;
+        if (enabled)
+        {
+            for (int i = 0; activate != null && i < activate.Count; i++)
+            {
+                NGUITools.SetActive(activate[i], val);
+            }
         }
     }
 }
