@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -49,6 +50,15 @@ public static class PlayerRun
                 throw new TimeoutException("Player.exe did not end: " + output.Result);
             }
             return output.Result;
+        }
+    }
+
+    /// <summary>The profile the game saved in the data folder.</summary>
+    public static GameData SavedGame(string dataFolder)
+    {
+        using (FileStream stream = File.OpenRead(Path.Combine(dataFolder, "GameData.bin")))
+        {
+            return (GameData)new BinaryFormatter().Deserialize(stream);
         }
     }
 
