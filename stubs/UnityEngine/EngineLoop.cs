@@ -100,14 +100,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Stand-in only: drops every object, scene builder, pending call, time and input state, for
-        /// in-process tests. Objects are dropped without OnDisable/OnDestroy.
+        /// Stand-in only: destroys every object (OnDisable and OnDestroy run, as when the player
+        /// closes) and drops every scene builder, pending call, time and input state, for
+        /// in-process tests.
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in roots)
+            foreach (GameObject go in roots.ToArray())
             {
-                MarkDestroyed(go);
+                Lifecycle.DestroyNow(go);
             }
             roots.Clear();
             behaviours.Clear();
@@ -131,19 +132,6 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Physics.Reset();
             LayerMask.Reset();
-        }
-
-        private static void MarkDestroyed(GameObject go)
-        {
-            foreach (Component c in go.components)
-            {
-                c.isDestroyed = true;
-            }
-            foreach (Transform child in go.transform.children)
-            {
-                MarkDestroyed(child.gameObjectRef);
-            }
-            go.isDestroyed = true;
         }
 
         internal static void Register(Component c)
