@@ -39,7 +39,7 @@ namespace Player
             return 0;
         }
 
-        private static void Run(string line)
+        public static void Run(string line)
         {
             string[] parts = line.Split(new[] { ' ' }, 2);
             string rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
@@ -134,7 +134,7 @@ namespace Player
         /// <summary>
         /// The active object at that path from a scene root, or the only one whose path ends so.
         /// </summary>
-        private static GameObject Find(string path)
+        public static GameObject Find(string path)
         {
             List<KeyValuePair<string, GameObject>> found = new List<KeyValuePair<string, GameObject>>();
             foreach (KeyValuePair<string, GameObject> item in ActiveObjects())

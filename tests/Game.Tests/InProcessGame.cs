@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -24,11 +25,14 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// A new run: no objects, and with clearSaves no save files either.
+    /// A new run: no objects, no profile loaded, and with clearSaves no save files either.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
         EngineLoop.Reset();
+        typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        TaskManager.SetInstance(null);
+        ReadCar.SetEvent = null;
         if (clearSaves)
         {
             foreach (string file in Directory.GetFiles(DataFolder))
@@ -36,5 +40,35 @@ public static class InProcessGame
                 File.Delete(file);
             }
         }
+    }
+
+    /// <summary>
+    /// The game started in this process as Player.exe starts it, on a new profile (GameInit reads
+    /// the tables and the profile again), so that a test's own calls reach the running game.
+    /// </summary>
+    public static void StartPlayer()
+    {
+        NewRun(true);
+        LocalData.AllTable.Clear();
+        Player.Scenes.Build();
+        EngineLoop.RunFrame();
+    }
+
+    /// <summary>
+    /// The player's typed commands, each followed by a frame, as Player.exe runs them.
+    /// </summary>
+    public static void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Player.Program.Run(command);
+            EngineLoop.RunFrame();
+        }
+    }
+
+    /// <summary>The text of the label at that path.</summary>
+    public static string Label(string path)
+    {
+        return Player.Program.Find(path).GetComponent<UILabel>().text;
     }
 }
