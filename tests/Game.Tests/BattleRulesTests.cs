@@ -1,57 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the battle rests on, in a battle booted in this process the way the player starts
-/// one (login with the tutorial off, then the level map's call): the goal checks of
+/// The rules the battle rests on, in a battle started in this process from the menu as the level
+/// map starts one: the goal checks of
 /// BattleCompleteConditions, the reward coGameOver pays and RobotCreate's choice of robot by range.
 /// </summary>
-public class BattleRulesTests : IDisposable
+public class BattleRulesTests
 {
-    public BattleRulesTests()
-    {
-        // The shared in-process data folder is made (and the tables read) before this boot reads
-        // them again, so the other rule tests find them as they left them.
-        GameTools.CachePlayerDataPath = InProcessGame.DataFolder;
-    }
-
-    public void Dispose()
-    {
-        EngineLoop.Reset();
-        GameTools.CachePlayerDataPath = InProcessGame.DataFolder;
-    }
-
-    private static void Frames(float seconds)
-    {
-        for (int i = 0; i < seconds * 30; i++)
-        {
-            EngineLoop.RunFrame();
-        }
-    }
-
     /// <summary>
-    /// A fresh boot on a new save, the menu, then the battle as the level map starts it; returns
-    /// once the countdown is over.
+    /// The game started in this process on a new profile, to the menu with the tutorial skipped,
+    /// then the battle as the level map starts it; returns once the countdown is over.
     /// </summary>
     private static BattleFieldManager StartBattle(int sceneId, GameMode mode)
     {
-        EngineLoop.Reset();
-        GameTools.CachePlayerDataPath = PlayerRun.NewDataFolder();
-        LocalData.AllTable.Clear();
-        typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        ReadCar.SetEvent = null;
-        Player.Scenes.Build();
-        Frames(1);
-        GameData.GetInstance().IsGuide = false;
-        UnityEngine.Object.FindObjectOfType<UILogin>().ClickEnter(null);
-        Frames(8);
+        InProcessGame.StartPlayer();
+        InProcessGame.Run(PlayerRun.ToMenu);
         DataManager.GetInstance().SceneID = sceneId;
         DataManager.GetInstance().mode = mode;
         GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
-        Frames(14);
+        InProcessGame.Run("wait 14");
         return BattleFieldManager.GetInstance();
     }
 
@@ -70,7 +40,7 @@ public class BattleRulesTests : IDisposable
         battle.PlayerCar.AddScore(1000);
         GameData.GetInstance().TaskData.Kills = 3;
         battle.PlayerCtr.Nitrogen();
-        Frames(25);
+        InProcessGame.Run("wait 25");
 
         Assert.True(battle.GetClearingData().isArrive);
         Assert.NotNull(Find("Panel_Second1/PassFinishUI(Clone)/FinishFrame/Goal/star1/light"));
@@ -89,7 +59,7 @@ public class BattleRulesTests : IDisposable
         battle.CompleteCondition.Callback_TimeUpdate(120f);
         Assert.False(battle.IsOver());
         battle.CompleteCondition.Callback_TimeUpdate(120.1f);
-        Frames(1);
+        InProcessGame.Run("wait 1");
 
         Assert.True(battle.IsOver());
         Assert.NotNull(Find("Panel_Second/UI-Fail(Clone)"));
@@ -106,7 +76,7 @@ public class BattleRulesTests : IDisposable
         battle.PlayerCar.AddScore(800);
         battle.GameOver(DeathReason.EXIT, false);
         battle.GameOver(DeathReason.EXIT, false);
-        Frames(1);
+        InProcessGame.Run("wait 1");
 
         int score = battle.GetClearingData().Score;
         int reward = (int)Math.Sqrt(score / 2.0);
@@ -124,7 +94,7 @@ public class BattleRulesTests : IDisposable
 
         battle.PlayerCar.AddScore(800);
         battle.GameOver(DeathReason.EXIT, false);
-        Frames(1);
+        InProcessGame.Run("wait 1");
 
         Assert.Equal(0, battle.GetClearingData().RewardGold);
         Assert.Equal(money, GameData.GetInstance().GetMoney());
@@ -147,7 +117,7 @@ public class BattleRulesTests : IDisposable
             BattleFieldManager battle = StartBattle(202, GameMode.CHALLENGE_MODE);
             Transform car = battle.PlayerCar.transform;
             car.position = new Vector3(450, car.position.y, car.position.z);
-            Frames(0.5f);
+            InProcessGame.Run("wait 0.5");
 
             List<string> names = battle.RobotList.ConvertAll(robot => robot.name);
             Assert.Equal(new[] { "Robot02(Clone)", "Robot02(Clone)", "Robot02(Clone)", "Robot03(Clone)" }, names);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -33,12 +32,6 @@ public class BattleTests
         return int.Parse(Regex.Match(text, Regex.Escape(node) + " label=\"(\\d+)").Groups[1].Value);
     }
 
-    private static GameData LoadSave(string folder)
-    {
-        GameData.GetInstance().Deserialize(Path.Combine(folder, "GameData.bin"));
-        return GameData.GetInstance();
-    }
-
     [Fact]
     public void ChapterLevelDrivenToTheFinishShowsItsStarsOpensTheNextLevelAndPlaysAgain()
     {
@@ -49,7 +42,7 @@ public class BattleTests
             "show Slider/label", "tap Scroll/one/0", "wait 1", "tap challenge/btn/btn", "wait 14",
             "press Bnt_Nitrogen", "wait 22", "tap Btn_Next", "wait 14", "show DistanceNum");
         string[] parts = output.Split(new[] { "> tap Btn_Back/Btn_Back", "> tap Btn_Next" }, StringSplitOptions.None);
-        GameData saved = LoadSave(folder);
+        GameData saved = PlayerRun.SavedGame(folder);
 
         Assert.Equal(61, Label(parts[0], "DistanceNum"));
         Assert.True(Label(parts[0].Split(new[] { "> press Bnt_Nitrogen" }, StringSplitOptions.None)[1], "DistanceNum") > 61);
@@ -89,7 +82,7 @@ public class BattleTests
         Assert.Equal(61, Label(parts[4], "DistanceNum"));
         Assert.Contains("Panel_Bg/UI-map_new(Clone)/Scroll/one/0", parts[4]);
         Assert.DoesNotContain("star1/Sprite", parts[4]);
-        Assert.False(LoadSave(folder).Grades[0].mapdata[0].isOver);
+        Assert.False(PlayerRun.SavedGame(folder).Grades[0].mapdata[0].isOver);
     }
 
     [Fact]
@@ -106,7 +99,7 @@ public class BattleTests
         Assert.Contains("SDKPay {\"productId\":\"300010\"", parts[3]);
         Assert.DoesNotContain("pop_window", parts[3]);
         Assert.Contains("Panel_Second/UI-Fail(Clone)", parts[3]);
-        Assert.Equal(500, LoadSave(folder).GetMoney());
+        Assert.Equal(500, PlayerRun.SavedGame(folder).GetMoney());
     }
 
     [Fact]
@@ -116,7 +109,7 @@ public class BattleTests
         string output = Run(folder, ToEndless,
             "press Bnt_Nitrogen", "wait 10", "show ScoreNum", "tap Bnt_Pause", "tap Btn_Exit", "wait 3",
             "show MIDFrame", "tap MIDFrame/BOT/Btn_Back", "wait 5", "show Btn_Mini Map1/BestFrame", "show Lab_Dollar");
-        int money = LoadSave(folder).GetMoney();
+        int money = PlayerRun.SavedGame(folder).GetMoney();
         string again = PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu,
             new[] { "show top/pic_gold", "tap btn_wj/pic_bg/pic_bg", "wait 1", "show Btn_Mini Map1/BestFrame", "quit" }));
         string[] parts = output.Split(new[] { "> tap MIDFrame/BOT/Btn_Back" }, StringSplitOptions.None);
