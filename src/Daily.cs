@@ -30,6 +30,7 @@ public class Daily : UIBase
 
 
 						UISprite curReward = transform.Find ("pic_" + dayReward.weekOfDay + "/award").GetComponent<UISprite> ();
+						curReward.spriteName = Random_IconName;
 					
 						UILabel numlabel = curReward.transform.parent.FindChild ("name").GetComponent < UILabel> () ;
 

@@ -1,7 +1,7 @@
 // A plain stand-in for NGUI's root, camera, panels, grid, scroll view, spring and drag-and-drop
-// item as this game uses them (a modified NGUI). Panels hold depth, sorting order and clipping;
-// the grid places its children in cells. Nothing is drawn or clipped, and scroll views have no
-// momentum or scroll bars.
+// item as this game uses them (a modified NGUI). The root scales itself to the screen; panels hold
+// depth, sorting order and clipping; the grid places its children in cells. Nothing is drawn or
+// clipped, and scroll views have no momentum or scroll bars.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -17,6 +17,13 @@ public class UIRoot : MonoBehaviour
     public int activeHeight
     {
         get { return manualHeight; }
+    }
+
+    /// <summary>As NGUI's UIRoot: scales the root so that activeHeight UI units are 2 world units.</summary>
+    private void Start()
+    {
+        float size = 2f / activeHeight;
+        transform.localScale = new Vector3(size, size, size);
     }
 }
 
