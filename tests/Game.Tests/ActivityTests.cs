@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 /// <summary>
@@ -32,14 +31,6 @@ public class ActivityTests
         }
         GameTools.CachePlayerDataPath = own;
         return manager;
-    }
-
-    private static GameData Saved(string folder)
-    {
-        using (Stream stream = File.OpenRead(Path.Combine(folder, "GameData.bin")))
-        {
-            return (GameData)new BinaryFormatter().Deserialize(stream);
-        }
     }
 
     [Fact]
@@ -98,20 +89,17 @@ public class ActivityTests
         Assert.Contains("tip/Lab_gold label=\"10\"", poor);
         Assert.Contains("CommonDialog(Clone)/Lab_text label=\"钻石不够!\"", poor);
 
-        GameData saved = Saved(folder);
-        GameData.GetInstance();
-        saved.AddGold(10);
-        using (Stream stream = File.Create(Path.Combine(folder, "GameData.bin")))
-        {
-            new BinaryFormatter().Serialize(stream, saved);
-        }
+        InProcessGame.NewRun(false);
+        GameData.GetInstance().Deserialize(Path.Combine(folder, "GameData.bin"));
+        GameData.GetInstance().AddGold(10);
+        GameData.GetInstance().SaveAll();
         string rich = Run(folder, "tap pic_gold/btn_add", "tap tip/btn_add", "tap tip/btn_sure", "show pic_gold/Lab_num",
-            "show pic_gem/Lab_number", "tap pic_gold/btn_go", "show pic_gold/Lab_num", "wait 3", "show Panel_Loading/UILoading(Clone)");
+            "show pic_gem/Lab_number", "tap pic_gold/btn_go", "wait 0.2", "show pic_gold/Lab_num", "show Panel_Loading/UILoading(Clone)", "wait 3");
 
         Assert.Contains("pic_gold/Lab_num label=\"次数: 4/2\"", rich);
         Assert.Contains("pic_gem/Lab_number label=\"0\"", rich);
         Assert.Contains("pic_gold/Lab_num label=\"次数: 3/2\"", rich);
-        Assert.Contains("Panel_Loading/UILoading(Clone)", rich);
+        Assert.Contains("Anchor/Panel_Loading/UILoading(Clone)", rich);
         Assert.Contains("close name:UI-active(Clone)", rich);
     }
 
@@ -129,7 +117,7 @@ public class ActivityTests
         Assert.Contains("num/Lab_num label=\"8\"", output);
         Assert.Contains("reward/reward1/effect", output);
         Assert.Contains("pic_gold/Lab_number label=\"1000\"", output);
-        BaseCardData cards = Saved(folder).CardDataInfo;
+        BaseCardData cards = PlayerRun.SavedGame(folder).CardDataInfo;
         Assert.Equal(40, cards.score);
         Assert.Equal(4, cards.haveCardNum);
         Assert.Equal(new[] { true, false, false }, cards.isOvers);
