@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -9,6 +10,11 @@ using UnityEngine;
 public static class InProcessGame
 {
     private static string dataFolder;
+
+    private static readonly FieldInfo[] ToolFlags = Array.FindAll(typeof(GameTools).GetFields(BindingFlags.Public | BindingFlags.Static),
+        field => field.FieldType == typeof(bool));
+
+    private static readonly object[] ToolFlagsAtStart = Array.ConvertAll(ToolFlags, field => field.GetValue(null));
 
     public static string DataFolder
     {
@@ -25,11 +31,16 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// A new run: no objects, no profile loaded, and with clearSaves no save files either.
+    /// A new run: no objects, GameTools' flags as at a start, no profile loaded, and with clearSaves
+    /// no save files either.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
         EngineLoop.Reset();
+        for (int i = 0; i < ToolFlags.Length; i++)
+        {
+            ToolFlags[i].SetValue(null, ToolFlagsAtStart[i]);
+        }
         typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         TaskManager.SetInstance(null);
         ReadCar.SetEvent = null;
