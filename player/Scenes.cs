@@ -17,6 +17,7 @@ namespace Player
         {
             EngineLoop.RegisterScene("Main", () => { });
             EngineLoop.RegisterScene("BattleField", BattleFieldScene.Build);
+            EngineLoop.RegisterScene("ActiveBattle", ActiveBattleScene.Build);
             BuildBoot();
         }
 
