@@ -17,7 +17,7 @@ namespace Player
             GameObject scene = new GameObject("ActiveBattle");
             scene.SetActive(false);
 
-            GameObject car = Child(scene, "Player");
+            GameObject car = Scenes.Child(scene, "Player");
             car.AddComponent<Rigidbody>().isKinematic = true;
             car.AddComponent<BoxCollider>().size = new Vector3(3, 1.5f, 1);
             Active01_Player player = car.AddComponent<Active01_Player>();
@@ -26,7 +26,7 @@ namespace Player
             player.maxSpeed = 12;
             player.moveLimit = new Vector2(-8, 8);
 
-            ActiveBattle01_DropCtr dropCtr = Child(scene, "DropCtr").AddComponent<ActiveBattle01_DropCtr>();
+            ActiveBattle01_DropCtr dropCtr = Scenes.Child(scene, "DropCtr").AddComponent<ActiveBattle01_DropCtr>();
             dropCtr.speedChangeByTime = 0.02f;
             dropCtr.Frequency = 1;
             dropCtr.FrequencyAddition = 0.01f;
@@ -47,13 +47,6 @@ namespace Player
             drop.percent = percent;
             drop.itemPrefab = Resources.Load<GameObject>("Prefabs/ActiveBattle/" + prefab).GetComponent<Active01ItemBase>();
             return drop;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            return child;
         }
     }
 }

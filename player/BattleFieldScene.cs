@@ -16,20 +16,20 @@ namespace Player
             GameObject scene = new GameObject("GameScene");
             scene.SetActive(false);
 
-            GameObject playerLayer = Child(scene, "PlayerLayer");
+            GameObject playerLayer = Scenes.Child(scene, "PlayerLayer");
             playerLayer.transform.localEulerAngles = new Vector3(0, 90, 0);
-            Child(scene, "TerrainLayer").AddComponent<TerrainCreateControl>().GroupLength = 120;
-            Child(scene, "BackGroundLayer");
-            Child(scene, "EffectLayer");
-            Child(scene, "CameraFollowLayer");
-            Child(scene, "PlayerControl").AddComponent<PlayerControl>();
+            Scenes.Child(scene, "TerrainLayer").AddComponent<TerrainCreateControl>().GroupLength = 120;
+            Scenes.Child(scene, "BackGroundLayer");
+            Scenes.Child(scene, "EffectLayer");
+            Scenes.Child(scene, "CameraFollowLayer");
+            Scenes.Child(scene, "PlayerControl").AddComponent<PlayerControl>();
 
-            GameObject mainCamera = Child(scene, "Main Camera");
+            GameObject mainCamera = Scenes.Child(scene, "Main Camera");
             mainCamera.transform.localPosition = new Vector3(0, 8, -20);
-            Camera selfCamera = Child(mainCamera, "Camera").AddComponent<Camera>();
+            Camera selfCamera = Scenes.Child(mainCamera, "Camera").AddComponent<Camera>();
             selfCamera.tag = "MainCamera";
-            Camera effectCamera = Child(mainCamera, "EffectCamera").AddComponent<Camera>();
-            Child(mainCamera, "WeatherLayer");
+            Camera effectCamera = Scenes.Child(mainCamera, "EffectCamera").AddComponent<Camera>();
+            Scenes.Child(mainCamera, "WeatherLayer");
             MainCameraControl cameraControl = mainCamera.AddComponent<MainCameraControl>();
             cameraControl.SelfCamera = selfCamera;
             cameraControl.EffectCamera = effectCamera;
@@ -47,13 +47,6 @@ namespace Player
 
             scene.AddComponent<GameSceneStart>();
             scene.SetActive(true);
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            return child;
         }
     }
 }

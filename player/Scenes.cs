@@ -52,7 +52,10 @@ namespace Player
             Child(root, "InputListener").AddComponent<InputListener>();
         }
 
-        private static GameObject Child(GameObject parent, string name)
+        /// <summary>
+        /// A new object of that name under the parent.
+        /// </summary>
+        internal static GameObject Child(GameObject parent, string name)
         {
             GameObject child = new GameObject(name);
             child.transform.parent = parent.transform;

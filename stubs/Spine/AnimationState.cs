@@ -23,19 +23,5 @@ namespace Spine
             names.Clear();
             loops.Clear();
         }
-
-        /// <summary>Stand-in only, for tests: the animation set on a track, or null.</summary>
-        public string GetAnimationName(int trackIndex)
-        {
-            string name;
-            return names.TryGetValue(trackIndex, out name) ? name : null;
-        }
-
-        /// <summary>Stand-in only, for tests: whether the track's animation loops.</summary>
-        public bool IsLooping(int trackIndex)
-        {
-            bool loop;
-            return loops.TryGetValue(trackIndex, out loop) && loop;
-        }
     }
 }
