@@ -89,10 +89,7 @@ public class ActivityTests
         Assert.Contains("tip/Lab_gold label=\"10\"", poor);
         Assert.Contains("CommonDialog(Clone)/Lab_text label=\"钻石不够!\"", poor);
 
-        InProcessGame.NewRun(false);
-        GameData.GetInstance().Deserialize(Path.Combine(folder, "GameData.bin"));
-        GameData.GetInstance().AddGold(10);
-        GameData.GetInstance().SaveAll();
+        PlayerRun.ChangeSave(folder, save => save.AddGold(10));
         string rich = Run(folder, "tap pic_gold/btn_add", "tap tip/btn_add", "tap tip/btn_sure", "show pic_gold/Lab_num",
             "show pic_gem/Lab_number", "tap pic_gold/btn_go", "wait 0.2", "show pic_gold/Lab_num", "show Panel_Loading/UILoading(Clone)", "wait 3");
 

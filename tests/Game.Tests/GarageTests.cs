@@ -1,6 +1,3 @@
-using System.IO;
-using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 /// <summary>
@@ -17,14 +14,6 @@ public class GarageTests
         return PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, commands, new[] { "quit" }));
     }
 
-    private static GameData ReadSave(string folder)
-    {
-        using (Stream stream = File.OpenRead(Path.Combine(folder, "GameData.bin")))
-        {
-            return (GameData)new BinaryFormatter().Deserialize(stream);
-        }
-    }
-
     /// <summary>
     /// A data folder whose save, written by a first start, holds the given gems besides the gold
     /// a new player has.
@@ -33,12 +22,7 @@ public class GarageTests
     {
         string folder = PlayerRun.NewDataFolder();
         Play(folder);
-        GameData save = ReadSave(folder);
-        typeof(GameData).GetField("_gold", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(save, gems);
-        using (Stream stream = File.Create(Path.Combine(folder, "GameData.bin")))
-        {
-            new BinaryFormatter().Serialize(stream, save);
-        }
+        PlayerRun.ChangeSave(folder, save => save.AddGold(gems));
         return folder;
     }
 
@@ -105,7 +89,7 @@ public class GarageTests
         AssertInOrder(output, "msc/star/num label=\"花费200钻石解锁\"", "Lab_number label=\"100\"",
             "cars/1/lock", "cars/2/icon", "cars/2/play", "未达到解锁条件", "cars/1/lock");
         Assert.DoesNotContain("cars/2/lock", output.Substring(output.IndexOf("> tap but_up")));
-        GameData save = ReadSave(folder);
+        GameData save = PlayerRun.SavedGame(folder);
         Assert.Equal(100, save.GetGold());
         Assert.Equal(0, save.NewCarData.CacheData[2].isLock);
         Assert.Equal(2, save.NewCarData.OnPlayId);
@@ -128,7 +112,7 @@ public class GarageTests
             "Lab_text label=\"钻石不够!\"",
             "change/lab label=\"返回\"", "player/Role01_Change(Clone)",
             "change/lab label=\"变身\"", "player/Role01(Clone)");
-        GameData save = ReadSave(folder);
+        GameData save = PlayerRun.SavedGame(folder);
         Assert.Equal(0, save.GetGold());
         Assert.Equal(3, save.NewCarData.CacheData[0].color);
     }
@@ -149,7 +133,7 @@ public class GarageTests
             "ModelStage(Clone)/Role01(Clone)");
         Assert.DoesNotContain("UI-Role(Clone)/", output.Substring(output.IndexOf("> show Panel_Main")));
         AssertInOrder(again, "cars/1/lock", "cars/2/icon", "cars/2/choose", "cars/2/play", "level label=\"等    级:     2/11\"");
-        GameData save = ReadSave(folder);
+        GameData save = PlayerRun.SavedGame(folder);
         Assert.Equal(2, save.NewRoleData.CacheData[0].Level);
         Assert.Equal(2, save.NewCarData.OnPlayId);
         Assert.Equal(3, save.NewCarData.CacheData[2].color);

@@ -16,17 +16,8 @@ public class LevelSelectTests
     {
         string folder = PlayerRun.NewDataFolder();
         PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[] { "quit" }));
-        InProcessGame.NewRun(true);
-        GameData game = LoadSave(folder);
-        change(game);
-        game.SaveAll();
+        PlayerRun.ChangeSave(folder, change);
         return folder;
-    }
-
-    private static GameData LoadSave(string folder)
-    {
-        GameData.GetInstance().Deserialize(Path.Combine(folder, "GameData.bin"));
-        return GameData.GetInstance();
     }
 
     private static string Run(string folder, params string[] commands)
@@ -84,7 +75,7 @@ public class LevelSelectTests
             "tap Slider/0/0", "wait 1", "show Panel_Second", "tap btn_sure/btn_sure", "wait 1",
             "show Panel_Second", "tap UI-reward/btn_sure/btn_sure", "show Slider/0",
             "tap Slider/0/0", "wait 1", "show Panel_Second");
-        GameData saved = LoadSave(folder);
+        GameData saved = PlayerRun.SavedGame(folder);
 
         Assert.Contains("Lab_explain label=\"达到星星数量后可获得\"", output);
         Assert.Contains("btn_sure/pic sprite=fanghui", output);
@@ -106,7 +97,7 @@ public class LevelSelectTests
             "tap btn_wj/pic_bg/pic_bg", "wait 1", "show Btn_Mini Map2",
             "tap Btn_Mini Map2", "wait 1", "show UnLockCopy", "tap Btn_Confirm", "wait 1", "show Btn_Mini Map2",
             "tap TOP/Btn_Return", "wait 1", "show top/pic_gold");
-        int saved = LoadSave(folder).GetMoney();
+        int saved = PlayerRun.SavedGame(folder).GetMoney();
         string second = Run(folder,
             "tap btn_wj/pic_bg/pic_bg", "wait 1", "show Btn_Mini Map2",
             "tap Btn_Mini Map2", "tap Btn_Race/Btn_Race", "wait 1", "show Panel_Loading");

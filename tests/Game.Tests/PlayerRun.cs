@@ -62,6 +62,17 @@ public static class PlayerRun
         }
     }
 
+    /// <summary>
+    /// The save in the data folder, changed through the game's GameData and saved again by it.
+    /// </summary>
+    public static void ChangeSave(string dataFolder, Action<GameData> change)
+    {
+        InProcessGame.NewRun(true);
+        GameData.GetInstance().Deserialize(Path.Combine(dataFolder, "GameData.bin"));
+        change(GameData.GetInstance());
+        GameData.GetInstance().SaveAll();
+    }
+
     public static string[] Concat(params string[][] parts)
     {
         int length = 0;

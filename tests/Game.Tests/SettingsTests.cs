@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -43,10 +42,7 @@ public class SettingsTests
         Assert.Contains("UI-Set(Clone)/pic_bg/slide slider=0.75", output);
         Assert.Contains("UI-Set(Clone)/pic_bg/slide slider=0.3", output);
         Assert.Equal(0.3, (double)ReadUser(folder)["musicValue"], 3);
-        using (FileStream save = File.OpenRead(Path.Combine(folder, "GameData.bin")))
-        {
-            Assert.Equal(0.3f, ((GameData)new BinaryFormatter().Deserialize(save)).VoiceValue, 3);
-        }
+        Assert.Equal(0.3f, PlayerRun.SavedGame(folder).VoiceValue, 3);
 
         string again = PlayerRun.Run(folder, PlayerRun.Concat(new[] { "wait 1", "tap Pic_LoginFrame/Enter", "wait 8" }, OpenSet,
             new[] { "show pic_bg/slide", "quit" }));

@@ -29,7 +29,7 @@ public class UIAchieveTests
         Assert.Contains("Cache.bin", UITaskTests.After(output, close));
         Assert.Equal("", UITaskTests.After(output, "show item/13"));
 
-        GameData saved = UITaskTests.SavedGame(folder);
+        GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(1, saved.TaskData.SucceTasks[13].isOver);
         Assert.Equal(10, saved.GetGold());
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 /// <summary>
@@ -11,17 +10,6 @@ using Xunit;
 public class UITaskTests
 {
     private const string Close = "tap UI-task(Clone)/pic_bg/top/close";
-
-    /// <summary>
-    /// The game as saved in GameData.bin, read without touching the game's static instance.
-    /// </summary>
-    internal static GameData SavedGame(string folder)
-    {
-        using (Stream stream = File.OpenRead(Path.Combine(folder, "GameData.bin")))
-        {
-            return (GameData)new BinaryFormatter().Deserialize(stream);
-        }
-    }
 
     /// <summary>
     /// What the player printed for one typed command, up to the next command.
@@ -65,7 +53,7 @@ public class UITaskTests
         Assert.Contains("Panel_Second/UI-Shop(Clone)", After(output, "show Panel_Second/UI-Shop(Clone)"));
         Assert.DoesNotContain("UI-task", After(output, "show UI-task(Clone)"));
 
-        GameData saved = SavedGame(folder);
+        GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(1, saved.TaskData.DayTasks[1].isOver);
         Assert.Equal(0, saved.TaskData.DayTasks[2].isOver);
         Assert.Equal(1000, saved.GetMoney());
@@ -89,7 +77,7 @@ public class UITaskTests
         Assert.DoesNotContain("pic_gold", sure);
         Assert.Contains("label=\"30\"", After(output, "show pic_gem/Lab_number"));
 
-        GameData saved = SavedGame(folder);
+        GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(5, saved.TaskData.SumOverDayTask);
         Assert.Equal(1, saved.TaskData.IsGetOther);
         Assert.Equal(30, saved.GetGold());
@@ -100,14 +88,10 @@ public class UITaskTests
     {
         string folder = PlayerRun.NewDataFolder();
         PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[] { "tap btn_task", "tap item/1", Close, "quit" }));
-        GameData saved = SavedGame(folder);
+        GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(1, saved.TaskData.DayTasks[1].isOver);
-        FieldInfo loginDay = typeof(GameData).GetField("LoginDay", BindingFlags.NonPublic | BindingFlags.Instance);
-        loginDay.SetValue(saved, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
-        using (Stream stream = File.Create(Path.Combine(folder, "GameData.bin")))
-        {
-            new BinaryFormatter().Serialize(stream, saved);
-        }
+        PlayerRun.ChangeSave(folder, save => typeof(GameData).GetField("LoginDay", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(save, DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd")));
 
         string output = PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[]
         {
@@ -118,6 +102,6 @@ public class UITaskTests
         Assert.Contains("item/1", After(output, "show item/1"));
         Assert.DoesNotContain("light", After(output, "show gridsure"));
         Assert.Contains("label=\"700\"", After(output, "show top/pic_gold/Lab_number"));
-        Assert.Equal(0, SavedGame(folder).TaskData.DayTasks[1].isOver);
+        Assert.Equal(0, PlayerRun.SavedGame(folder).TaskData.DayTasks[1].isOver);
     }
 }
