@@ -1,7 +1,8 @@
 // Plain stand-in for Unity's animation: Animator holds its trigger and integer parameters and
 // reports a state of length 0; the events of the clip it plays on enabling (a view's
-// `events=[Method@seconds, ...]`) are sent to its object as the clip's time passes. Animation holds
-// the clip it plays and each state's speed. Nothing moves and no state machine runs.
+// `events=[Method@seconds, ...]`) and of the clip a trigger enters (`trigger:Method@seconds`) are
+// sent to its object as the clip's time passes. Animation holds the clip it plays and each state's
+// speed. Nothing moves and no other state machine runs.
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -23,13 +24,21 @@ namespace UnityEngine
         internal readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         internal readonly List<string> triggers = new List<string>();
 
-        /// <summary>The events of the clip played on enabling, each "Method@seconds".</summary>
+        /// <summary>
+        /// The events of the clip played on enabling, each "Method@seconds", and of the clip a
+        /// trigger enters, each "trigger:Method@seconds".
+        /// </summary>
         [SerializeField]
         private List<string> events = new List<string>();
 
         private float clipTime = -1f;
 
-        /// <summary>Advances the played clip by the scaled frame time and sends the events passed.</summary>
+        /// <summary>The trigger whose clip plays, and its time; null while none was set.</summary>
+        private string triggerClip;
+
+        private float triggerTime = -1f;
+
+        /// <summary>Advances the played clips by the scaled frame time and sends the events passed.</summary>
         internal void Tick()
         {
             if (events.Count == 0 || isDestroyed)
@@ -43,20 +52,41 @@ namespace UnityEngine
             }
             float from = clipTime;
             clipTime = from < 0f ? 0f : from + Time.deltaTime;
+            Send("", from, clipTime);
+            if (triggerClip != null)
+            {
+                from = triggerTime;
+                triggerTime = from < 0f ? 0f : from + Time.deltaTime;
+                Send(triggerClip, from, triggerTime);
+            }
+        }
+
+        /// <summary>Sends the events of the clip (named by its trigger, "" on enabling) timed after from, up to to.</summary>
+        private void Send(string clip, float from, float to)
+        {
             foreach (string e in events.ToArray())
             {
-                int at = e.IndexOf('@');
-                float time = at < 0 ? 0f : float.Parse(e.Substring(at + 1), CultureInfo.InvariantCulture);
-                if (time > from && time <= clipTime)
+                int colon = e.IndexOf(':');
+                if ((colon < 0 ? "" : e.Substring(0, colon).Trim()) != clip)
                 {
-                    gameObject.SendMessage(at < 0 ? e.Trim() : e.Substring(0, at).Trim());
+                    continue;
+                }
+                string method = e.Substring(colon + 1);
+                int at = method.IndexOf('@');
+                float time = at < 0 ? 0f : float.Parse(method.Substring(at + 1), CultureInfo.InvariantCulture);
+                if (time > from && time <= to)
+                {
+                    gameObject.SendMessage(at < 0 ? method.Trim() : method.Substring(0, at).Trim());
                 }
             }
         }
 
+        /// <summary>Holds the trigger; the clip it enters starts playing at the next frame.</summary>
         public void SetTrigger(string name)
         {
             triggers.Add(name);
+            triggerClip = name;
+            triggerTime = -1f;
         }
 
         public void SetInteger(string name, int value)
