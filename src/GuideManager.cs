@@ -57,7 +57,6 @@ public class GuideManager
     public bool BeginGuide(int id)
     {
         GameLog.Log("beginGuide");
-        GuideId = id;
         // Steps up to 25 need the guide flag; later ids run regardless.
         if (!GameData.GetInstance().IsGuide && id <= 25)
         {
@@ -88,6 +87,7 @@ public class GuideManager
             GameLog.Log("正在引导");
             return false;
         }
+        GuideId = id;
         Debug.Log("beginGuide" + GuideId);
 
         // The step is marked done before it is shown, so a failure further down does not bring it
