@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,15 +14,13 @@ public class GuideManagerTests
 
     /// <summary>
     /// The game started in this process on a new profile (the guide on) and on its login screen,
-    /// outside a battle, with a new GuideManager and the targets of steps 7, 8, 9, 24, 25 and 26
-    /// under Anchor.
+    /// outside a battle, with the targets of steps 7, 8, 9, 24, 25 and 26 under Anchor.
     /// </summary>
     private static GuideManager Start()
     {
         InProcessGame.StartPlayer();
         InProcessGame.Run("wait 1");
         GameTools.IsBattle = false;
-        typeof(GuideManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         foreach (string path in new[] { Map + "/Btn_back", Section + "/back", Menu + "btn_carport/point", Menu + "btn_gq/pic_bg/pic_bg", Menu + "btn_active/btn_active" })
         {
             Transform node = GameObject.Find("UI_Root").transform.Find("Anchor");

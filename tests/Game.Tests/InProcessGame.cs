@@ -25,12 +25,13 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// A new run: no objects, no profile loaded, and with clearSaves no save files either.
+    /// A new run: no objects, no profile loaded, no guide, and with clearSaves no save files either.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
         EngineLoop.Reset();
         typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(GuideManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         TaskManager.SetInstance(null);
         ReadCar.SetEvent = null;
         if (clearSaves)
