@@ -31,8 +31,8 @@ public static class InProcessGame
     }
 
     /// <summary>
-    /// A new run: no objects, GameTools' flags as at a start, no profile loaded, and with clearSaves
-    /// no save files either.
+    /// A new run: no objects, GameTools' flags as at a start, no profile loaded, no guide, and with
+    /// clearSaves no save files either.
     /// </summary>
     public static void NewRun(bool clearSaves)
     {
@@ -42,6 +42,7 @@ public static class InProcessGame
             ToolFlags[i].SetValue(null, ToolFlagsAtStart[i]);
         }
         typeof(GameData).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(GuideManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         TaskManager.SetInstance(null);
         ReadCar.SetEvent = null;
         if (clearSaves)
