@@ -1,20 +1,17 @@
-// Plain stand-in for Unity's PlayerPrefs: string, int and float keys kept in the file
+// Plain stand-in for Unity's PlayerPrefs as the game uses it: string keys kept in the file
 // PlayerPrefs.txt in Application.persistentDataPath, read lazily and written on each change.
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// Keys are stored one a line as "kind<TAB>key<TAB>value" (kind s, i or f), with \\, \t and \n
-    /// escaped.
+    /// Keys are stored one a line as "key&lt;TAB&gt;value", with \\, \t, \r and \n escaped.
     /// </summary>
     public static class PlayerPrefs
     {
-        private static Dictionary<string, KeyValuePair<char, string>> values;
+        private static Dictionary<string, string> values;
         private static string loadedFrom;
 
         private static string FilePath
@@ -22,23 +19,23 @@ namespace UnityEngine
             get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); }
         }
 
-        private static Dictionary<string, KeyValuePair<char, string>> Values
+        private static Dictionary<string, string> Values
         {
             get
             {
                 string path = FilePath;
                 if (values == null || loadedFrom != path)
                 {
-                    values = new Dictionary<string, KeyValuePair<char, string>>();
+                    values = new Dictionary<string, string>();
                     loadedFrom = path;
                     if (File.Exists(path))
                     {
                         foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
                         {
                             string[] parts = line.Split('\t');
-                            if (parts.Length == 3 && parts[0].Length == 1)
+                            if (parts.Length == 2)
                             {
-                                values[Unescape(parts[1])] = new KeyValuePair<char, string>(parts[0][0], Unescape(parts[2]));
+                                values[Unescape(parts[0])] = Unescape(parts[1]);
                             }
                         }
                     }
@@ -54,40 +51,14 @@ namespace UnityEngine
 
         public static string GetString(string key)
         {
-            return GetString(key, "");
-        }
-
-        internal static string GetString(string key, string defaultValue)
-        {
-            KeyValuePair<char, string> v;
-            return Values.TryGetValue(key, out v) && v.Key == 's' ? v.Value : defaultValue;
+            string value;
+            return Values.TryGetValue(key, out value) ? value : "";
         }
 
         public static void SetString(string key, string value)
         {
-            Set(key, 's', value ?? "");
-        }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            KeyValuePair<char, string> v;
-            return Values.TryGetValue(key, out v) && v.Key == 'i' ? int.Parse(v.Value, CultureInfo.InvariantCulture) : defaultValue;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            KeyValuePair<char, string> v;
-            return Values.TryGetValue(key, out v) && v.Key == 'f' ? float.Parse(v.Value, CultureInfo.InvariantCulture) : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
+            Values[key] = value ?? "";
+            Save();
         }
 
         public static void DeleteAll()
@@ -96,20 +67,14 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        private static void Save()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, KeyValuePair<char, string>> kv in Values)
+            foreach (KeyValuePair<string, string> kv in Values)
             {
-                sb.Append(kv.Value.Key).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value.Value)).Append('\n');
+                sb.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
             }
             File.WriteAllText(FilePath, sb.ToString(), new UTF8Encoding(false));
-        }
-
-        private static void Set(string key, char kind, string value)
-        {
-            Values[key] = new KeyValuePair<char, string>(kind, value);
-            Save();
         }
 
         internal static void Reset()
