@@ -26,20 +26,6 @@ public class GarageTests
         return folder;
     }
 
-    /// <summary>
-    /// Each part is found in the output after the one before it.
-    /// </summary>
-    private static void AssertInOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            int found = output.IndexOf(part, at, System.StringComparison.Ordinal);
-            Assert.True(found >= 0, "not found in order: " + part + "\n" + output);
-            at = found + part.Length;
-        }
-    }
-
     [Fact]
     public void OpensOnEitherTabWithEveryRowAndTheChosenOnesStats()
     {
@@ -47,7 +33,7 @@ public class GarageTests
             "tap ModelStage(Clone)", "wait 1", "show UI-Role(Clone)",
             "tap but_back/but_back", "wait 1", "tap btn_carport", "wait 1", "show UI-Role(Clone)");
 
-        AssertInOrder(output, "> show",
+        PlayerRun.AssertInOrder(output, "> show",
             "pic_star/star0/on", "pic_star/star1", "pic_star/star2",
             "Lab_name label=\"车手A\"", "level label=\"等    级:     1/11\"",
             "item0/num label=\"100\"", "item0/name label=\"当前生命\"",
@@ -69,7 +55,7 @@ public class GarageTests
             "tap but_up/but_up", "wait 1", "show " + Info + "level", "show " + Top + "pic_gold", "show Panel_Dialog",
             "tap btn_ok", "wait 1", "show Panel_Second");
 
-        AssertInOrder(output,
+        PlayerRun.AssertInOrder(output,
             "level label=\"等    级:     2/11\"", "Lab_number label=\"400\"",
             "level label=\"等    级:     2/11\"", "Lab_number label=\"250\"",
             "level label=\"等    级:     2/11\"", "Lab_number label=\"250\"", "Lab_text label=\"金币不够!\"",
@@ -86,7 +72,7 @@ public class GarageTests
             "tap but_up/but_up", "wait 1", "show " + Top + "pic_gem", "show cars",
             "tap cars/1", "wait 1", "tap but_up/but_up", "wait 1", "show cars");
 
-        AssertInOrder(output, "msc/star/num label=\"花费200钻石解锁\"", "Lab_number label=\"100\"",
+        PlayerRun.AssertInOrder(output, "msc/star/num label=\"花费200钻石解锁\"", "Lab_number label=\"100\"",
             "cars/1/lock", "cars/2/icon", "cars/2/play", "未达到解锁条件", "cars/1/lock");
         Assert.DoesNotContain("cars/2/lock", output.Substring(output.IndexOf("> tap but_up")));
         GameData save = PlayerRun.SavedGame(folder);
@@ -108,7 +94,7 @@ public class GarageTests
             "tap rolebutton", "wait 1", "tap buttonsecond", "wait 1", "show buttonsecond", "show role/player",
             "tap buttonsecond", "wait 1", "show buttonsecond", "show role/player");
 
-        AssertInOrder(output, "pic_scrawl/colorprice", "Lab_number label=\"0\"", "> show colorprice\n> tap color/4",
+        PlayerRun.AssertInOrder(output, "pic_scrawl/colorprice", "Lab_number label=\"0\"", "> show colorprice\n> tap color/4",
             "Lab_text label=\"钻石不够!\"",
             "change/lab label=\"返回\"", "player/Role01_Change(Clone)",
             "change/lab label=\"变身\"", "player/Role01(Clone)");
@@ -129,10 +115,10 @@ public class GarageTests
             "tap but_back/but_back", "wait 1", "show Panel_Main");
         string again = Play(folder, "tap btn_carport", "wait 1", "show cars", "tap rolebutton", "wait 1", "show " + Info + "level");
 
-        AssertInOrder(output, "> show Panel_Main", "top/pic_gold/Lab_number label=\"400\"", "top/pic_gem/Lab_number label=\"0\"",
+        PlayerRun.AssertInOrder(output, "> show Panel_Main", "top/pic_gold/Lab_number label=\"400\"", "top/pic_gem/Lab_number label=\"0\"",
             "ModelStage(Clone)/Role01(Clone)");
         Assert.DoesNotContain("UI-Role(Clone)/", output.Substring(output.IndexOf("> show Panel_Main")));
-        AssertInOrder(again, "cars/1/lock", "cars/2/icon", "cars/2/choose", "cars/2/play", "level label=\"等    级:     2/11\"");
+        PlayerRun.AssertInOrder(again, "cars/1/lock", "cars/2/icon", "cars/2/choose", "cars/2/play", "level label=\"等    级:     2/11\"");
         GameData save = PlayerRun.SavedGame(folder);
         Assert.Equal(2, save.NewRoleData.CacheData[0].Level);
         Assert.Equal(2, save.NewCarData.OnPlayId);

@@ -73,6 +73,32 @@ public static class PlayerRun
         GameData.GetInstance().SaveAll();
     }
 
+    /// <summary>
+    /// What the player printed for one typed command, up to the next command.
+    /// </summary>
+    public static string After(string output, string command)
+    {
+        int start = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "not typed: " + command);
+        start += command.Length + 3;
+        int end = output.IndexOf("\n> ", start - 1, StringComparison.Ordinal);
+        return end < 0 ? output.Substring(start) : output.Substring(start, end + 1 - start);
+    }
+
+    /// <summary>
+    /// Each part is found in the output after the one before it.
+    /// </summary>
+    public static void AssertInOrder(string output, params string[] parts)
+    {
+        int at = 0;
+        foreach (string part in parts)
+        {
+            int found = output.IndexOf(part, at, StringComparison.Ordinal);
+            Assert.True(found >= 0, "not found in order: " + part + "\n" + output);
+            at = found + part.Length;
+        }
+    }
+
     public static string[] Concat(params string[][] parts)
     {
         int length = 0;

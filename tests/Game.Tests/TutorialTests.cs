@@ -28,18 +28,6 @@ public class TutorialTests
         return "Anchor/" + target + "/guideMask(Clone)/guideText label=\"" + text + "\"";
     }
 
-    /// <summary>Each part is found in the output after the one before it.</summary>
-    private static void AssertInOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            int found = output.IndexOf(part, at, StringComparison.Ordinal);
-            Assert.True(found >= 0, "not found in order: " + part + "\n" + output);
-            at = found + part.Length;
-        }
-    }
-
     [Fact]
     public void EnterPlaysLevel201AsTheTutorialWhoseBattleStepsGoOnByTheirTargets()
     {
@@ -49,7 +37,7 @@ public class TutorialTests
             "tap Btn_Exit", "wait 1", "show Panel_Dialog", "quit",
         }));
 
-        AssertInOrder(output, "ToLevel 201",
+        PlayerRun.AssertInOrder(output, "ToLevel 201",
             Step(Battle + "ItemAnchor/Ani/btn_Item", "携带和拾取的道具放在这里,点击任意处继续"),
             Step(Battle + "BottomAnchor/Ani/BottomUI/Right", "按住加速按钮,战车向前冲"),
             Step(Battle + "BottomAnchor/Ani/BottomUI/Left", "按住刹车按钮,战车减速,在空中可以调整车身"),
@@ -79,7 +67,7 @@ public class TutorialTests
         }));
         GameData saved = PlayerRun.SavedGame(folder);
 
-        AssertInOrder(output,
+        PlayerRun.AssertInOrder(output,
             Step("Panel_Second1/PassFinishUI(Clone)/FinishFrame/BOT/Btn_Back", "恭喜过关,点击返回关卡地图"),
             Step("Panel_Bg/UI-map_new(Clone)/Top/Btn_back", "点击返回,看看所有的章节"),
             Step("Panel_Bg/UISection(Clone)/Top/back", "点击返回主菜单"),
@@ -125,7 +113,7 @@ public class TutorialTests
         string again = PlayerRun.Run(folder, "wait 1", "tap Pic_LoginFrame/Enter", "wait 8", "show guideText", "quit");
 
         Assert.DoesNotContain("ToLevel 201", output);
-        AssertInOrder(output, "> show guideText\n> tap btn_gq",
+        PlayerRun.AssertInOrder(output, "> show guideText\n> tap btn_gq",
             Step("Panel_Bg/UI-map_new(Clone)/Top/Slider/0", "集齐星星可以打开宝箱,点击查看"),
             Step("Panel_Second/UI-reward(Clone)/btn_sure", "点击确定"),
             Step("Panel_Bg/UI-map_new(Clone)/Top/Btn_back", "点击返回"),

@@ -17,17 +17,17 @@ public class UIAchieveTests
             "show pic_gem/Lab_number", "show Anchor/btn_achievement", close, "tap btn_achievement", "show item/13", "quit",
         }));
 
-        Assert.Contains("btn_achievement/pic_point", UITaskTests.After(output, "show btn_achievement/pic_point"));
-        string list = UITaskTests.After(output, "show UIAchieve(Clone)");
+        Assert.Contains("btn_achievement/pic_point", PlayerRun.After(output, "show btn_achievement/pic_point"));
+        string list = PlayerRun.After(output, "show UIAchieve(Clone)");
         Assert.Contains("grid/task/title/des label=\"拥有1辆战车\"", list);
         Assert.Contains("item/begin/Label label=\"1/2\"", list);
         Assert.Contains("label=\"称号星星达到6颗\"", list);
         Assert.DoesNotContain("label=\"车库\"", list);
-        Assert.Contains("no active object at item/6", UITaskTests.After(output, "tap item/6"));
-        Assert.Contains("label=\"10\"", UITaskTests.After(output, "show pic_gem/Lab_number"));
-        Assert.DoesNotContain("pic_point", UITaskTests.After(output, "show Anchor/btn_achievement"));
-        Assert.Contains("Cache.bin", UITaskTests.After(output, close));
-        Assert.Equal("", UITaskTests.After(output, "show item/13"));
+        Assert.Contains("no active object at item/6", PlayerRun.After(output, "tap item/6"));
+        Assert.Contains("label=\"10\"", PlayerRun.After(output, "show pic_gem/Lab_number"));
+        Assert.DoesNotContain("pic_point", PlayerRun.After(output, "show Anchor/btn_achievement"));
+        Assert.Contains("Cache.bin", PlayerRun.After(output, close));
+        Assert.Equal("", PlayerRun.After(output, "show item/13"));
 
         GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(1, saved.TaskData.SucceTasks[13].isOver);

@@ -11,18 +11,6 @@ public class UITaskTests
 {
     private const string Close = "tap UI-task(Clone)/pic_bg/top/close";
 
-    /// <summary>
-    /// What the player printed for one typed command, up to the next command.
-    /// </summary>
-    internal static string After(string output, string command)
-    {
-        int start = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
-        Assert.True(start >= 0, "not typed: " + command);
-        start += command.Length + 3;
-        int end = output.IndexOf("\n> ", start - 1, StringComparison.Ordinal);
-        return end < 0 ? output.Substring(start) : output.Substring(start, end + 1 - start);
-    }
-
     [Fact]
     public void MetTaskIsClaimedOnceAndSortedDownAndGoOpensItsScreen()
     {
@@ -34,24 +22,24 @@ public class UITaskTests
             Close, "tap btn_task", "tap item/begin/3", "show Panel_Second/UI-Shop(Clone)", "show UI-task(Clone)", "quit",
         }));
 
-        Assert.Contains("btn_task/pic_point", After(output, "show btn_task/pic_point"));
-        string first = After(output, "show grid/task");
+        Assert.Contains("btn_task/pic_point", PlayerRun.After(output, "show btn_task/pic_point"));
+        string first = PlayerRun.After(output, "show grid/task");
         Assert.Contains("grid/task/title/des label=\"拥有1辆战车\"", first);
         Assert.Contains("grid/task/item/begin/Label label=\"1/1\"", first);
         Assert.Contains("grid/task/item/begin/slider slider=1", first);
-        Assert.Contains("no active object at item/2", After(output, "tap item/2"));
-        Assert.Contains("label=\"700\"", After(output, "show top/pic_gold/Lab_number"));
-        Assert.Contains("label=\"恭喜获得金币\"", After(output, "show UI-reward/Label"));
-        string sorted = After(output, "show grid");
+        Assert.Contains("no active object at item/2", PlayerRun.After(output, "tap item/2"));
+        Assert.Contains("label=\"700\"", PlayerRun.After(output, "show top/pic_gold/Lab_number"));
+        Assert.Contains("label=\"恭喜获得金币\"", PlayerRun.After(output, "show UI-reward/Label"));
+        string sorted = PlayerRun.After(output, "show grid");
         Assert.Contains("grid/task/title label=\"车手\"", sorted);
         Assert.Contains("label=\"无尽模式单局行驶1000米\"", sorted);
         Assert.Contains("item/begin/Label label=\"0/1000\"", sorted);
         Assert.True(sorted.LastIndexOf("label=\"车库\"", StringComparison.Ordinal) > sorted.LastIndexOf("label=\"大富\"", StringComparison.Ordinal));
         Assert.EndsWith("item/over\n", sorted);
-        Assert.DoesNotContain("pic_point", After(output, "show Anchor/btn_task"));
-        Assert.Contains("Cache.bin", After(output, Close));
-        Assert.Contains("Panel_Second/UI-Shop(Clone)", After(output, "show Panel_Second/UI-Shop(Clone)"));
-        Assert.DoesNotContain("UI-task", After(output, "show UI-task(Clone)"));
+        Assert.DoesNotContain("pic_point", PlayerRun.After(output, "show Anchor/btn_task"));
+        Assert.Contains("Cache.bin", PlayerRun.After(output, Close));
+        Assert.Contains("Panel_Second/UI-Shop(Clone)", PlayerRun.After(output, "show Panel_Second/UI-Shop(Clone)"));
+        Assert.DoesNotContain("UI-task", PlayerRun.After(output, "show UI-task(Clone)"));
 
         GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(1, saved.TaskData.DayTasks[1].isOver);
@@ -70,12 +58,12 @@ public class UITaskTests
             "tap btn_task", "tap item/12", "show gridsure", "tap sure/pic_gold", "show sure", "show pic_gem/Lab_number", "quit",
         }));
 
-        Assert.Contains("label=\"0\"", After(output, "show top/pic_gem/Lab_number"));
-        Assert.Contains("star5/light", After(output, "show gridsure"));
-        string sure = After(output, "show sure");
+        Assert.Contains("label=\"0\"", PlayerRun.After(output, "show top/pic_gem/Lab_number"));
+        Assert.Contains("star5/light", PlayerRun.After(output, "show gridsure"));
+        string sure = PlayerRun.After(output, "show sure");
         Assert.Contains("sure/over", sure);
         Assert.DoesNotContain("pic_gold", sure);
-        Assert.Contains("label=\"30\"", After(output, "show pic_gem/Lab_number"));
+        Assert.Contains("label=\"30\"", PlayerRun.After(output, "show pic_gem/Lab_number"));
 
         GameData saved = PlayerRun.SavedGame(folder);
         Assert.Equal(5, saved.TaskData.SumOverDayTask);
@@ -99,9 +87,9 @@ public class UITaskTests
         }));
 
         Assert.Contains("difDay", output);
-        Assert.Contains("item/1", After(output, "show item/1"));
-        Assert.DoesNotContain("light", After(output, "show gridsure"));
-        Assert.Contains("label=\"700\"", After(output, "show top/pic_gold/Lab_number"));
+        Assert.Contains("item/1", PlayerRun.After(output, "show item/1"));
+        Assert.DoesNotContain("light", PlayerRun.After(output, "show gridsure"));
+        Assert.Contains("label=\"700\"", PlayerRun.After(output, "show top/pic_gold/Lab_number"));
         Assert.Equal(0, PlayerRun.SavedGame(folder).TaskData.DayTasks[1].isOver);
     }
 }

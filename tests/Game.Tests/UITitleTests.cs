@@ -13,7 +13,7 @@ public class UITitleTests
             "tap ICON/pic_bg", "show UITitle(Clone)", "tap btn_close", "show UITitle(Clone)/pic_bg", "quit",
         }));
 
-        string ladder = UITaskTests.After(output, "show UITitle(Clone)");
+        string ladder = PlayerRun.After(output, "show UITitle(Clone)");
         Assert.Contains("grid/title/name label=\"新手\"", ladder);
         Assert.Contains("grid/title/starnum label=\"0\"", ladder);
         Assert.Contains("grid/title/choose", ladder);
@@ -27,6 +27,6 @@ public class UITitleTests
             Assert.True(at >= 0, need);
         }
         Assert.Single(ladder.Split('\n'), line => line.EndsWith("/choose"));
-        Assert.Equal("", UITaskTests.After(output, "show UITitle(Clone)/pic_bg"));
+        Assert.Equal("", PlayerRun.After(output, "show UITitle(Clone)/pic_bg"));
     }
 }
