@@ -309,12 +309,30 @@ public class UIMainMenu : UIBase
     }
 
     /// <summary>
-    /// These setters always return true and change nothing.
+    /// A positive number is added to the wallet's gold (setAddMoney) or gems (setAddGold), a
+    /// negative one is spent; true only when the spending failed.
     /// </summary>
     public bool setAddMoney(int number)
-    { return true; }
+    {
+        if (number >= 0)
+        {
+            GameData.GetInstance().AddMoney(number);
+            return false;
+        }
+        return !GameData.GetInstance().UseMoney(-number);
+    }
     public bool setAddGold(int number)
-    { return true; }
+    {
+        if (number >= 0)
+        {
+            GameData.GetInstance().AddGold(number);
+            return false;
+        }
+        return !GameData.GetInstance().UseGold(-number);
+    }
+    /// <summary>
+    /// These setters always return true and change nothing.
+    /// </summary>
     public bool SetMaterial(int number)
     { return true; }
 

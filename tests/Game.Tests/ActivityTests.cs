@@ -63,7 +63,9 @@ public class ActivityTests
     {
         string folder = PlayerRun.NewDataFolder();
         string bought = Run(folder, "tap pic_gift2/pic_one/pic_rmb/pic_buy", "wait 0.5", "show Panel_Dialog",
-            "tap Dialog2(Clone)/btn_ok", "wait 0.5", "show pic_gift2/pic_one/pic_rmb/pic_buy/Lab1");
+            "tap Dialog2(Clone)/btn_ok", "wait 0.5", "show pic_gift2/pic_one/pic_rmb/pic_buy/Lab1",
+            "tap pic_gift1/pic_one/dollar/pic_rmb/pic_buy", "wait 0.5", "tap Dialog2(Clone)/btn_ok", "wait 0.5",
+            "tap pic_bg/btn_close/btn_close", "wait 0.5", "show top");
 
         Assert.Contains("Dialog2(Clone)/Lab_text label=\"是否消费20人民币购买购买车神礼包？\"", bought);
         Assert.Contains("Dialog2(Clone)/rmb/Lab_number label=\"20\"", bought);
@@ -71,6 +73,11 @@ public class ActivityTests
         DataManager profile = Profile(folder);
         Assert.Equal(1, profile.playerData.isBuyChenshen);
         Assert.NotNull(profile.GetCarByID(1002));
+        Assert.Contains("pic_gold/Lab_number label=\"2500\"", bought);
+        Assert.Contains("pic_gem/Lab_number label=\"120\"", bought);
+        GameData saved = PlayerRun.SavedGame(folder);
+        Assert.Equal(2500, saved.GetMoney());
+        Assert.Equal(120, saved.GetGold());
 
         string again = Run(folder, "show pic_gift2/pic_one/pic_rmb/pic_buy/Lab1", "tap pic_gift2/pic_one/pic_rmb/pic_buy", "wait 0.5", "show Panel_Dialog");
 
