@@ -6,7 +6,8 @@ using Xunit;
 /// <summary>
 /// The rules the battle rests on, in a battle started in this process from the menu as the level
 /// map starts one: the goal checks of
-/// BattleCompleteConditions, the reward coGameOver pays and RobotCreate's choice of robot by range.
+/// BattleCompleteConditions, the reward coGameOver pays, RobotCreate's choice of robot by range,
+/// and the robots' and the boss's fire.
 /// </summary>
 public class BattleRulesTests
 {
@@ -126,5 +127,31 @@ public class BattleRulesTests
         {
             maps[202] = shipped;
         }
+    }
+
+    [Fact]
+    public void ARobotBroughtUpBehindTheParkedCarFires()
+    {
+        StartBattle(201, GameMode.CHALLENGE_MODE);
+        bool fired = false;
+        for (int i = 0; i < 60 && !fired; i++)
+        {
+            InProcessGame.Run("wait 0.5");
+            fired = GameObject.Find("GameScene/EffectLayer/Bullet01(Clone)") != null;
+        }
+
+        Assert.True(fired);
+    }
+
+    [Fact]
+    public void TheBossFiresBackAtThePlayersCarAndLowersItsHp()
+    {
+        BattleFieldManager battle = StartBattle(101, GameMode.ENDLESS_MODE);
+        battle.PlayerCtr.Nitrogen();
+        float hp = battle.PlayerCar.CurrentHpValue;
+        battle.RobotControl.CreateBoss();
+        InProcessGame.Run("wait 12");
+
+        Assert.True(battle.PlayerCar.CurrentHpValue < hp);
     }
 }
