@@ -367,12 +367,8 @@ public class GameData
         Instance.Grades[Instance.ChooseGradeId].mapdata[Instance.ChooseLevelId].starNum += num;
         Instance.Grades[Instance.ChooseGradeId].sumStar += num;
         _allStarNum += num;
-        if (_allStarNum >= _titleLevelUpNeedStarNum)
+        if (_titleLevelUpNeedStarNum != -1 && _allStarNum >= _titleLevelUpNeedStarNum)
         {
-            if (_titleLevelUpNeedStarNum == -1)
-            {
-                return;
-            }
             _titleLevel++;
             _titleLevelUpNeedStarNum = GetNeedStarNum();
         }
@@ -455,11 +451,11 @@ public class GameData
     //查询当前车辆或者角色是否拥有
     public bool CheckIsHaveRoleOrCar (int id)
     {
-        if (CheckIsHaveRole(id))
+        if (id >= 40001 && CheckIsHaveRole(id))
         {
             return true;
         }
-        if (CheckIsHaveCar(id))
+        if (id < 40001 && CheckIsHaveCar(id))
         {
             return true;
         }
@@ -713,12 +709,47 @@ public class GameData
     public void Deserialize (string path)
     {
         IFormatter formatter = new BinaryFormatter();
+        formatter.Binder = new SaveBinder();
         Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
         Instance = (GameData)formatter.Deserialize(stream);//★反序列化。  
         stream.Flush();
         stream.Close();
         TaskManager.SetInstance(Instance.TaskData);
         GameLog.Log(Instance.OnGameDay + "联系切换联系切换================================");
+    }
+
+    /// <summary>
+    /// Lets a save name only the game's own types, plain values and the generic lists and
+    /// dictionaries (with their key comparer) that hold them; any other type stops the load.
+    /// </summary>
+    private sealed class SaveBinder : SerializationBinder
+    {
+        public override Type BindToType (string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsSaveType(type))
+            {
+                throw new SerializationException("Not a save type: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsSaveType (Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsSaveType(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                Type definition = type.GetGenericTypeDefinition();
+                bool isCollection = definition == typeof(List<>) || definition == typeof(Dictionary<,>)
+                    || definition == typeof(KeyValuePair<,>)
+                    || (definition.Assembly == typeof(object).Assembly && definition.Name == "GenericEqualityComparer`1");
+                return isCollection && Array.TrueForAll(type.GetGenericArguments(), IsSaveType);
+            }
+            return type.Assembly == typeof(GameData).Assembly || type.IsPrimitive || type == typeof(string);
+        }
     }
     #endregion
 

@@ -179,8 +179,7 @@ public class GameMusic : MonoBehaviour
     public void PlayAdd(AudioClip clip)
     {
         // Reuses the first idle source; when all are busy a new one is added and kept, so the pool
-        // only grows and each new source starts at the default volume rather than the stored
-        // setting.
+        // only grows; each new source takes the stored volume setting.
         for (int i = 0; i < AddAudios.Count; i++)
         {
             if (AddAudios[i].isPlaying)
@@ -191,6 +190,7 @@ public class GameMusic : MonoBehaviour
             return;
         }
         AddAudios.Add(AddAudioSource());
+        AddAudios[AddAudios.Count - 1].volume = GameData.GetInstance().VoiceValue;
         Play(AddAudios[AddAudios.Count - 1], clip);
     }
     private void Play(AudioSource audio, AudioClip clip)

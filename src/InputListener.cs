@@ -15,12 +15,9 @@ public class InputListener : MonoBehaviour
 
 		private void PhoneInputListener ()
 		{
-				// The Home key opens the exit dialog. Escape is detected but does nothing.
-				if (Input.GetKeyDown (KeyCode.Home)) {
+				// The back key (Escape) or Home opens the exit dialog.
+				if (Input.GetKeyDown (KeyCode.Home) || Input.GetKeyDown (KeyCode.Escape)) {
 						CInstance<GameManager>.GetInstance ().ShowDialog ("Prefabs/UI/UI-exit");
-			
-				} else if (Input.GetKeyDown (KeyCode.Escape)) {
-						return;
 				}
 		}
 }

@@ -376,11 +376,10 @@ public static class LsTools
     }
     public static string TimeStampToString(int time)
     {
-        // Seconds times 10^7 gives 100-nanosecond ticks; the long literal keeps the product from
-        // overflowing int. ToLocalTime treats this Unspecified value as UTC.
-        DateTime startTime = new DateTime(time * 10000000L);
+        // Seconds since 1970-01-01 UTC, shown in local time.
+        DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(time);
         startTime = startTime.ToLocalTime();
-        int year = startTime.Year + 1969;
+        int year = startTime.Year;
         string yearStr = string.Empty + year;
         int month = startTime.Month;
         string monthStr = month < 10 ? "0" + month : string.Empty + month;

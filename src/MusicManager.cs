@@ -6,7 +6,7 @@ public class MusicManager : CInstance<MusicManager>
     AudioSource BgMusicPlayer;
     List<AudioSource> OtherPlayerList;
     bool MusicOff;
-    float _currentVolume;
+    float _currentVolume = 1;
 
     void Awake()
     {
@@ -24,7 +24,11 @@ public class MusicManager : CInstance<MusicManager>
         {
             BgMusicPlayer.loop = true;
             BgMusicPlayer.clip = audio;
-            BgMusicPlayer.Play();
+            // While music is off the clip waits for OpenMusic.
+            if (!MusicOff)
+            {
+                BgMusicPlayer.Play();
+            }
         }
     }
 
@@ -33,8 +37,7 @@ public class MusicManager : CInstance<MusicManager>
         OpenMusic();
         if (audio != null)
         {
-            // The one-shot scale comes from _currentVolume, which stays 0 until ChangeVolume is
-            // called.
+            // The one-shot scale comes from _currentVolume, full until ChangeVolume is called.
             BgMusicPlayer.PlayOneShot(audio, _currentVolume);
         }
     }

@@ -20,15 +20,15 @@ public class SkillData
         SkillConfig temp = null;
         for (int i = 0; i < nodes.Count; i++) {
             temp = new SkillConfig();
-            // Each attribute is optional and keeps its default when absent. Numbers are parsed
-            // with Single.Parse and Int32.Parse under the current culture.
+            // Each attribute is optional and keeps its default when absent. Decimals are read
+            // with a dot whatever the device's locale.
             if (nodes[i].Attributes["Id"] != null) temp.Id = nodes[i].Attributes["Id"].Value;
             if (nodes[i].Attributes["Name"] != null) temp.Name = nodes[i].Attributes["Name"].Value;
             if (nodes[i].Attributes["Icon"] != null) temp.Icon = nodes[i].Attributes["Icon"].Value;
-            if (nodes[i].Attributes["InfluenceValue"] != null) temp.InfluenceValue = Single.Parse(nodes[i].Attributes["InfluenceValue"].Value);
-            if (nodes[i].Attributes["InfluenceFrequency"] != null) temp.InfluenceFrequency = Single.Parse(nodes[i].Attributes["InfluenceFrequency"].Value);
+            if (nodes[i].Attributes["InfluenceValue"] != null) temp.InfluenceValue = Single.Parse(nodes[i].Attributes["InfluenceValue"].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (nodes[i].Attributes["InfluenceFrequency"] != null) temp.InfluenceFrequency = Single.Parse(nodes[i].Attributes["InfluenceFrequency"].Value, System.Globalization.CultureInfo.InvariantCulture);
             if (nodes[i].Attributes["InfluenceTimes"] != null) temp.InfluenceTimes = Int32.Parse(nodes[i].Attributes["InfluenceTimes"].Value);
-            if (nodes[i].Attributes["InfluenceDuration"] != null) temp.InfluenceDuration = Single.Parse(nodes[i].Attributes["InfluenceDuration"].Value);
+            if (nodes[i].Attributes["InfluenceDuration"] != null) temp.InfluenceDuration = Single.Parse(nodes[i].Attributes["InfluenceDuration"].Value, System.Globalization.CultureInfo.InvariantCulture);
             // A skill with no Id gives a null key and Add throws; a repeated Id throws too.
             SkillDic.Add(temp.Id, temp);
         }

@@ -108,7 +108,7 @@ public class zTools
 
             dict.Add(k, v);
 
-            indexB = str.IndexOf(",", indexB);
+            indexB = str.IndexOf(",", index2);
             if (indexB == -1)
             {
                 break;
@@ -145,7 +145,7 @@ public class zTools
             while (indexB < index2)
             {
                 int _indexB = str.IndexOf(",", indexB);
-                if (_indexB == indexB)
+                if (_indexB == -1 || _indexB > index2)
                 {
                     break;
                 }
@@ -154,9 +154,9 @@ public class zTools
                 T2 v = ToType<T2>(value);
                 list.Add(v);
 
-                indexB = str.IndexOf(",", indexB);
+                indexB = _indexB + 1;
             }
-            string value1 = str.Substring(indexB + 1, index2 - 1 - indexB);
+            string value1 = str.Substring(indexB, index2 - indexB);
             T2 v1 = ToType<T2>(value1);
             list.Add(v1);
 

@@ -94,7 +94,7 @@ public class StartTests
         string folder = PlayerRun.NewDataFolder();
         string output = PlayerRun.Run(folder, PlayerRun.Concat(PlayerRun.ToMenu, new[]
         {
-            "key Home", "wait 1", "show Panel_Dialog", "tap but_no", "wait 1", "show Panel_Dialog",
+            "key Escape", "wait 1", "show Panel_Dialog", "tap but_no", "wait 1", "show Panel_Dialog",
             "key Home", "wait 1", "tap but_yes", "wait 1", "show Panel_Main",
         }));
 
