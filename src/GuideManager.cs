@@ -109,13 +109,14 @@ public class GuideManager
 
         try
         {
-            // A bad table path throws inside FindChild, caught here; IsGuiding then stays true,
-            // which blocks every later step.
+            // A bad table path throws inside FindChild, caught here; IsGuiding is cleared so later
+            // steps can still begin.
             target = Father.FindChild(OnGuideData.path).gameObject;
         }
         catch
         {
             Debug.Log("路径错误 :" + OnGuideData.path);
+            IsGuiding = false;
             return false;
         }
 
@@ -370,12 +371,19 @@ public class GuideManager
     private void NextPressGuide(GameObject button, bool isPress)
     {
         // A press starts a 1 second timer and a release ends it at once; pressOver keeps the two
-        // from both advancing the step.
+        // from both advancing the step, and a timer left from an earlier step does nothing.
         pressOver = false;
         CInstance<BattleFieldManager>.GetInstance().PlayerCar.GetMoveControl().SetUnLockMove();
         if (isPress)
         {
-            AssetTool.Instance.Wait(1, EndPress);
+            int pressGuideId = GuideId;
+            AssetTool.Instance.Wait(1, () =>
+            {
+                if (pressGuideId == GuideId)
+                {
+                    EndPress();
+                }
+            });
 
         }
         else
@@ -419,9 +427,10 @@ public class GuideManager
         }
         if (OldTarget)
         {
-            // Only the first child's handler is removed; targets wired directly in AddGuideClick
-            // keep NextGuide.
+            // NextGuide is removed from the first child and from targets wired directly in
+            // AddGuideClick.
             UIEventListener.Get(OldTarget.transform.GetChild(0).gameObject).onClick -= NextGuide;
+            UIEventListener.Get(OldTarget).onClick -= NextGuide;
             UIEventListener.Get(OldMask).onClick = null;
         }
         IsGuiding = false;
@@ -453,6 +462,8 @@ public class GuideManager
     {
         GameLog.Log("EndGuid");
         RomovePanel();
+        // The target is given back now, so the next step's AddPanel must not restore it again.
+        OldTarget = null;
 
         GameObject.Destroy(OldMask);
     }

@@ -110,4 +110,58 @@ public class GuideManagerTests
         Assert.True(guide.BeginGuide(26));
         Assert.Equal("点击活动,每天都有奖励", Shown(Menu + "btn_active"));
     }
+
+    /// <summary>
+    /// A step whose target is not on screen is refused and lets a later step be shown.
+    /// </summary>
+    [Fact]
+    public void AStepWithoutItsTargetLetsALaterOneShow()
+    {
+        GuideManager guide = Start();
+
+        Assert.False(guide.BeginGuide(10));
+
+        Assert.True(guide.BeginGuide(7));
+        Assert.Equal("点击返回,看看所有的章节", Shown(Map));
+    }
+
+    /// <summary>
+    /// The target of a waiting step, given back its own panel and place when the step ends, keeps
+    /// them when a later step begins elsewhere.
+    /// </summary>
+    [Fact]
+    public void AnEndedStepsTargetKeepsItsOwnPanelAndPlaceWhenALaterOneBegins()
+    {
+        GuideManager guide = Start();
+        GameObject back = GameObject.Find("UI_Root").transform.Find("Anchor/" + Map).gameObject;
+        back.AddComponent<UIPanel>().depth = 5;
+        Vector3 place = back.transform.localPosition;
+
+        guide.BeginGuide(7);
+        InProcessGame.Run("tap " + Map + "/Btn_back");
+        Assert.True(guide.BeginGuide(8));
+
+        Assert.NotNull(back.GetComponent<UIPanel>());
+        Assert.Equal(5, back.GetComponent<UIPanel>().depth);
+        Assert.Equal(place, back.transform.localPosition);
+    }
+
+    /// <summary>
+    /// A tap on the target of a step that is over (one whose own object takes the tap) does not
+    /// end the step shown after it.
+    /// </summary>
+    [Fact]
+    public void ATapOnAnEndedStepsTargetLeavesTheShownStepOn()
+    {
+        GuideManager guide = Start();
+        guide.SetPreGuideIsOver(24);
+        guide.BeginGuide(24);
+        InProcessGame.Run("tap " + Section + "/back", "tap " + Menu + "btn_gq/pic_bg/pic_bg");
+        Assert.True(guide.BeginGuide(26));
+
+        InProcessGame.Run("tap " + Section + "/back");
+
+        Assert.Equal("点击活动,每天都有奖励", Shown(Menu + "btn_active"));
+        Assert.True(guide.IsGuiding);
+    }
 }
