@@ -111,12 +111,12 @@ public class UIGuide
 
     void RomovePanel()
     {
-        // If the panel was added by the guide it is destroyed; otherwise the target's original
-        // depth and sort order are put back.
+        // If the panel was added by the guide it is destroyed at once, so a next step on the same
+        // target adds its own; otherwise the target's original depth and sort order are put back.
         if (OldPanelDepth == -1)
         {
             if (OldTarget)
-                GameObject.Destroy(OldTarget.GetComponent<UIPanel>());
+                GameObject.DestroyImmediate(OldTarget.GetComponent<UIPanel>());
         }
         else
         {
