@@ -126,9 +126,10 @@ public class UILogin : UIBase
 
     void requestLoginData()
     {
-        // Compares only the day number, so the same day in a later month does not reset daily
-        // rewards; the month check below handles month change separately.
-        if (System.DateTime.Now.Day != DataManager.GetInstance().playerData.dayOfMonth)
+        // A new day number or a new month resets the daily rewards; the month check below then
+        // saves the month.
+        if (System.DateTime.Now.Day != DataManager.GetInstance().playerData.dayOfMonth
+            || System.DateTime.Now.Month != DataManager.GetInstance().playerData.month)
         {
             DataManager.GetInstance().SaveUser("dayOfMonth", DateTime.Now.Day);
             DataManager.GetInstance().SaveUser("DailyIsReward", 0);

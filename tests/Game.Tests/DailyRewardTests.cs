@@ -102,4 +102,26 @@ public class DailyRewardTests
         }
         Assert.Equal(7, Profile.dailyRewardCount);
     }
+
+    /// <summary>
+    /// Enter on the login screen on the same day number as the last login but in another month
+    /// clears the day's calendar and month card claims.
+    /// </summary>
+    [Fact]
+    public void EnterOnTheSameDayOfAnotherMonthClearsTheDaysClaims()
+    {
+        InProcessGame.StartPlayer();
+        InProcessGame.Run("wait 1");
+        DataManager manager = DataManager.GetInstance();
+        manager.SaveUser("dayOfMonth", System.DateTime.Now.Day);
+        manager.SaveUser("month", System.DateTime.Now.AddMonths(-1).Month);
+        manager.SaveUser("DailyIsReward", 1);
+        manager.SaveUser("monthIsReward", 1);
+
+        InProcessGame.Run("tap Pic_LoginFrame/Enter");
+
+        Assert.Equal(0, Profile.DailyIsReward);
+        Assert.Equal(0, Profile.monthIsReward);
+        Assert.Equal(System.DateTime.Now.Month, Profile.month);
+    }
 }
