@@ -82,6 +82,10 @@ public class UIReward : MonoBehaviour
 
 	void ClickSure (GameObject button)
 	{
+		// A second tap before the popup is destroyed finds the reward already claimed.
+		if (GameData.GetInstance ().GetChooseGrade ().isGetGifts [RewardIndex]) {
+			return;
+		}
 		GetTaskGood (GoodId, GoodNum);
 		Finish ();
 		// The 0.5 second delay keeps the popup alive briefly after Finish runs.
