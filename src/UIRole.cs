@@ -323,12 +323,12 @@ public class UIRole : BaseMonoBehaviour
             }
 
 
-            // The level effect uses data.level from before ChooseLevelUp, so it reflects the level
-            // being left.
+            // The level effect uses the level reached, one above data.level from before
+            // ChooseLevelUp.
             LevelUp(data, delegate()
             {
                 data.baseData.ChooseLevelUp();
-                SetLevelAndStarEffect(data.level);
+                SetLevelAndStarEffect(data.level + 1);
                 Refresh();
             });
         }
@@ -535,13 +535,24 @@ public class UIRole : BaseMonoBehaviour
             SetFgButton();
         }
     }
+    // The slide under way is stopped first, so two quick taps cannot leave two slides fighting
+    // over the panel.
+    Coroutine ScrawlSlide;
     void SetFgButton()
     {
-        StartCoroutine(MoveButton(Pic_scrawl.transform, OldViewPosXX));
+        if (ScrawlSlide != null)
+        {
+            StopCoroutine(ScrawlSlide);
+        }
+        ScrawlSlide = StartCoroutine(MoveButton(Pic_scrawl.transform, OldViewPosXX));
     }
     void SetBackSecondButton()
     {
-        StartCoroutine(MoveButton(Pic_scrawl.transform, DownViewPosXX));
+        if (ScrawlSlide != null)
+        {
+            StopCoroutine(ScrawlSlide);
+        }
+        ScrawlSlide = StartCoroutine(MoveButton(Pic_scrawl.transform, DownViewPosXX));
     }
 
     public void ClickArms(GameObject go)

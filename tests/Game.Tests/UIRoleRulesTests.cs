@@ -174,4 +174,24 @@ public class UIRoleRulesTests
         Assert.Equal(0, data.GetGold());
         Assert.Equal(1000, data.GetMoney());
     }
+
+    /// <summary>
+    /// A locked car tapped and an unlocked one tapped a frame later bring the second panel back up
+    /// for the unlocked car.
+    /// </summary>
+    [Fact]
+    public void ALockedCarThenAnUnlockedOneBringTheSecondPanelUp()
+    {
+        OpenGarage(0, 0);
+        role.ClickCarbutton(role.Carbutton);
+        Frames(30);
+        Vector3 up = role.Pic_scrawl.transform.localPosition;
+
+        role.ClickCars(role.Cars.transform.GetChild(2).gameObject);
+        Frames(1);
+        role.ClickCars(role.Cars.transform.GetChild(0).gameObject);
+        Frames(30);
+
+        Assert.Equal(up, role.Pic_scrawl.transform.localPosition);
+    }
 }
