@@ -84,8 +84,8 @@ public class UIAchieve : BaseMonoBehaviour {
 		
 		if( IsFirstTask ){
 			IsFirstTask = false;
-			// The first opening builds the rows. Later openings reuse them, which assumes the task
-			// count has not changed since.
+			// The first opening builds the rows. Later openings reuse them and add any row still
+			// missing, as when the view was closed before the first build ended.
 			StartCoroutine( AddAndSetTask(Grid.transform , GameData.GetInstance().TaskData.SucceTasks ) );
 		}
 		else{
@@ -121,6 +121,11 @@ public class UIAchieve : BaseMonoBehaviour {
 	private IEnumerator SetTask( Transform father, Dictionary<int,BaseTask> datas ){
 		int index = 0;
 		foreach( var dic in datas ){
+			if( index == father.childCount ){
+				GameObject ok = AddItem( father , father.GetChild(0).gameObject ).transform.FindChild("item").GetChild(1).gameObject;
+				EventTriggerListener.Get(ok).onClick = ClickTaskOK;
+				father.GetComponent<UIGrid>().Reposition();
+			}
 			GameObject item = father.GetChild( index ++ ).gameObject;
 			GameData.GetInstance().TaskData.SetTaskItem( item.transform , dic.Value );
 			yield return null;

@@ -33,4 +33,23 @@ public class UIAchieveTests
         Assert.Equal(1, saved.TaskData.SucceTasks[13].isOver);
         Assert.Equal(10, saved.GetGold());
     }
+
+    /// <summary>
+    /// The list closed before all its rows were built shows every achievement when opened again.
+    /// </summary>
+    [Fact]
+    public void ClosedBeforeItsRowsWereBuiltTheListShowsThemAllWhenOpenedAgain()
+    {
+        string output = PlayerRun.Run(PlayerRun.NewDataFolder(), PlayerRun.Concat(PlayerRun.ToMenu, new[]
+        {
+            "tap btn_achievement", "tap UIAchieve(Clone)/pic_bg/top/close", "tap btn_achievement", "wait 1", "show grid", "quit",
+        }));
+
+        string list = PlayerRun.After(output, "show grid");
+        Assert.Contains("des label=\"拥有1辆战车\"", list);
+        Assert.Contains("des label=\"拥有2名车手\"", list);
+        Assert.Contains("des label=\"称号星星达到6颗\"", list);
+        Assert.Contains("des label=\"累计获得5000金币\"", list);
+        Assert.DoesNotContain("LogException", output);
+    }
 }
