@@ -37,6 +37,7 @@ using UnityEngine;
         // Resets to the original scale before shrinking so repeated presses do not compound.
         this.MyTran.localScale = OldScan;
             base.StopCoroutine("ChangeSmall");
+            base.StopCoroutine("ChangeBig");
             base.StartCoroutine("ChangeSmall");
         }
 

@@ -69,8 +69,8 @@ public class RotateAroundByDrag : BaseMonoBehaviour
             for (int i = 0; i < transform.childCount; i++)
             {
                 rotaObject.Add(transform.GetChild(i).transform);
-                // Each child's forward direction is saved as its rest direction.
-                OriginalRotas.Add(transform.GetChild(i).forward);
+                // Each child's local rotation (as Euler angles) is saved as its rest rotation.
+                OriginalRotas.Add(transform.GetChild(i).localEulerAngles);
             }
         }));
     }
@@ -81,8 +81,8 @@ public class RotateAroundByDrag : BaseMonoBehaviour
         {
             for (int i = 0; i < rotaObject.Count; i++)
             {
-                var after = Quaternion.LookRotation(OriginalRotas[i]);
-                // The model eases back toward its rest direction. At 30 fps this covers about 17%
+                var after = Quaternion.Euler(OriginalRotas[i]);
+                // The model eases back toward its rest rotation. At 30 fps this covers about 17%
                 // of the remaining angle each frame.
                 rotaObject[i].localRotation = Quaternion.Slerp(rotaObject[i].localRotation, after, Time.deltaTime * 5);
             }

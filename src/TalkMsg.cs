@@ -259,6 +259,15 @@ public class TalkMsg : UIBase
 			EventDelegate.Remove(this.ShadeButton.onClick, new EventDelegate.Callback(this.CompleteButton));
 			if (this.tempGo)
 			{
+				// The element's own tap handler from a button step is taken off too.
+				if (this.tempGo.GetComponent<UIButton>())
+				{
+					EventDelegate.Remove(this.tempGo.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.CompleteButton));
+				}
+				else if (this.tempGo.GetComponent<UIEventListener>())
+				{
+					this.tempGo.GetComponent<UIEventListener>().onClick -= new VoidDelegateGameObject(this.UItoggleChange);
+				}
 				string parent = string.Empty;
 				Talk talkByID = CInstance<DataManager>.GetInstance().read.GetTalkByID(this.playId);
 				// The element goes back under the parent path taken from UIimg, e.g. "A/B/Btn"
@@ -293,7 +302,7 @@ public class TalkMsg : UIBase
 				}
 				if (this.StateGo.name == "BattleFieldMainUI(Clone)")
 				{
-					UIButton[] componentsInChildren3 = this.StateGo.GetComponentsInChildren<UIButton>();
+					UIButton[] componentsInChildren3 = this.tempGo.GetComponentsInChildren<UIButton>();
 					for (int k = 0; k < componentsInChildren3.Length; k++)
 					{
 						componentsInChildren3[k].GetComponent<BoxCollider>().enabled = true;
