@@ -31,7 +31,6 @@ public class BattleSkillManager : CInstance<BattleSkillManager>
     }
 
     public int SkillNumber;
-    int CurrentTimesCount;
 
     /// <summary>
     /// Loads complete through callbacks, so the prefab fields stay null until each callback runs;
@@ -102,9 +101,6 @@ public class BattleSkillManager : CInstance<BattleSkillManager>
         if (!_hasSkill)
             return false;
         CarBase car = BattleFieldManager.GetInstance().PlayerCar;
-        // Resets the shot counter shared with the follow-bullet coroutine, so a new use restarts
-        // its count.
-        CurrentTimesCount = 0;
 
         if (CurrentSkill.Id == "Skill01")
         {
@@ -231,15 +227,17 @@ public class BattleSkillManager : CInstance<BattleSkillManager>
     }
     /// <summary>
     /// Creates one bullet per step, then waits the frequency in real time so a time-scale change
-    /// does not alter the spacing. InfluenceTimes of 0 or less creates none.
+    /// does not alter the spacing. InfluenceTimes of 0 or less creates none. Each use counts its own
+    /// shots, and the shots end once the car is gone.
     /// </summary>
     IEnumerator _FollowBulletStart(CarBase SelfCar)
     {
-        while (CurrentTimesCount < CurrentSkill.InfluenceTimes)
+        int timesCount = 0;
+        while (SelfCar != null && timesCount < CurrentSkill.InfluenceTimes)
         {
             _CreateFollowBullet(SelfCar);
             yield return new WaitForSecondsRealtime(CurrentSkill.InfluenceFrequency);
-            CurrentTimesCount += 1;
+            timesCount += 1;
         }
     }
     void _CreateFollowBullet(CarBase SelfCar)

@@ -10,16 +10,20 @@ public class BoxBombEffect : EffectBase
 
     Rigidbody[] AllBody;
     Vector3[] AllLocalPos;
+    Quaternion[] AllLocalRot;
 
     void Awake()
     {
-        // Start positions are captured once so ResetData can reassemble the box for pool reuse.
+        // Start positions and rotations are captured once so ResetData can reassemble the box for
+        // pool reuse.
         AllBody = GetComponentsInChildren<Rigidbody>();
         AllLocalPos = new Vector3[AllBody.Length];
+        AllLocalRot = new Quaternion[AllBody.Length];
 
         for (int i = 0; i < AllBody.Length; i++)
         {
             AllLocalPos[i] = AllBody[i].transform.localPosition;
+            AllLocalRot[i] = AllBody[i].transform.localRotation;
         }
     }
 
@@ -44,7 +48,9 @@ public class BoxBombEffect : EffectBase
         for (int i = 0; i < AllBody.Length; i++)
         {
             AllBody[i].velocity = Vector3.zero;
+            AllBody[i].angularVelocity = Vector3.zero;
             AllBody[i].transform.localPosition = AllLocalPos[i];
+            AllBody[i].transform.localRotation = AllLocalRot[i];
         }
     }
 

@@ -101,6 +101,7 @@ public class BulletLaser : BulletBase
         // direction given by the +3 degree rotation.
         _ColliderCenterCache.x = -_CurrentLength / 2;
         _ColliderSizeCache.x = _CurrentLength;
+        _EndPos = SelfLauncher.GetCurrentDirection() * _LinePosCache.x + SelfLauncher.GetFirePos().position;
         HitEffectObj.position = _EndPos;
 
 

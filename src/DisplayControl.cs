@@ -112,9 +112,8 @@ public class DisplayControl : MonoBehaviour {
         else if (mat.HasProperty(property2))
         {
             Color c = Color.white;
-            // Color channels run 0..1, so 255 is far above full opacity; hidden is 0.1, faint
-            // rather than invisible.
-            c.a = isDisplay ? 255 : 0.1f;
+            // Hidden is 0.1, faint rather than invisible.
+            c.a = isDisplay ? 1 : 0.1f;
             mat.SetColor(property2, c);
         }
     }

@@ -86,13 +86,16 @@ public class FollowBullet : BulletBase {
 		}
 	}
 	/// <summary>
-	/// Sets the bullet's starting rotation from the launch direction and arms the warm-up.
-	/// Vector3.Angle is unsigned, so this first rotation does not tell up from down.
+	/// Sets the bullet's starting rotation from the launch direction and arms the warm-up. As in
+	/// _UpdateRot, the sign of the angle is taken from y.
 	/// </summary>
 	public override void ResetData(Vector3 Direction, float attack, float ForcePercent, CarBase Target = null) {
 		base.ResetData (Direction, attack, ForcePercent, Target);
 
 		float angle= Vector3.Angle(Vector3.right,Direction);
+		if(Direction.y < 0) {
+			angle*=-1;
+		}
 		transform.rotation = Quaternion.Euler(new Vector3(0,0,angle));
 
 		TargetCar = Target;

@@ -75,6 +75,7 @@ public class GameItem : MonoBehaviour
 
 				}
 				_transform = transform;
+				DoAwake ();
 		}
 
 		private void Start ()
@@ -157,10 +158,9 @@ public class GameItem : MonoBehaviour
 
 		public virtual void DoBeHit ()
 		{
-				// StopCoroutine called with a new enumerator instance does not stop the flash
-				// already running. Overlapping hits can restore the colour early.
-				StopCoroutine (coBeHitAction ());
-				StartCoroutine (coBeHitAction ());
+				// Started and stopped by name, so a new hit stops the flash already running.
+				StopCoroutine ("coBeHitAction");
+				StartCoroutine ("coBeHitAction");
 		}
 
 		public virtual void DoDestory ()
@@ -244,13 +244,9 @@ public class GameItem : MonoBehaviour
 				}
 		}
 
-		/// <summary>
-		/// LateUpdate calls DoFixedUpdate, not DoLateUpdate, so DoFixedUpdate runs from both loops
-		/// and DoLateUpdate never runs.
-		/// </summary>
 		void LateUpdate ()
 		{
-				DoFixedUpdate ();
+				DoLateUpdate ();
 		}
 
 		void FixedUpdate ()

@@ -34,6 +34,7 @@ public class ItemBomb : ItemBase
         float y = Random.Range(0.3f, 0.8f);
         float force = Random.Range(bombForce.x, bombForce.y);
         Vector3 forceFinal = new Vector3(tX, y, 0) * force * (1/y);
+        car.GetRigidBody().AddForce(forceFinal, ForceMode.Impulse);
         
         // Hurt is a fraction of health, given as a negative amount to AddHp.
         car.AddHp(-Hurt, true);

@@ -29,7 +29,7 @@ public class ItemBullet : ItemBase
         bulletSpr.transform.position = curTarget;
         bulletSpr.transform.DOLocalMove(new Vector2(-116f, -242.6f), 0.4f).OnComplete(delegate()
         {
-			Destroy(bulletSpr.gameObject);
+			Destroy(bulletSpr.gameObject, .35f);
             bulletSpr.transform.DOScale(0, .35f);
             // Content is added to every weapon on the car, once the flight ends.
             var weapons = car.GetWeapons();

@@ -32,6 +32,9 @@ public class ScoreAddEffect : MonoBehaviour
         // origin while shrinking and fading.
         transform.localPosition = new Vector3(200, -175, 0);
         transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);
+        // A fade left running from the last use is stopped, and the label shown again.
+        AlphaTween.enabled = false;
+        AlphaTween.ResetToBeginning();
         SelfTweener = transform.DOScale(new Vector3(4f, 4f, 4), Duration01);
         SelfTweener.OnComplete(_CallBack01);
     }

@@ -127,7 +127,7 @@ public class WeaponBase : MonoBehaviour {
 	public void ChangeToDraw(bool state,int direction= 1)
 	{
 		_ChangeDirection(direction);
-		if (IsFire == state)
+		if (enableDrawPath == state)
 		{
 			return;
 		}
@@ -359,7 +359,8 @@ public class WeaponBase : MonoBehaviour {
 		}
 		
 		BulletBase bullet = TempBullet.GetComponent<BulletBase>();
-		Vector3 dir = _AngleToVector(bullet.FireRadian) * FireDirection;
+		// A fire angle set in the config, as SetConfigAndPlay sets it, replaces the bullet's own.
+		Vector3 dir = _AngleToVector(Config.FireRadian != Vector3.zero ? Config.FireRadian : bullet.FireRadian) * FireDirection;
         // A non-zero LimitDir, such as a tap direction, replaces the configured fire angle.
         if (LimitDir != Vector3.zero)
         {

@@ -32,7 +32,11 @@ public class WeaponCreate : MonoBehaviour {
 		WeaponBase[] weaponBases = gameObject.GetComponentsInChildren<WeaponBase>();
 		for(int i = 0; i < weaponBases.Length; ++i)
 		{
-			WeaponList.Add(weaponBases[i]);
+			// Weapons that AddWeapon put in before Start are listed already.
+			if(!WeaponList.Contains(weaponBases[i]))
+			{
+				WeaponList.Add(weaponBases[i]);
+			}
 		}
 	}
 

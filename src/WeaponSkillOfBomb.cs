@@ -24,6 +24,7 @@ public class WeaponSkillOfBomb : WeaponSkill {
     {
         IsFire = state;
         if(state) {
+            CancelInvoke("_NextBomb");
             currentBombIndex = -1;
             _NextBomb();
         }
