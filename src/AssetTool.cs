@@ -125,7 +125,11 @@ public class AssetTool : BaseMonoBehaviour
     public void BeginLoad()
     {
         Sum = 6;
-        AssetDatas.Clear();
+        // A load in progress still needs the assets it has loaded, so they are kept for its finish.
+        if (!IsLoading)
+        {
+            AssetDatas.Clear();
+        }
         // Returning on an empty queue keeps the division below from dividing by zero.
         if (NeedDownLoadFiles.Count == 0)
         {
@@ -148,9 +152,9 @@ public class AssetTool : BaseMonoBehaviour
 
     private IEnumerator LoadIE(string path, GameTools.Finish<UnityEngine.Object> finish)
     {
-        Go = Resources.LoadAsync(path);
-        yield return Go;
-        finish(Go.asset);
+        ResourceRequest go = Resources.LoadAsync(path);
+        yield return go;
+        finish(go.asset);
     }
 
     private IEnumerator LoadUpDate(ResourceRequest go, GameTools.Finish<UnityEngine.Object> finish)
@@ -235,7 +239,7 @@ public class AssetTool : BaseMonoBehaviour
         Vector3 oldPos = target.transform.localPosition;
         MoveToward(target, endPos, speed, new GameTools.Finish(delegate
         {
-            MoveToward(target, oldPos, speed, null);
+            MoveToward(target, oldPos, speed, finish);
         }));
     }
 
@@ -345,27 +349,27 @@ public class AssetTool : BaseMonoBehaviour
             case -1:
                 return true;
             case 0://x轴，由大流向小
-                if (data.target.localPosition.x < data.endPos.x)
+                if (data.target.localPosition.x <= data.endPos.x)
                     return true;
                 return false;
             case 1://x轴，由小流向大
-                if (data.target.localPosition.x > data.endPos.x)
+                if (data.target.localPosition.x >= data.endPos.x)
                     return true;
                 return false;
             case 2://y轴，由大流向小
-                if (data.target.localPosition.y < data.endPos.y)
+                if (data.target.localPosition.y <= data.endPos.y)
                     return true;
                 return false;
             case 3://y轴，由小流向大
-                if (data.target.localPosition.y > data.endPos.y)
+                if (data.target.localPosition.y >= data.endPos.y)
                     return true;
                 return false;
             case 4://z轴，由大流向小
-                if (data.target.localPosition.z < data.endPos.z)
+                if (data.target.localPosition.z <= data.endPos.z)
                     return true;
                 return false;
             case 5://z轴，由小流向大
-                if (data.target.localPosition.z > data.endPos.z)
+                if (data.target.localPosition.z >= data.endPos.z)
                     return true;
                 return false;
             default:
