@@ -26,6 +26,7 @@ public class AutoRoation : MonoBehaviour {
         // Calls are ignored while isComplete is false.
         if (!isComplete)
             return;
+        isComplete = false;
         _Current = state;
 
         switch(state)
@@ -69,7 +70,7 @@ public class AutoRoation : MonoBehaviour {
     }
 
     /// <summary>
-    /// Resets rotation and finishes the tween without firing its complete callback, so a stop
+    /// Resets rotation and kills the tween without firing its complete callback, so a stop
     /// during the first step skips the second.
     /// </summary>
     public void Stop()
@@ -78,7 +79,7 @@ public class AutoRoation : MonoBehaviour {
         isComplete = true;
         if(SelfTweener != null)
         {
-            SelfTweener.Complete(false);
+            SelfTweener.Kill();
         }
       
     }
