@@ -54,12 +54,11 @@ public class MyFrameAnimation : MonoBehaviour
         {
             _Init();
         }
-        // isPlaying is never set to true here, so this check never blocks a replay once
-        // initialised.
         if (isPlaying || NameList.Count == 0)
         {
             return;
         }
+        isPlaying = true;
         OnCompleteFunc = Tempdelegate;
         gameObject.SetActive(true);
         CurrentFrame = 0;
