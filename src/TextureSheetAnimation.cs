@@ -26,10 +26,11 @@ public class TextureSheetAnimation : MonoBehaviour
     void Awake()
     {
         renderer = GetComponent<Renderer>();
-        // Destroy takes effect at end of frame, so the lines below still run; with no renderer
-        // SetTiling would throw.
+        // Destroy takes effect at end of frame, so return at once; with no renderer SetTiling
+        // would throw.
         if (renderer == null) {
             Destroy(this);
+            return;
         }
         all = TilesX * TilesY;
         if (all == 0) {
@@ -70,9 +71,8 @@ public class TextureSheetAnimation : MonoBehaviour
                 if (!reverse)
                 {
                     AddNowCount(1);
-                    // Once stops on the last frame; the clamped value is not drawn again, so the
-                    // previous frame stays shown.
-                    if (nowcount > all - 1)
+                    // Once holds the count on the last frame, which stays shown.
+                    if (nowcount >= all)
                     {
                         nowcount = all - 1;
                     }
@@ -97,7 +97,7 @@ public class TextureSheetAnimation : MonoBehaviour
                 if (!reverse)
                 {
                     AddNowCount(1);
-                    if (nowcount > all - 1)
+                    if (nowcount >= all)
                     {
                         nowcount = 0;
                     }
@@ -117,7 +117,7 @@ public class TextureSheetAnimation : MonoBehaviour
                 {
                     AddNowCount(1);
 
-                    if (nowcount > all - 1)
+                    if (nowcount >= all)
                     {
                         // Ping-pong turns around on the frame next to the end so the end frame is
                         // not shown twice. With only one frame this gives -1.
