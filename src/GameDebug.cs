@@ -47,16 +47,20 @@ public class GameDebug : MonoBehaviour
     }
     void OnEnable()
     {
-        if (instace != null)
+        if (instace != null && instace != this)
         {
             Destroy(gameObject);
+            return;
         }
         Application.RegisterLogCallback(HandleLog);
         DontDestroyOnLoad(gameObject);       
     }
     void OnDisable()
     {
-        Application.RegisterLogCallback(null);
+        if (instace == null || instace == this)
+        {
+            Application.RegisterLogCallback(null);
+        }
     }
     void HandleLog(string logString, string stackTrace, LogType type)
     {
@@ -76,7 +80,7 @@ public class GameDebug : MonoBehaviour
     {
         try
         {
-            Color col = Color.Lerp(Color.red, Color.green, mLastFps / 30);
+            Color col = Color.Lerp(Color.red, Color.green, mLastFps / 30f);
             GUI.color = col;
             if (!Showing && GUILayout.Button("显示fps:" + mLastFps))
             {
