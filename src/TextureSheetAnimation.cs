@@ -26,10 +26,11 @@ public class TextureSheetAnimation : MonoBehaviour
     void Awake()
     {
         renderer = GetComponent<Renderer>();
-        // Destroy takes effect at end of frame, so return at once; with no renderer SetTiling
-        // would throw.
+        // Destroy takes effect at end of frame, so disable and return at once; with no renderer
+        // SetTiling, OnEnable and Update would throw.
         if (renderer == null) {
             Destroy(this);
+            enabled = false;
             return;
         }
         all = TilesX * TilesY;
