@@ -9,13 +9,13 @@ public class UICard : MonoBehaviour {
 	/// <summary>
 	/// Counts cards opened or flipping; a click is refused once it reaches 2.
 	/// </summary>
-	public int openSum = 12;
+	public int openSum = 0;
 	private bool IsMoveing = true;
 	/// <summary>
 	/// Counts cards whose flip has finished face up; reaching 0 while closing ends the opening
 	/// preview.
 	/// </summary>
-	public int endOpenSum = 12;
+	public int endOpenSum = 0;
 	public int Score;
 	private Transform[] Cards = new Transform[12];
 	private Transform Grid;
