@@ -302,9 +302,7 @@ public class BattleFieldManager : CInstance<BattleFieldManager>
         AssetTool.Instance.Load(battleConfig.BackgroundMusicPath, (UnityEngine.Object go) =>{
 			BackGroundMusicPrefab = go as AudioClip; 
 		});
-        // Loads from the music path and casts to GameObject, so WeatherPrefab ends up null when
-        // the asset is an AudioClip.
-        AssetTool.Instance.Load(battleConfig.BackgroundMusicPath, (UnityEngine.Object go) =>{
+        AssetTool.Instance.Load(battleConfig.WeatherEffectPath, (UnityEngine.Object go) =>{
 			WeatherPrefab = go as GameObject; 
 		});
 	}

@@ -335,9 +335,9 @@ public class CarBase : MonoBehaviour
         if (GetCarControlType() == DefineEnum.CarControlType.Player)
         {
             BattleFieldManager.GetInstance().MainUI.RefreshHp(GetHPPercent());
-            // The repeating low-HP warning plays only when IsOver() is true and HP is below 30%.
-            // Every other call stops it.
-            if (BattleFieldManager.GetInstance().IsOver() && GetHPPercent() < 0.3f)
+            // The repeating low-HP warning plays only while the game is not over and HP is below
+            // 30%. Every other call stops it.
+            if (!BattleFieldManager.GetInstance().IsOver() && GetHPPercent() < 0.3f)
             {
                 BattleFieldManager.GetInstance().MainUI.GetWarningCtrl().RepeatWarning();
             }
@@ -550,7 +550,10 @@ public class CarBase : MonoBehaviour
 
     public void DestroyForce()
     {
-        _DragonCtr.DestroyForce();
+        if (_DragonCtr != null)
+        {
+            _DragonCtr.DestroyForce();
+        }
         Destroy(gameObject);
     }
 

@@ -78,12 +78,12 @@ public class CarBoss : CarBase
 
 	public float GetBossMaxHp()
 	{
-		// This multiplies the serialized MaxHp in place, so each call compounds it. With loop
-		// count 2, a base of 10000 becomes 40000 on the first call and 160000 on the second.
+		// The serialized MaxHp stays the base, so every call gives the same value. With loop
+		// count 2, a base of 10000 gives 40000.
 		if (BattleFieldManager.GetInstance().GetGameMode() == GameMode.ENDLESS_MODE && BattleFieldManager.GetInstance().BossLoopCount() != 0)
 		{
 			//自身最大血量 = 原始最大血量 * (当前难度等级(0为初始, 1为15圈 2为30圈 3为45圈) * 2)
-			MaxHp *= BattleFieldManager.GetInstance().BossLoopCount() * 2;
+			return MaxHp * BattleFieldManager.GetInstance().BossLoopCount() * 2;
 		}
 		return MaxHp;
 	}

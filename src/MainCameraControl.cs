@@ -38,6 +38,7 @@ public class MainCameraControl : MonoBehaviour {
     private float BackingDistance;  //小车离开屏幕的距离
     private float BackingPositionX;   //当前相机背面的坐标位置
     Tweener _currentTweener = null;                  //通用动画
+    Tweener _fieldTweener = null;                    //焦距动画
 
     bool LevelEnd = false;
     bool LockPositionY = false; //相机不能上下移动 
@@ -116,15 +117,16 @@ public class MainCameraControl : MonoBehaviour {
     float TmpUniforMotioinSpeed;
 
     /// <summary>
-    /// Following runs either here or in LateUpdate, chosen by FollowByLateUpdate, never both.
+    /// Following runs either here or in LateUpdate, chosen by FollowByLateUpdate, never both. The
+    /// backing limit is applied after the follow step, so the follow cannot undo it.
     /// </summary>
     public void FixedUpdate() {
         if (!_isBegin) return;
 
         if (FollowByLateUpdate) return;
         if (!LevelEnd) {
-            _BackingDistanceUpdate();
             FollowWithPlayerSmooth();
+            _BackingDistanceUpdate();
         }
     }
 
@@ -133,8 +135,8 @@ public class MainCameraControl : MonoBehaviour {
 
         if (!FollowByLateUpdate) return;
         if (!LevelEnd) {
-            _BackingDistanceUpdate();
             FollowWithPlayerSmooth();
+            _BackingDistanceUpdate();
         }
     }
 
@@ -189,16 +191,18 @@ public class MainCameraControl : MonoBehaviour {
     void StadiaChange(DefineEnum.MainCameraLookState state) {
         // Repeating the current state does nothing, so a tween starts only on a change.
         if (state == CurrentStadiaState) return;
+        // The running field tween is killed, so only one drives CurrentField.
+        if (_fieldTweener != null) _fieldTweener.Kill();
         switch (state) {
             case DefineEnum.MainCameraLookState.Normal:
                 // FieldInterval uses x for Near, y for Normal and z for Faraway.
-                DOTween.To(() => CurrentField, x => CurrentField = x, _fieldOfViewAttr.FieldInterval.y, _fieldOfViewAttr.duration);
+                _fieldTweener = DOTween.To(() => CurrentField, x => CurrentField = x, _fieldOfViewAttr.FieldInterval.y, _fieldOfViewAttr.duration);
                 break;
             case DefineEnum.MainCameraLookState.Near:
-                DOTween.To(() => CurrentField, x => CurrentField = x, _fieldOfViewAttr.FieldInterval.x, _fieldOfViewAttr.duration);
+                _fieldTweener = DOTween.To(() => CurrentField, x => CurrentField = x, _fieldOfViewAttr.FieldInterval.x, _fieldOfViewAttr.duration);
                 break;
             case DefineEnum.MainCameraLookState.Faraway:
-                DOTween.To(() => CurrentField, x => CurrentField = x, _fieldOfViewAttr.FieldInterval.z, _fieldOfViewAttr.duration);
+                _fieldTweener = DOTween.To(() => CurrentField, x => CurrentField = x, _fieldOfViewAttr.FieldInterval.z, _fieldOfViewAttr.duration);
                 break;
         }
         CurrentStadiaState = state;

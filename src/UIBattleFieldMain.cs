@@ -511,7 +511,7 @@ public class UIBattleFieldMain : UIBattleBase
     {
         UILabel task = TopUI.transform.Find("BoxBackGround/Lab_goal").GetComponent<UILabel>();
         task.gameObject.SetActive(true);
-        task.color = new Color(0f, 97f, 255f, 255f);
+        task.color = new Color(0f, 97f / 255f, 1f, 1f);
         task.transform.DOLocalMoveX(-48, 0.5f).From().SetEase(Ease.OutCirc);
 
         UILabel goalName = TopUI.transform.Find("BoxBackGround/Lab_NameGo/Lab_name").GetComponent<UILabel>();
@@ -532,7 +532,7 @@ public class UIBattleFieldMain : UIBattleBase
             goalName.gameObject.SetActive(false);
         }
         goalName.text = name;
-        goalName.color = new Color(0f, 97f, 255f, 255f);
+        goalName.color = new Color(0f, 97f / 255f, 1f, 1f);
         goalName.transform.DOLocalMoveX(1078, 0.4f).SetEase(Ease.OutCirc).From();
     }
 
@@ -1147,7 +1147,7 @@ public class UIBattleFieldMain : UIBattleBase
         _nextBossDistance = StartOnDistance + BossDistanceInterval;
         BossRuning = false;
         UILabel goalName = TopUI.transform.Find("BoxBackGround/Lab_NameGo/Lab_name").GetComponent<UILabel>();
-        goalName.color = new Color(0f, 97f, 255f, 255f);
+        goalName.color = new Color(0f, 97f / 255f, 1f, 1f);
         goalName.text = "任务完成";
         goalName.transform.DOLocalMoveX(1078, 0.4f).SetEase(Ease.OutCirc).From();
         // The next boss prefab, the name reset and the new TaskTip all wait for the fade's
@@ -1162,10 +1162,9 @@ public class UIBattleFieldMain : UIBattleBase
     }
 
     /// <summary>
-    /// The numerator is relative to StartOnDistance, but it is divided by _nextBossDistance, which
-    /// is absolute. For example, with a start of 1000, an interval of 500 and a distance of 1250,
-    /// the result is 250 / 1500 ≈ 0.17 and not 0.5. The result never drops below 0.1 /
-    /// _nextBossDistance.
+    /// The distance since StartOnDistance over the interval to the next boss, as RefreshDistance
+    /// counts it. For example, with a start of 1000, an interval of 500 and a distance of 1250,
+    /// the result is 250 / 500 = 0.5. The result never drops below 0.1 / BossDistanceInterval.
     /// </summary>
     public float GetBossComingPercent()
     {
@@ -1174,7 +1173,7 @@ public class UIBattleFieldMain : UIBattleBase
         {
             tDistance = 0.1f;
         }
-        return tDistance / _nextBossDistance;
+        return tDistance / BossDistanceInterval;
     }
 
     public int getDistance()

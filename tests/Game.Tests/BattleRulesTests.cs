@@ -7,7 +7,8 @@ using Xunit;
 /// The rules the battle rests on, in a battle started in this process from the menu as the level
 /// map starts one: the goal checks of
 /// BattleCompleteConditions, the reward coGameOver pays, RobotCreate's choice of robot by range,
-/// and the robots' and the boss's fire.
+/// the robots' and the boss's fire, the map's weather, the boss's HP by loop, the camera's backing
+/// limit and the low-HP warning.
 /// </summary>
 public class BattleRulesTests
 {
@@ -153,5 +154,77 @@ public class BattleRulesTests
         InProcessGame.Run("wait 12");
 
         Assert.True(battle.PlayerCar.CurrentHpValue < hp);
+    }
+
+    /// <summary>
+    /// The level's weather comes from the map's weather path and is placed on the weather layer.
+    /// </summary>
+    [Fact]
+    public void TheMapsWeatherIsCreatedOnTheWeatherLayer()
+    {
+        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        Transform layer = GameObject.Find("GameScene/Main Camera/WeatherLayer").transform;
+
+        Assert.Equal(1, layer.childCount);
+        Assert.Equal(battle.battleConfig.WeatherEffectPath + "(Clone)", layer.GetChild(0).name);
+    }
+
+    /// <summary>
+    /// In an endless run past the first loop of bosses, the boss's max HP is the base times twice
+    /// the loop count, however often it is asked for.
+    /// </summary>
+    [Fact]
+    public void BossMaxHpOfALaterLoopStaysTheSameWhenAskedAgain()
+    {
+        BattleFieldManager battle = StartBattle(101, GameMode.ENDLESS_MODE);
+        battle.MapBossIndex = battle.MapBossList.Count;
+        CarBoss boss = UnityEngine.Object.Instantiate(battle.GetBossPrefab()).GetComponent<CarBoss>();
+        float baseHp = boss.MaxHp;
+
+        Assert.Equal(baseHp * 2, boss.GetBossMaxHp());
+        Assert.Equal(baseHp * 2, boss.GetBossMaxHp());
+    }
+
+    /// <summary>
+    /// A player car put back far behind its furthest point leaves the camera no further back than
+    /// its backing limit.
+    /// </summary>
+    [Fact]
+    public void CameraStopsAtItsBackingLimitWhenTheCarGoesBack()
+    {
+        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        Transform car = battle.PlayerCar.transform;
+        Transform camera = battle.MainCamera.transform;
+        car.position = new Vector3(car.position.x + 100, car.position.y, car.position.z);
+        InProcessGame.Run("wait 0.1");
+        float furthest = camera.position.x;
+
+        car.position = new Vector3(car.position.x - 100, car.position.y, car.position.z);
+        InProcessGame.Run("wait 0.1");
+
+        Assert.True(camera.position.x >= furthest - (battle.PlayerCar.GetConfig().BackingDistance - 3.5f) - 0.01f,
+            camera.position.x + " behind " + furthest);
+    }
+
+    /// <summary>
+    /// Damage that leaves the player's car below 30% HP during play keeps the low-HP warning
+    /// blinking after the one-second hit warning is over.
+    /// </summary>
+    [Fact]
+    public void PlayerCarBelowThirtyPercentHpKeepsTheWarningBlinking()
+    {
+        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        GameObject around = battle.MainUI.GetWarningCtrl().transform.Find("Pic_WarningAround").gameObject;
+        battle.PlayerCar.AddHp(-0.8f, true);
+        InProcessGame.Run("wait 1.5");
+
+        bool shown = false;
+        for (int i = 0; i < 10; i++)
+        {
+            InProcessGame.Run("wait 0.1");
+            shown |= around.activeSelf;
+        }
+        Assert.False(battle.IsOver());
+        Assert.True(shown);
     }
 }
