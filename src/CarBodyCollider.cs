@@ -88,6 +88,11 @@ public class CarBodyCollider : MonoBehaviour {
 
     void OnCollisionExit(Collision collision)
     {
+        // Only leaving the terrain ends the overturn contact; leaving a car or a prop does not.
+        if (!ColliderWithTerrain(collision.gameObject))
+        {
+            return;
+        }
         IsCollisioning = false;
         CollisionCountTime = 0;
         SelfCar.GetMoveControl().isTurnOver = false;

@@ -114,8 +114,8 @@ public class CarBodyControl : MonoBehaviour {
     /// </summary>
     public void Init()
     {
-        // Init restores index 0 without swapping the sprite, so the body is assumed to already
-        // show the state-0 look.
+        // Init brings a damaged body back to the state-0 look and puts its broken effect away.
+        SetState(1f);
         CurrentStateIndex = 0;
         CurrentBrokenEffect = null;
     }

@@ -160,8 +160,8 @@ public class CarPowerCtr
 		}
 		else
 		{
-			// If there is no DragonModuleCtr, isShapeshifting is never set, so the move type and
-			// invincibility stay changed with no drain to end them.
+			// The drain that ends the transformation runs with or without a DragonModuleCtr.
+			isShapeshifting = true;
 			_OpenDargonShifting(true);
 		}
 	}
@@ -194,20 +194,19 @@ public class CarPowerCtr
 		}
 		if (b) {
 			_DragonCtr.shapeshifting ();
-			isShapeshifting = true;
 		}
 		else
 			_DragonCtr.Stop();
 	}
 	private void _SuperShapeshifting()
 	{
-		// Likewise, with no dragon module there is no timer, so nothing ends the super state.
+		// Likewise, the timer that ends the super state runs with or without a dragon module.
+		isSuperShapeshifting = true;
+		_superShapeshiftingTimeCount = _selfCar.GetConfig().shapeshiftingDuration;
 		if (_DragonCtr == null)
 		{
 			return;
 		}
-		isSuperShapeshifting = true;
-		_superShapeshiftingTimeCount = _selfCar.GetConfig().shapeshiftingDuration;
 		_DragonCtr.superShapeshifting();
 	}
 	
@@ -218,7 +217,10 @@ public class CarPowerCtr
 		_selfCar.ChangeMoveType(true);
 		_selfCar.SetInvincible(false);
 		BattleFieldManager.GetInstance().MainUI.changeOperationState(true);
-		_DragonCtr.superStop();
+		if (_DragonCtr != null)
+		{
+			_DragonCtr.superStop();
+		}
 		_selfCar.GetMoveControl ().AddForceByFinal ();
 	}
 

@@ -21,14 +21,8 @@ public class CollideWithOther : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        // A mask is turned into one layer number by dividing by 32, not by a bit lookup. For
-        // example a mask of 256 (layer 8) gives 8. The name round trip then yields -1 if that
-        // layer has no name.
-        int layernum = (int)CollideWithLayer / 32;
-        string tempName = LayerMask.LayerToName(layernum);
-        int layer = LayerMask.NameToLayer(tempName);
-
-        if (other.gameObject.layer == layer)
+        // The mask holds one bit per layer: a mask of 512 (layer 9) fires for objects on layer 9.
+        if (((int)CollideWithLayer & (1 << other.gameObject.layer)) != 0)
         {
             if (ListenerCallBack != null)
             {

@@ -247,13 +247,13 @@ public class MoveControl : MonoBehaviour {
 
 	public void Accelerator(){
 
-		// Repeat calls while active do nothing, and the accelerator turns off the nitro flag.
+		// Repeat calls while active do nothing, and the accelerator stops a running nitro.
 		if (!_GetCar ().isAlive () || isSpeedUpByAccelerator) {
 			return;
 		}
 
 		isSpeedUpByAccelerator = true;
-		isSpeedUpByNitrogen = false;
+		NitrogenStop ();
 		List<WheelMoveControl> temp = GetWheels();
 
 		for(int i = 0 ; i < temp.Count; i++){

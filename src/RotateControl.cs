@@ -120,15 +120,16 @@ public class RotateControl : MonoBehaviour {
 		if (!_GetCar ().IsResting) {
 			float Angle = transform.localEulerAngles.x;
 
-			// Euler X reads 0 to 360, so the branches for negative angles are never reached; other
-			// tilts step one degree a frame toward level, and 75 to 90 snaps to 70.
+			// Euler X reads 0 to 360, so the branches for negative angles are never reached; tilts
+			// within 15 degrees of level are left alone, 15 to 75 and 180 to 345 step one degree a
+			// frame toward level, and 75 to 90 snaps to 70.
 			if (Angle < 345 && Angle > 180) {
 				Angle++;
 			} else if (Angle < 75 && Angle > 15) {
 				Angle--;
 			} else if(Angle >= 75 && Angle <= 90){
 				Angle = 70;
-			}else if(Angle >= -75 && Angle < 30){
+			}else if(Angle >= -75 && Angle < -15){
 				Angle++;
 			}else if(Angle <= -75){
 				Angle = -70;

@@ -28,9 +28,9 @@ public class SmoothFollowerObj {
     }
 
 	public Vector3 Update(Vector3 targetPositionNew,float deltaTime){
-		// Target speed is estimated from the last two targets; a deltaTime of zero divides by zero
-		// here.
-		Vector3 TargetVelocity = (targetPositionNew - targetPosition) / deltaTime;
+		// Target speed is estimated from the last two targets; a deltaTime of zero, as while
+		// paused, gives no speed rather than dividing by zero.
+		Vector3 TargetVelocity = deltaTime != 0 ? (targetPositionNew - targetPosition) / deltaTime : Vector3.zero;
 		targetPosition = targetPositionNew;
 
 		// Blend weight clamps to 1, so once deltaTime reaches smoothingTime the old velocity is

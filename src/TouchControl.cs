@@ -55,7 +55,7 @@ public class TouchControl : MonoBehaviour
             RaycastHit hit;
             bool isCol = Physics.Raycast(ray, out hit, 1000, TouchLayerMask);
 
-            if (isCol)
+            if (isCol && isTouchDown)
             {
                 OarDistanceCount = hit.point.x - TouchDownPos.x;
                 _ChangeRot_ByRoll();
@@ -64,14 +64,11 @@ public class TouchControl : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(0))
         {
-            // The drag distance is checked, but releasing only resets the state.
+            // The drag distance is checked, but releasing only resets the state, with or without
+            // a player car.
             if (Mathf.Abs(OarDistanceCount) > 0.4f)
             {
                 CarBase car = CInstance<BattleFieldManager>.GetInstance().PlayerCar;
-                if (car == null)
-                {
-                    return;
-                }
             }
             OarDistanceCount = 0;
             isTouchDown = false;
@@ -83,11 +80,14 @@ public class TouchControl : MonoBehaviour
     {
         TouchDuration += Time.deltaTime;
         // The player car rolls forward only after the drag has been held for more than 0.35
-        // seconds of hit frames. PlayerCar is not null-checked here.
+        // seconds of hit frames, and only while there is a player car.
         if (TouchDuration > 0.35f)
         {
             CarBase car = CInstance<BattleFieldManager>.GetInstance().PlayerCar;
-            car.GetRotateControl().RollUpdate(DefineEnum.RotateDirection.Front);
+            if (car != null)
+            {
+                car.GetRotateControl().RollUpdate(DefineEnum.RotateDirection.Front);
+            }
         }
     }
 }
