@@ -12,21 +12,6 @@ using Xunit;
 /// </summary>
 public class BattleRulesTests
 {
-    /// <summary>
-    /// The game started in this process on a new profile, to the menu with the tutorial skipped,
-    /// then the battle as the level map starts it; returns once the countdown is over.
-    /// </summary>
-    private static BattleFieldManager StartBattle(int sceneId, GameMode mode)
-    {
-        InProcessGame.StartPlayer();
-        InProcessGame.Run(PlayerRun.ToMenu);
-        DataManager.GetInstance().SceneID = sceneId;
-        DataManager.GetInstance().mode = mode;
-        GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
-        InProcessGame.Run("wait 14");
-        return BattleFieldManager.GetInstance();
-    }
-
     private static GameObject Find(string path)
     {
         return GameObject.Find("UI_Root/Anchor/" + path);
@@ -35,7 +20,7 @@ public class BattleRulesTests
     [Fact]
     public void EveryGoalMetAtTheFinishLightsEveryStar()
     {
-        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         Assert.False(battle.CompleteCondition.isEndlessMap);
         Assert.False(battle.CompleteCondition.HasTimeLimit());
 
@@ -54,7 +39,7 @@ public class BattleRulesTests
     [Fact]
     public void TimeLimitEndsTheLevelOnlyOncePassed()
     {
-        BattleFieldManager battle = StartBattle(203, GameMode.CHALLENGE_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(203, GameMode.CHALLENGE_MODE);
         Assert.True(battle.CompleteCondition.HasTimeLimit());
         Assert.Equal(120f, battle.CompleteCondition.GetLimitTime());
 
@@ -71,7 +56,7 @@ public class BattleRulesTests
     [Fact]
     public void EndlessRunPaysItsRewardOnceFromTheScore()
     {
-        BattleFieldManager battle = StartBattle(101, GameMode.ENDLESS_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(101, GameMode.ENDLESS_MODE);
         Assert.True(battle.CompleteCondition.isEndlessMap);
         int money = GameData.GetInstance().GetMoney();
 
@@ -91,7 +76,7 @@ public class BattleRulesTests
     [Fact]
     public void LostLevelPaysNoReward()
     {
-        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         int money = GameData.GetInstance().GetMoney();
 
         battle.PlayerCar.AddScore(800);
@@ -116,7 +101,7 @@ public class BattleRulesTests
         maps[202] = config;
         try
         {
-            BattleFieldManager battle = StartBattle(202, GameMode.CHALLENGE_MODE);
+            BattleFieldManager battle = InProcessGame.StartBattle(202, GameMode.CHALLENGE_MODE);
             Transform car = battle.PlayerCar.transform;
             car.position = new Vector3(450, car.position.y, car.position.z);
             InProcessGame.Run("wait 0.5");
@@ -133,7 +118,7 @@ public class BattleRulesTests
     [Fact]
     public void ARobotBroughtUpBehindTheParkedCarFires()
     {
-        StartBattle(201, GameMode.CHALLENGE_MODE);
+        InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         bool fired = false;
         for (int i = 0; i < 60 && !fired; i++)
         {
@@ -147,7 +132,7 @@ public class BattleRulesTests
     [Fact]
     public void TheBossFiresBackAtThePlayersCarAndLowersItsHp()
     {
-        BattleFieldManager battle = StartBattle(101, GameMode.ENDLESS_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(101, GameMode.ENDLESS_MODE);
         battle.PlayerCtr.Nitrogen();
         float hp = battle.PlayerCar.CurrentHpValue;
         battle.RobotControl.CreateBoss();
@@ -162,7 +147,7 @@ public class BattleRulesTests
     [Fact]
     public void TheMapsWeatherIsCreatedOnTheWeatherLayer()
     {
-        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         Transform layer = GameObject.Find("GameScene/Main Camera/WeatherLayer").transform;
 
         Assert.Equal(1, layer.childCount);
@@ -176,7 +161,7 @@ public class BattleRulesTests
     [Fact]
     public void BossMaxHpOfALaterLoopStaysTheSameWhenAskedAgain()
     {
-        BattleFieldManager battle = StartBattle(101, GameMode.ENDLESS_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(101, GameMode.ENDLESS_MODE);
         battle.MapBossIndex = battle.MapBossList.Count;
         CarBoss boss = UnityEngine.Object.Instantiate(battle.GetBossPrefab()).GetComponent<CarBoss>();
         float baseHp = boss.MaxHp;
@@ -192,7 +177,7 @@ public class BattleRulesTests
     [Fact]
     public void CameraStopsAtItsBackingLimitWhenTheCarGoesBack()
     {
-        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         Transform car = battle.PlayerCar.transform;
         Transform camera = battle.MainCamera.transform;
         car.position = new Vector3(car.position.x + 100, car.position.y, car.position.z);
@@ -213,7 +198,7 @@ public class BattleRulesTests
     [Fact]
     public void PlayerCarBelowThirtyPercentHpKeepsTheWarningBlinking()
     {
-        BattleFieldManager battle = StartBattle(201, GameMode.CHALLENGE_MODE);
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         GameObject around = battle.MainUI.GetWarningCtrl().transform.Find("Pic_WarningAround").gameObject;
         battle.PlayerCar.AddHp(-0.8f, true);
         InProcessGame.Run("wait 1.5");

@@ -11,21 +11,6 @@ using Xunit;
 /// </summary>
 public class CarRulesTests
 {
-    /// <summary>
-    /// The game started in this process on a new profile, to the menu with the tutorial skipped,
-    /// then the first level as the level map starts it; returns once the countdown is over.
-    /// </summary>
-    private static BattleFieldManager StartBattle()
-    {
-        InProcessGame.StartPlayer();
-        InProcessGame.Run(PlayerRun.ToMenu);
-        DataManager.GetInstance().SceneID = 201;
-        DataManager.GetInstance().mode = GameMode.CHALLENGE_MODE;
-        GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
-        InProcessGame.Run("wait 14");
-        return BattleFieldManager.GetInstance();
-    }
-
     /// <summary>The first robot on the track, waiting for one to come if there is none yet.</summary>
     private static CarBase FirstRobot(BattleFieldManager battle)
     {
@@ -78,7 +63,7 @@ public class CarRulesTests
     [Fact]
     public void TransformationWithoutADragonModuleEndsWhenItsTimeIsUp()
     {
-        BattleFieldManager battle = StartBattle();
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         CarBase car = battle.PlayerCar;
         Object.Destroy(car.GetComponentInChildren<DragonModuleCtr>());
         InProcessGame.Run("wait 0.1");
@@ -99,7 +84,7 @@ public class CarRulesTests
     [Fact]
     public void AcceleratorDuringNitroEndsTheNitro()
     {
-        BattleFieldManager battle = StartBattle();
+        BattleFieldManager battle = InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         MoveControl move = battle.PlayerCar.GetMoveControl();
 
         move.Nitrogen();
@@ -117,7 +102,7 @@ public class CarRulesTests
     [Fact]
     public void RobotDrivingLevelStaysLevel()
     {
-        CarBase robot = FirstRobot(StartBattle());
+        CarBase robot = FirstRobot(InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE));
         robot.transform.localEulerAngles = Vector3.zero;
         InProcessGame.Run("wait 1");
 
@@ -132,7 +117,7 @@ public class CarRulesTests
     [Fact]
     public void LeavingAnotherCarKeepsTheTerrainContact()
     {
-        CarBase robot = FirstRobot(StartBattle());
+        CarBase robot = FirstRobot(InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE));
         GameObject terrain = new GameObject("Ground");
         terrain.layer = LayerMask.NameToLayer(DefineLayerName.TerrainLayerName);
         Collision onTerrain = CollisionWith(terrain.AddComponent<BoxCollider>());
@@ -152,7 +137,7 @@ public class CarRulesTests
     [Fact]
     public void DestroyForceRemovesACarWithoutARole()
     {
-        CarBase robot = FirstRobot(StartBattle());
+        CarBase robot = FirstRobot(InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE));
 
         robot.DestroyForce();
         InProcessGame.Run("wait 0.1");

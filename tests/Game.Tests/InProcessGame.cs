@@ -67,6 +67,21 @@ public static class InProcessGame
     }
 
     /// <summary>
+    /// The game started in this process on a new profile, to the menu with the tutorial skipped,
+    /// then the battle as the level map starts it; returns once the countdown is over.
+    /// </summary>
+    public static BattleFieldManager StartBattle(int sceneId, GameMode mode)
+    {
+        InProcessGame.StartPlayer();
+        InProcessGame.Run(PlayerRun.ToMenu);
+        DataManager.GetInstance().SceneID = sceneId;
+        DataManager.GetInstance().mode = mode;
+        GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
+        InProcessGame.Run("wait 14");
+        return BattleFieldManager.GetInstance();
+    }
+
+    /// <summary>
     /// The player's typed commands, each followed by a frame, as Player.exe runs them.
     /// </summary>
     public static void Run(params string[] commands)

@@ -55,12 +55,7 @@ public class ItemRulesTests
     [Fact]
     public void BombPushesTheCarAwayFromIt()
     {
-        InProcessGame.StartPlayer();
-        InProcessGame.Run(PlayerRun.ToMenu);
-        DataManager.GetInstance().SceneID = 201;
-        DataManager.GetInstance().mode = GameMode.CHALLENGE_MODE;
-        GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
-        InProcessGame.Run("wait 14");
+        InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
         CarBase car = BattleFieldManager.GetInstance().PlayerCar;
 
         GameObject bombObj = new GameObject("bomb");

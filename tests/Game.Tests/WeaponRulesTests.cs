@@ -67,12 +67,7 @@ public class WeaponRulesTests
     [Fact]
     public void AirStrikeGunFiresAlongTheDirectionItIsGiven()
     {
-        InProcessGame.StartPlayer();
-        InProcessGame.Run(PlayerRun.ToMenu);
-        DataManager.GetInstance().SceneID = 201;
-        DataManager.GetInstance().mode = GameMode.CHALLENGE_MODE;
-        GameManager.GetInstance().AddGameState(GameState.EGameStateBattle);
-        InProcessGame.Run("wait 14");
+        InProcessGame.StartBattle(201, GameMode.CHALLENGE_MODE);
 
         BattleSkillManager.GetInstance().UseSkillForce(DefineEnum.CarControlType.Player);
         EngineLoop.RunFrame();
