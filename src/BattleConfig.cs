@@ -45,15 +45,15 @@ public class BattleConfig
         // The level-up table name is built from the car data id, not the static id, with the level
         // as the row key; a missing row or column throws here.
         var _cLevupData = LocalData.GetTableLine(carIdFromData.ToString() + "CarLvUp", carLevel.ToString());
-        float acceleration = float.Parse(_cLevupData["acceleration"]);
+        float acceleration = float.Parse(_cLevupData["acceleration"], System.Globalization.CultureInfo.InvariantCulture);
         int Attack = int.Parse(_cLevupData["attack"]);
-        float maxSpeed = float.Parse(_cLevupData["maxSpeed"]);
+        float maxSpeed = float.Parse(_cLevupData["maxSpeed"], System.Globalization.CultureInfo.InvariantCulture);
         int pointAdd = int.Parse(_cLevupData["pointAdd"]);
         int goldAdd = int.Parse(_cLevupData["goldAdd"]);
         var _carConfigTable = LocalData.GetTableLine("car", carId.ToString());
         int _rotateAddition = int.Parse(_carConfigTable["rotateAddition"]);
         int _rotateSpeedMax = int.Parse(_carConfigTable["rotateSpeedMax"]);
-        float _attackFrequency = float.Parse(_carConfigTable["attackFrequency"]);
+        float _attackFrequency = float.Parse(_carConfigTable["attackFrequency"], System.Globalization.CultureInfo.InvariantCulture);
         string _spriteUIName = _carConfigTable["sideImg"];
         int roleId = _roleData.staticId;
         int roleLevel = _roleData.Level;
@@ -62,11 +62,11 @@ public class BattleConfig
         int mHp_R = int.Parse(_rLevupData["maxHP"]);
         int pAdd = int.Parse(_rLevupData["pointAdd"]);
         int gAdd = int.Parse(_rLevupData["goldAdd"]);
-        float cTime = float.Parse(_rLevupData["changeTime"]);
+        float cTime = float.Parse(_rLevupData["changeTime"], System.Globalization.CultureInfo.InvariantCulture);
         var _R = LocalData.GetTableLine("role", roleId.ToString());
         string rolePrefabName = _R["warModel"];
         int _startWithItemType = int.Parse(_R["specialEffectID"]);
-        float _startWithItemCount = float.Parse(_R["specialEffectNum"]);
+        float _startWithItemCount = float.Parse(_R["specialEffectNum"], System.Globalization.CultureInfo.InvariantCulture);
 
         _playerConfig = new CarConfig();
         _playerConfig.CarID = carId;

@@ -138,7 +138,7 @@ public class CarBodyControl : MonoBehaviour {
         string[] info = colorInfo.Split(';');
         int l = int.Parse(info[0].Trim());
         int i = int.Parse(info[1].Trim());
-        float c = float.Parse(info[2].Trim());
+        float c = float.Parse(info[2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
         print(colorInfo);
         SpriteRenderer[] dd = GetComponentsInChildren<SpriteRenderer>();
         for (int j = 0; j < dd.Length; j++)

@@ -334,7 +334,7 @@ public class GameTools
         string[] array = colorString.Split(';');
         int h = int.Parse(array[0].Trim());
         int s = int.Parse(array[1].Trim());
-        float v = float.Parse(array[2].Trim());
+        float v = float.Parse(array[2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
         // Writing to material creates a per-renderer material copy, so each car is tinted on its
         // own.
         rander.material.SetInt("_Hue", h);

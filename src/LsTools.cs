@@ -703,7 +703,7 @@ public static class LsTools
             }
             // Only logs on an empty part (e.g. from a trailing "_"); float.Parse then throws.
             // "1.5_2" gives [1.5, 2].
-            floats[i] = float.Parse(strNum);
+            floats[i] = float.Parse(strNum, System.Globalization.CultureInfo.InvariantCulture);
         }
         return floats;
     }

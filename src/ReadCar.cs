@@ -179,7 +179,7 @@ public class ReadCar
 
 				shopData.goodAtlasPath = jdata ["msgWay"].ToString ();
 				shopData.goodSpriteName = jdata ["msg"].ToString ();
-				shopData.goodSpriteScan = float.Parse (jdata ["proportion"].ToString ());
+				shopData.goodSpriteScan = float.Parse (jdata ["proportion"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
 
 				shopData.msc = jdata ["msc"].ToString ();
 
@@ -318,7 +318,7 @@ public class ReadCar
 				mapData.smallImg = data ["smallImg"].ToString ();
 				mapData.weatherImg = data ["weatherImg"].ToString ();
 				mapData.backgroundroll = data ["backgroundroll"].ToString ();
-				mapData.bossDistance = float.Parse (data ["bossDistance"].ToString ());
+				mapData.bossDistance = float.Parse (data ["bossDistance"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
 				mapData.bossPrefabPath = data ["bossImg"].ToString ();
 				mapData.backgroundMusicPath = data ["backMusic"].ToString ();
 				mapData.unlockNeedStar = data["unlockStar"].ToString();
@@ -400,7 +400,7 @@ public class ReadCar
 						mValue.costCount = int.Parse (LV.Split (':') [1]);
 						string attrbute = data ["attrbute" + i].ToString ();
 						mValue.attName = attrbute.Split (':') [0];
-						mValue.attValue = float.Parse (attrbute.Split (':') [1]);
+						mValue.attValue = float.Parse (attrbute.Split (':') [1], System.Globalization.CultureInfo.InvariantCulture);
 						moutigCose.CoseValue.Add (mValue);
 
 				}
@@ -429,13 +429,13 @@ public class ReadCar
 				mountig.name = json ["name"].ToString ();
 				mountig.type = int.Parse (json ["type"].ToString ());
 				mountig.isShow = int.Parse (json ["isShow"].ToString ());
-				mountig.CDTime = float.Parse (json ["CDTime"].ToString ());
+				mountig.CDTime = float.Parse (json ["CDTime"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
 				mountig.ammunition = int.Parse (json ["ammunition"].ToString ());
 				mountig.buyText = json ["buytext"].ToString ();
 				mountig.star = int.Parse (json ["star"].ToString ());
 				mountig.buy = int.Parse (json ["buy"].ToString ());
 				mountig.buyType = int.Parse (json ["buytype"].ToString ());
-				mountig.attackFrequency = float.Parse (json ["attackFrequency"].ToString ());
+				mountig.attackFrequency = float.Parse (json ["attackFrequency"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
 				mountig.img = json ["img"].ToString ();
 				mountig.describe = json ["describe"].ToString ();
 				mountig.OnceCount = int.Parse (json ["onceCount"].ToString ());
@@ -473,15 +473,15 @@ public class ReadCar
 				string[] position12 = position1XY.Split ('\'');
 				string[] sp1 = position12 [0].Split (':');
 				string[] sp2 = position12 [1].Split (':');
-				car.tataPosition1 = new Vector3 (float.Parse (sp1 [0]), float.Parse (sp1 [1]), 0);
-				car.tataPosition2 = new Vector3 (float.Parse (sp2 [0]), float.Parse (sp2 [1]), 0);
+				car.tataPosition1 = new Vector3 (float.Parse (sp1 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp1 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
+				car.tataPosition2 = new Vector3 (float.Parse (sp2 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp2 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
 
 				string position2XY = json ["ZhadanXY"].ToString ();
 				string[] position22 = position2XY.Split ('\'');
 				string[] sp3 = position22 [0].Split (':');
 				string[] sp4 = position22 [1].Split (':');
-				car.bombPosition1 = new Vector3 (float.Parse (sp3 [0]), float.Parse (sp3 [1]), 0);
-				car.bombPosition2 = new Vector3 (float.Parse (sp4 [0]), float.Parse (sp4 [1]), 0);
+				car.bombPosition1 = new Vector3 (float.Parse (sp3 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp3 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
+				car.bombPosition2 = new Vector3 (float.Parse (sp4 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp4 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
 
 				// Missile positions are read from the same ZhadanXY column as the bomb positions,
 				// so the two pairs are always equal.
@@ -489,8 +489,8 @@ public class ReadCar
 				string[] position32 = position3XY.Split ('\'');
 				string[] sp5 = position32 [0].Split (':');
 				string[] sp6 = position32 [1].Split (':');
-				car.missilePosition1 = new Vector3 (float.Parse (sp5 [0]), float.Parse (sp5 [1]), 0);
-				car.missilePosition2 = new Vector3 (float.Parse (sp6 [0]), float.Parse (sp6 [1]), 0);
+				car.missilePosition1 = new Vector3 (float.Parse (sp5 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp5 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
+				car.missilePosition2 = new Vector3 (float.Parse (sp6 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp6 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
 
 				return car;
 		}

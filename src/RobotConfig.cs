@@ -29,11 +29,11 @@ public class RobotConfig
         // The prefab path is read from "sideImg".
         PrefabPath = data["sideImg"].ToString();
         WeaponId = data["weaponID"].ToString();
-        Weight = float.Parse(data["weigh"].ToString());
-        SpeedMax = float.Parse(data["maxSpeed"].ToString());
-        Attack = float.Parse(data["attack"].ToString());
-        CDTime = float.Parse(data["CDTime"].ToString());
-        Hp = float.Parse(data["HP"].ToString());
+        Weight = float.Parse(data["weigh"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        SpeedMax = float.Parse(data["maxSpeed"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        Attack = float.Parse(data["attack"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        CDTime = float.Parse(data["CDTime"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        Hp = float.Parse(data["HP"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
         MaxRange = int.Parse(data["maxRange"].ToString());
         AppearType = int.Parse(data["appearType"].ToString());
         // The score value is read from "point".

@@ -24,10 +24,10 @@ public class RobotOfMapConfig {
         RobotList = new List<List<Vector2>>();
 
         Id = int.Parse(data["mapID"].ToString());
-        Interval.Add(float.Parse(data["interval"].ToString()));
+        Interval.Add(float.Parse(data["interval"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
         // "range" is two numbers joined by a colon, so "3:8" gives (3, 8). A missing half throws.
         RangeArray = data["range"].ToString().Split(':');
-        TempRange = new Vector2(float.Parse(RangeArray[0]), float.Parse(RangeArray[1]));
+        TempRange = new Vector2(float.Parse(RangeArray[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(RangeArray[1], System.Globalization.CultureInfo.InvariantCulture));
         Range.Add(TempRange);
 
         int i = 0;
@@ -35,7 +35,7 @@ public class RobotOfMapConfig {
         // Keys robot1 to robot3 are all required, each in the same "a:b" form.
         for(;i<3;i++){
             temparray = data[robotstring[i]].ToString().Split(':');
-            tempv2 = new Vector2(float.Parse(temparray[0]), float.Parse(temparray[1]));
+            tempv2 = new Vector2(float.Parse(temparray[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(temparray[1], System.Globalization.CultureInfo.InvariantCulture));
             TempList.Add(tempv2);
         }
         if (TempList.Count>0) {

@@ -919,7 +919,7 @@ public class UIRole : BaseMonoBehaviour
         int hp = int.Parse(roleLvUpData["maxHP"]);
         int pointAdd = int.Parse(roleLvUpData["pointAdd"]);
         int goldAdd = int.Parse(roleLvUpData["goldAdd"]);
-        float changeTime = float.Parse(roleLvUpData["changeTime"]);
+        float changeTime = float.Parse(roleLvUpData["changeTime"], System.Globalization.CultureInfo.InvariantCulture);
         string str5 = roleData["specialEffect"];
         string str6 = roleData["specialEffectNum"];
         // -1 in specialEffectNum means the effect text has no number. Otherwise each "X" in the
@@ -986,12 +986,12 @@ public class UIRole : BaseMonoBehaviour
         data.maxStar = int.Parse(carData["maxStar"]);
         data.modePath = carData["sideImg"];
 
-        float acceleration = float.Parse(carLvUpData["acceleration"]);
-        float maxSpeed = float.Parse(carLvUpData["maxSpeed"]);
+        float acceleration = float.Parse(carLvUpData["acceleration"], System.Globalization.CultureInfo.InvariantCulture);
+        float maxSpeed = float.Parse(carLvUpData["maxSpeed"], System.Globalization.CultureInfo.InvariantCulture);
         int attack = int.Parse(carLvUpData["attack"]);
         int pointAdd = int.Parse(carLvUpData["pointAdd"]);
         int goldAdd = int.Parse(carLvUpData["goldAdd"]);
-        float carMaxAcc = float.Parse(carData["maxAcc"]);
+        float carMaxAcc = float.Parse(carData["maxAcc"], System.Globalization.CultureInfo.InvariantCulture);
         int carMaxMaxSpeed = int.Parse(carData["speedUpper"]);
         int carMaxAttack = int.Parse(carData["maxAttack"]);
         int carMaxPointAdd = int.Parse(carData["maxScoreAdd"]);

@@ -199,7 +199,7 @@ public class zTools
         }
         else if (typeof(T) == typeof(float))
         {
-            float value = float.Parse(obj1.ToString());
+            float value = float.Parse(obj1.ToString(), System.Globalization.CultureInfo.InvariantCulture);
             object obj2 = value;
             T t = (T)(obj2);
             return t;

@@ -7,11 +7,12 @@ using Xunit;
 
 /// <summary>
 /// The rules of the game's data and sound helpers: GameData's ownership lookup, LsTools' time
-/// stamps, SkillData's decimals under any locale, zTools' pay strings and lists, and the volume
+/// stamps, the tables' decimals under any locale, zTools' pay strings and lists, and the volume
 /// and music switch of GameMusic and MusicManager.
 /// </summary>
 public class DataRulesTests
 {
+    /// <summary>A car id is looked up among the cars and a role id among the roles.</summary>
     [Fact]
     public void OwnershipOfACarOrARoleLooksInItsOwnList()
     {
@@ -26,6 +27,7 @@ public class DataRulesTests
         Assert.False(game.CheckIsHaveRoleOrCar(40002));
     }
 
+    /// <summary>A Unix time stamp is shown as that moment's local date and time.</summary>
     [Fact]
     public void TimeStampIsTheLocalDateOfThoseSecondsSince1970()
     {
@@ -34,8 +36,9 @@ public class DataRulesTests
         Assert.Equal(expected, LsTools.TimeStampToString(time));
     }
 
+    /// <summary>The skill and robot tables' dotted decimals on a device whose locale writes a comma.</summary>
     [Fact]
-    public void SkillDecimalsReadTheSameUnderACommaLocale()
+    public void TableDecimalsReadTheSameUnderACommaLocale()
     {
         CultureInfo own = Thread.CurrentThread.CurrentCulture;
         Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
@@ -44,6 +47,7 @@ public class DataRulesTests
             SkillConfig skill = new SkillData().GetSkillById("Skill01");
             Assert.Equal(0.2f, skill.InfluenceFrequency);
             Assert.Equal(20f, skill.InfluenceValue);
+            Assert.Equal(1.5f, new RobotReadData().GetRobotById(502).Weight);
         }
         finally
         {
@@ -51,6 +55,7 @@ public class DataRulesTests
         }
     }
 
+    /// <summary>Pay strings holding commas, and lists of one or three values, come back as they were written.</summary>
     [Fact]
     public void PayParamWithCommasAndListsOfAnyLengthComeBackWhole()
     {
@@ -72,6 +77,7 @@ public class DataRulesTests
         Assert.Equal(new[] { 4 }, back["last"]);
     }
 
+    /// <summary>A one-shot source added while the others play takes the stored volume, not the default.</summary>
     [Fact]
     public void ASoundSourceAddedWhenAllAreBusyTakesTheStoredVolume()
     {
@@ -86,6 +92,7 @@ public class DataRulesTests
         Assert.Equal(0.4f, sources[sources.Length - 1].volume);
     }
 
+    /// <summary>Music asked for while it is switched off waits for the setting; added players start at full volume.</summary>
     [Fact]
     public void MusicManagerKeepsMusicOffUntilTheSettingOpensItAndStartsAtFullVolume()
     {
