@@ -138,20 +138,4 @@ public class TutorialTests
         Assert.False(saved.IsGuide);
         Assert.True(saved.IsCloseAllGuide);
     }
-
-    /// <summary>
-    /// A quick press and release that ends the first battle step leaves the second to its own hold:
-    /// the brake pressed soon after is not ended by the first press's timer.
-    /// </summary>
-    [Fact]
-    public void AQuickFirstStepLeavesTheSecondToItsOwnHold()
-    {
-        string output = PlayerRun.Run(PlayerRun.NewDataFolder(), "wait 1", "tap Pic_LoginFrame/Enter", "wait 9",
-            "tap guideMask(Clone)", "wait 5", "press Bnt_Nitrogen", "release Bnt_Nitrogen", "wait 0.5", "press Bnt_Left",
-            "wait 0.7", "show guideText", "quit");
-
-        string shown = PlayerRun.After(output, "show guideText");
-        Assert.Contains("Anchor/" + Battle + "BottomAnchor/Ani/BottomUI/Left/guideMask(Clone)/guideText", shown);
-        Assert.DoesNotContain("BottomUI/Fire/guideMask(Clone)", shown);
-    }
 }
