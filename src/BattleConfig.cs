@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Builds the player's car and driver stats from the car, level-up and role tables plus the current
@@ -45,15 +46,15 @@ public class BattleConfig
         // The level-up table name is built from the car data id, not the static id, with the level
         // as the row key; a missing row or column throws here.
         var _cLevupData = LocalData.GetTableLine(carIdFromData.ToString() + "CarLvUp", carLevel.ToString());
-        float acceleration = float.Parse(_cLevupData["acceleration"], System.Globalization.CultureInfo.InvariantCulture);
+        float acceleration = float.Parse(_cLevupData["acceleration"], CultureInfo.InvariantCulture);
         int Attack = int.Parse(_cLevupData["attack"]);
-        float maxSpeed = float.Parse(_cLevupData["maxSpeed"], System.Globalization.CultureInfo.InvariantCulture);
+        float maxSpeed = float.Parse(_cLevupData["maxSpeed"], CultureInfo.InvariantCulture);
         int pointAdd = int.Parse(_cLevupData["pointAdd"]);
         int goldAdd = int.Parse(_cLevupData["goldAdd"]);
         var _carConfigTable = LocalData.GetTableLine("car", carId.ToString());
         int _rotateAddition = int.Parse(_carConfigTable["rotateAddition"]);
         int _rotateSpeedMax = int.Parse(_carConfigTable["rotateSpeedMax"]);
-        float _attackFrequency = float.Parse(_carConfigTable["attackFrequency"], System.Globalization.CultureInfo.InvariantCulture);
+        float _attackFrequency = float.Parse(_carConfigTable["attackFrequency"], CultureInfo.InvariantCulture);
         string _spriteUIName = _carConfigTable["sideImg"];
         int roleId = _roleData.staticId;
         int roleLevel = _roleData.Level;
@@ -62,11 +63,11 @@ public class BattleConfig
         int mHp_R = int.Parse(_rLevupData["maxHP"]);
         int pAdd = int.Parse(_rLevupData["pointAdd"]);
         int gAdd = int.Parse(_rLevupData["goldAdd"]);
-        float cTime = float.Parse(_rLevupData["changeTime"], System.Globalization.CultureInfo.InvariantCulture);
+        float cTime = float.Parse(_rLevupData["changeTime"], CultureInfo.InvariantCulture);
         var _R = LocalData.GetTableLine("role", roleId.ToString());
         string rolePrefabName = _R["warModel"];
         int _startWithItemType = int.Parse(_R["specialEffectID"]);
-        float _startWithItemCount = float.Parse(_R["specialEffectNum"], System.Globalization.CultureInfo.InvariantCulture);
+        float _startWithItemCount = float.Parse(_R["specialEffectNum"], CultureInfo.InvariantCulture);
 
         _playerConfig = new CarConfig();
         _playerConfig.CarID = carId;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// 挂载在车体节点的组件,
@@ -138,7 +139,7 @@ public class CarBodyControl : MonoBehaviour {
         string[] info = colorInfo.Split(';');
         int l = int.Parse(info[0].Trim());
         int i = int.Parse(info[1].Trim());
-        float c = float.Parse(info[2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+        float c = float.Parse(info[2].Trim(), CultureInfo.InvariantCulture);
         print(colorInfo);
         SpriteRenderer[] dd = GetComponentsInChildren<SpriteRenderer>();
         for (int j = 0; j < dd.Length; j++)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Static game-wide flags and helpers for files, pop-ups, asset bundles and car colours.
@@ -334,7 +335,7 @@ public class GameTools
         string[] array = colorString.Split(';');
         int h = int.Parse(array[0].Trim());
         int s = int.Parse(array[1].Trim());
-        float v = float.Parse(array[2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+        float v = float.Parse(array[2].Trim(), CultureInfo.InvariantCulture);
         // Writing to material creates a per-renderer material copy, so each car is tinted on its
         // own.
         rander.material.SetInt("_Hue", h);

@@ -8,6 +8,7 @@ using LitJson;
 using UnityEngine;
 using System.Xml;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 public static class LsTools
 {
@@ -703,7 +704,7 @@ public static class LsTools
             }
             // Only logs on an empty part (e.g. from a trailing "_"); float.Parse then throws.
             // "1.5_2" gives [1.5, 2].
-            floats[i] = float.Parse(strNum, System.Globalization.CultureInfo.InvariantCulture);
+            floats[i] = float.Parse(strNum, CultureInfo.InvariantCulture);
         }
         return floats;
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Loads every JSON table once into lookup dictionaries. Call ReadLocalFile only once:
@@ -179,7 +180,7 @@ public class ReadCar
 
 				shopData.goodAtlasPath = jdata ["msgWay"].ToString ();
 				shopData.goodSpriteName = jdata ["msg"].ToString ();
-				shopData.goodSpriteScan = float.Parse (jdata ["proportion"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
+				shopData.goodSpriteScan = float.Parse (jdata ["proportion"].ToString (), CultureInfo.InvariantCulture);
 
 				shopData.msc = jdata ["msc"].ToString ();
 
@@ -318,7 +319,7 @@ public class ReadCar
 				mapData.smallImg = data ["smallImg"].ToString ();
 				mapData.weatherImg = data ["weatherImg"].ToString ();
 				mapData.backgroundroll = data ["backgroundroll"].ToString ();
-				mapData.bossDistance = float.Parse (data ["bossDistance"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
+				mapData.bossDistance = float.Parse (data ["bossDistance"].ToString (), CultureInfo.InvariantCulture);
 				mapData.bossPrefabPath = data ["bossImg"].ToString ();
 				mapData.backgroundMusicPath = data ["backMusic"].ToString ();
 				mapData.unlockNeedStar = data["unlockStar"].ToString();
@@ -400,7 +401,7 @@ public class ReadCar
 						mValue.costCount = int.Parse (LV.Split (':') [1]);
 						string attrbute = data ["attrbute" + i].ToString ();
 						mValue.attName = attrbute.Split (':') [0];
-						mValue.attValue = float.Parse (attrbute.Split (':') [1], System.Globalization.CultureInfo.InvariantCulture);
+						mValue.attValue = float.Parse (attrbute.Split (':') [1], CultureInfo.InvariantCulture);
 						moutigCose.CoseValue.Add (mValue);
 
 				}
@@ -429,13 +430,13 @@ public class ReadCar
 				mountig.name = json ["name"].ToString ();
 				mountig.type = int.Parse (json ["type"].ToString ());
 				mountig.isShow = int.Parse (json ["isShow"].ToString ());
-				mountig.CDTime = float.Parse (json ["CDTime"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
+				mountig.CDTime = float.Parse (json ["CDTime"].ToString (), CultureInfo.InvariantCulture);
 				mountig.ammunition = int.Parse (json ["ammunition"].ToString ());
 				mountig.buyText = json ["buytext"].ToString ();
 				mountig.star = int.Parse (json ["star"].ToString ());
 				mountig.buy = int.Parse (json ["buy"].ToString ());
 				mountig.buyType = int.Parse (json ["buytype"].ToString ());
-				mountig.attackFrequency = float.Parse (json ["attackFrequency"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
+				mountig.attackFrequency = float.Parse (json ["attackFrequency"].ToString (), CultureInfo.InvariantCulture);
 				mountig.img = json ["img"].ToString ();
 				mountig.describe = json ["describe"].ToString ();
 				mountig.OnceCount = int.Parse (json ["onceCount"].ToString ());
@@ -473,15 +474,15 @@ public class ReadCar
 				string[] position12 = position1XY.Split ('\'');
 				string[] sp1 = position12 [0].Split (':');
 				string[] sp2 = position12 [1].Split (':');
-				car.tataPosition1 = new Vector3 (float.Parse (sp1 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp1 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
-				car.tataPosition2 = new Vector3 (float.Parse (sp2 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp2 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
+				car.tataPosition1 = new Vector3 (float.Parse (sp1 [0], CultureInfo.InvariantCulture), float.Parse (sp1 [1], CultureInfo.InvariantCulture), 0);
+				car.tataPosition2 = new Vector3 (float.Parse (sp2 [0], CultureInfo.InvariantCulture), float.Parse (sp2 [1], CultureInfo.InvariantCulture), 0);
 
 				string position2XY = json ["ZhadanXY"].ToString ();
 				string[] position22 = position2XY.Split ('\'');
 				string[] sp3 = position22 [0].Split (':');
 				string[] sp4 = position22 [1].Split (':');
-				car.bombPosition1 = new Vector3 (float.Parse (sp3 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp3 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
-				car.bombPosition2 = new Vector3 (float.Parse (sp4 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp4 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
+				car.bombPosition1 = new Vector3 (float.Parse (sp3 [0], CultureInfo.InvariantCulture), float.Parse (sp3 [1], CultureInfo.InvariantCulture), 0);
+				car.bombPosition2 = new Vector3 (float.Parse (sp4 [0], CultureInfo.InvariantCulture), float.Parse (sp4 [1], CultureInfo.InvariantCulture), 0);
 
 				// Missile positions are read from the same ZhadanXY column as the bomb positions,
 				// so the two pairs are always equal.
@@ -489,8 +490,8 @@ public class ReadCar
 				string[] position32 = position3XY.Split ('\'');
 				string[] sp5 = position32 [0].Split (':');
 				string[] sp6 = position32 [1].Split (':');
-				car.missilePosition1 = new Vector3 (float.Parse (sp5 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp5 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
-				car.missilePosition2 = new Vector3 (float.Parse (sp6 [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (sp6 [1], System.Globalization.CultureInfo.InvariantCulture), 0);
+				car.missilePosition1 = new Vector3 (float.Parse (sp5 [0], CultureInfo.InvariantCulture), float.Parse (sp5 [1], CultureInfo.InvariantCulture), 0);
+				car.missilePosition2 = new Vector3 (float.Parse (sp6 [0], CultureInfo.InvariantCulture), float.Parse (sp6 [1], CultureInfo.InvariantCulture), 0);
 
 				return car;
 		}

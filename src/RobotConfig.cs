@@ -1,4 +1,5 @@
 using LitJson;
+using System.Globalization;
 
 public class RobotConfig
 {
@@ -29,11 +30,11 @@ public class RobotConfig
         // The prefab path is read from "sideImg".
         PrefabPath = data["sideImg"].ToString();
         WeaponId = data["weaponID"].ToString();
-        Weight = float.Parse(data["weigh"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
-        SpeedMax = float.Parse(data["maxSpeed"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
-        Attack = float.Parse(data["attack"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
-        CDTime = float.Parse(data["CDTime"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
-        Hp = float.Parse(data["HP"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        Weight = float.Parse(data["weigh"].ToString(), CultureInfo.InvariantCulture);
+        SpeedMax = float.Parse(data["maxSpeed"].ToString(), CultureInfo.InvariantCulture);
+        Attack = float.Parse(data["attack"].ToString(), CultureInfo.InvariantCulture);
+        CDTime = float.Parse(data["CDTime"].ToString(), CultureInfo.InvariantCulture);
+        Hp = float.Parse(data["HP"].ToString(), CultureInfo.InvariantCulture);
         MaxRange = int.Parse(data["maxRange"].ToString());
         AppearType = int.Parse(data["appearType"].ToString());
         // The score value is read from "point".

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Holds one row of map robot data. RobotOfMapData merges rows sharing a mapID, so each list holds
@@ -24,10 +25,10 @@ public class RobotOfMapConfig {
         RobotList = new List<List<Vector2>>();
 
         Id = int.Parse(data["mapID"].ToString());
-        Interval.Add(float.Parse(data["interval"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
+        Interval.Add(float.Parse(data["interval"].ToString(), CultureInfo.InvariantCulture));
         // "range" is two numbers joined by a colon, so "3:8" gives (3, 8). A missing half throws.
         RangeArray = data["range"].ToString().Split(':');
-        TempRange = new Vector2(float.Parse(RangeArray[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(RangeArray[1], System.Globalization.CultureInfo.InvariantCulture));
+        TempRange = new Vector2(float.Parse(RangeArray[0], CultureInfo.InvariantCulture), float.Parse(RangeArray[1], CultureInfo.InvariantCulture));
         Range.Add(TempRange);
 
         int i = 0;
@@ -35,7 +36,7 @@ public class RobotOfMapConfig {
         // Keys robot1 to robot3 are all required, each in the same "a:b" form.
         for(;i<3;i++){
             temparray = data[robotstring[i]].ToString().Split(':');
-            tempv2 = new Vector2(float.Parse(temparray[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(temparray[1], System.Globalization.CultureInfo.InvariantCulture));
+            tempv2 = new Vector2(float.Parse(temparray[0], CultureInfo.InvariantCulture), float.Parse(temparray[1], CultureInfo.InvariantCulture));
             TempList.Add(tempv2);
         }
         if (TempList.Count>0) {

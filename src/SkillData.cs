@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loads skills from the Resources text asset Config/SkillEffect, keyed by Id.
@@ -25,10 +26,10 @@ public class SkillData
             if (nodes[i].Attributes["Id"] != null) temp.Id = nodes[i].Attributes["Id"].Value;
             if (nodes[i].Attributes["Name"] != null) temp.Name = nodes[i].Attributes["Name"].Value;
             if (nodes[i].Attributes["Icon"] != null) temp.Icon = nodes[i].Attributes["Icon"].Value;
-            if (nodes[i].Attributes["InfluenceValue"] != null) temp.InfluenceValue = Single.Parse(nodes[i].Attributes["InfluenceValue"].Value, System.Globalization.CultureInfo.InvariantCulture);
-            if (nodes[i].Attributes["InfluenceFrequency"] != null) temp.InfluenceFrequency = Single.Parse(nodes[i].Attributes["InfluenceFrequency"].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (nodes[i].Attributes["InfluenceValue"] != null) temp.InfluenceValue = Single.Parse(nodes[i].Attributes["InfluenceValue"].Value, CultureInfo.InvariantCulture);
+            if (nodes[i].Attributes["InfluenceFrequency"] != null) temp.InfluenceFrequency = Single.Parse(nodes[i].Attributes["InfluenceFrequency"].Value, CultureInfo.InvariantCulture);
             if (nodes[i].Attributes["InfluenceTimes"] != null) temp.InfluenceTimes = Int32.Parse(nodes[i].Attributes["InfluenceTimes"].Value);
-            if (nodes[i].Attributes["InfluenceDuration"] != null) temp.InfluenceDuration = Single.Parse(nodes[i].Attributes["InfluenceDuration"].Value, System.Globalization.CultureInfo.InvariantCulture);
+            if (nodes[i].Attributes["InfluenceDuration"] != null) temp.InfluenceDuration = Single.Parse(nodes[i].Attributes["InfluenceDuration"].Value, CultureInfo.InvariantCulture);
             // A skill with no Id gives a null key and Add throws; a repeated Id throws too.
             SkillDic.Add(temp.Id, temp);
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class UIRole : BaseMonoBehaviour
@@ -919,7 +920,7 @@ public class UIRole : BaseMonoBehaviour
         int hp = int.Parse(roleLvUpData["maxHP"]);
         int pointAdd = int.Parse(roleLvUpData["pointAdd"]);
         int goldAdd = int.Parse(roleLvUpData["goldAdd"]);
-        float changeTime = float.Parse(roleLvUpData["changeTime"], System.Globalization.CultureInfo.InvariantCulture);
+        float changeTime = float.Parse(roleLvUpData["changeTime"], CultureInfo.InvariantCulture);
         string str5 = roleData["specialEffect"];
         string str6 = roleData["specialEffectNum"];
         // -1 in specialEffectNum means the effect text has no number. Otherwise each "X" in the
@@ -986,12 +987,12 @@ public class UIRole : BaseMonoBehaviour
         data.maxStar = int.Parse(carData["maxStar"]);
         data.modePath = carData["sideImg"];
 
-        float acceleration = float.Parse(carLvUpData["acceleration"], System.Globalization.CultureInfo.InvariantCulture);
-        float maxSpeed = float.Parse(carLvUpData["maxSpeed"], System.Globalization.CultureInfo.InvariantCulture);
+        float acceleration = float.Parse(carLvUpData["acceleration"], CultureInfo.InvariantCulture);
+        float maxSpeed = float.Parse(carLvUpData["maxSpeed"], CultureInfo.InvariantCulture);
         int attack = int.Parse(carLvUpData["attack"]);
         int pointAdd = int.Parse(carLvUpData["pointAdd"]);
         int goldAdd = int.Parse(carLvUpData["goldAdd"]);
-        float carMaxAcc = float.Parse(carData["maxAcc"], System.Globalization.CultureInfo.InvariantCulture);
+        float carMaxAcc = float.Parse(carData["maxAcc"], CultureInfo.InvariantCulture);
         int carMaxMaxSpeed = int.Parse(carData["speedUpper"]);
         int carMaxAttack = int.Parse(carData["maxAttack"]);
         int carMaxPointAdd = int.Parse(carData["maxScoreAdd"]);

@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 public class zTools
 {
@@ -199,7 +200,7 @@ public class zTools
         }
         else if (typeof(T) == typeof(float))
         {
-            float value = float.Parse(obj1.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            float value = float.Parse(obj1.ToString(), CultureInfo.InvariantCulture);
             object obj2 = value;
             T t = (T)(obj2);
             return t;

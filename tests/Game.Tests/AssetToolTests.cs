@@ -19,14 +19,6 @@ public class AssetToolTests
         tool = assetTool.AddComponent<AssetTool>();
     }
 
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.RunFrame();
-        }
-    }
-
     /// <summary>
     /// A move along the x axis alone stops on its target and calls finish.
     /// </summary>
@@ -37,7 +29,7 @@ public class AssetToolTests
         int finished = 0;
 
         tool.MoveToward(target, new Vector3(100, 0, 0), 10, delegate { finished++; });
-        Frames(10);
+        InProcessGame.Frames(10);
 
         Assert.Equal(1, finished);
         Assert.True(target.localPosition == new Vector3(100, 0, 0));
@@ -54,7 +46,7 @@ public class AssetToolTests
         int finished = 0;
 
         tool.MoveAroundOnce(target, new Vector3(110, 120, 0), 10, delegate { finished++; });
-        Frames(20);
+        InProcessGame.Frames(20);
 
         Assert.Equal(1, finished);
         Assert.True(target.localPosition == new Vector3(10, 20, 0));
@@ -71,7 +63,7 @@ public class AssetToolTests
 
         tool.LoadAsync("Prefabs/Item/Item_Plane", go => first = go);
         tool.LoadAsync("Prefabs/Item/Item_PlaneByParticipant", go => second = go);
-        Frames(2);
+        InProcessGame.Frames(2);
 
         Assert.Equal("Item_Plane", first.name);
         Assert.Equal("Item_PlaneByParticipant", second.name);
@@ -89,10 +81,10 @@ public class AssetToolTests
         tool.Load("Prefabs/Item/Item_Plane", go => loaded.Add(go.name));
         tool.Load("Prefabs/UI/UI-Role", go => loaded.Add(go.name));
         tool.BeginLoad();
-        Frames(1);
+        InProcessGame.Frames(1);
         tool.Load("Prefabs/Item/Item_PlaneByParticipant", go => loaded.Add(go.name));
         tool.BeginLoad();
-        Frames(10);
+        InProcessGame.Frames(10);
 
         Assert.Equal(new[] { "Item_Plane", "UI-Role", "Item_PlaneByParticipant" }, loaded);
         Assert.Equal(100, tool.Sum);

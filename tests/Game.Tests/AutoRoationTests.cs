@@ -15,14 +15,6 @@ public class AutoRoationTests
         rotation = new GameObject("Flip").AddComponent<AutoRoation>();
     }
 
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.RunFrame();
-        }
-    }
-
     /// <summary>
     /// While the front-to-back flip runs it is not complete and a left-to-right Play is ignored;
     /// it is complete, back at zero, when both steps have run.
@@ -31,15 +23,15 @@ public class AutoRoationTests
     public void RunningFlipIsNotCompleteAndIgnoresAnotherPlay()
     {
         rotation.Play(DefineEnum.AutoRotaionState.FrontAndBack);
-        Frames(3);
+        InProcessGame.Frames(3);
 
         Assert.False(rotation.IsComplete());
         rotation.Play(DefineEnum.AutoRotaionState.LeftAndRight);
-        Frames(1);
+        InProcessGame.Frames(1);
         Assert.Equal(0f, rotation.transform.localRotation.z);
         Assert.NotEqual(0f, rotation.transform.localRotation.x);
 
-        Frames(20);
+        InProcessGame.Frames(20);
         Assert.True(rotation.IsComplete());
         Assert.True(rotation.transform.localEulerAngles == Vector3.zero);
     }
@@ -51,11 +43,11 @@ public class AutoRoationTests
     public void StopDuringTheFirstStepStaysAtZero()
     {
         rotation.Play(DefineEnum.AutoRotaionState.FrontAndBack);
-        Frames(3);
+        InProcessGame.Frames(3);
 
         rotation.Stop();
         Assert.True(rotation.transform.localEulerAngles == Vector3.zero);
-        Frames(20);
+        InProcessGame.Frames(20);
 
         Assert.True(rotation.IsComplete());
         Assert.True(rotation.transform.localEulerAngles == Vector3.zero);

@@ -81,6 +81,15 @@ public static class InProcessGame
         return BattleFieldManager.GetInstance();
     }
 
+    /// <summary>That many frames of the engine, for rules counted in frames.</summary>
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineLoop.RunFrame();
+        }
+    }
+
     /// <summary>
     /// The player's typed commands, each followed by a frame, as Player.exe runs them.
     /// </summary>

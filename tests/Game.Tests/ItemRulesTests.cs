@@ -118,10 +118,7 @@ public class ItemRulesTests
         score.AdditionPrefab = popup;
 
         score.AddScore(10);
-        for (int i = 0; i < 60; i++)
-        {
-            EngineLoop.RunFrame();
-        }
+        InProcessGame.Frames(60);
         UILabel shown = score.transform.Find("ScorePop(Clone)").GetComponent<UILabel>();
         Assert.False(shown.gameObject.activeSelf);
         score.AddScore(20);

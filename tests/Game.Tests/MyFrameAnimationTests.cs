@@ -24,14 +24,6 @@ public class MyFrameAnimationTests
         countdown.hasDisplay = true;
     }
 
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.RunFrame();
-        }
-    }
-
     /// <summary>
     /// A Play while the countdown runs is ignored: the frames advance once a second and the
     /// completion callback runs once; a Play after the end plays again.
@@ -42,17 +34,17 @@ public class MyFrameAnimationTests
         int completed = 0;
 
         countdown.Play(delegate { completed++; });
-        Frames(15);
+        InProcessGame.Frames(15);
         countdown.Play(delegate { completed++; });
-        Frames(30);
+        InProcessGame.Frames(30);
 
         Assert.Equal("countdown_2", countdown._Sprite.spriteName);
-        Frames(60);
+        InProcessGame.Frames(60);
         Assert.Equal(1, completed);
         Assert.False(countdown.gameObject.activeSelf);
 
         countdown.Play(delegate { completed++; });
-        Frames(100);
+        InProcessGame.Frames(100);
         Assert.Equal(2, completed);
     }
 }

@@ -31,15 +31,7 @@ public class UIRoleRulesTests
         data.AddMoney(gold - data.GetMoney());
         data.AddGold(gems - data.GetGold());
         role = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UI-Role")).GetComponent<UIRole>();
-        Frames(2);
-    }
-
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.RunFrame();
-        }
+        InProcessGame.Frames(2);
     }
 
     /// <summary>
@@ -50,7 +42,7 @@ public class UIRoleRulesTests
         if (car)
         {
             role.ClickCarbutton(role.Carbutton);
-            Frames(30);
+            InProcessGame.Frames(30);
             role.ClickCars(role.Cars.transform.GetChild(id).gameObject);
         }
         else
@@ -63,7 +55,7 @@ public class UIRoleRulesTests
     private void TapUp()
     {
         role.ClickBut_up(role.gameObject);
-        Frames(1);
+        InProcessGame.Frames(1);
     }
 
     private NewBaseData List(bool car)
@@ -184,13 +176,13 @@ public class UIRoleRulesTests
     {
         OpenGarage(0, 0);
         role.ClickCarbutton(role.Carbutton);
-        Frames(30);
+        InProcessGame.Frames(30);
         Vector3 up = role.Pic_scrawl.transform.localPosition;
 
         role.ClickCars(role.Cars.transform.GetChild(2).gameObject);
-        Frames(1);
+        InProcessGame.Frames(1);
         role.ClickCars(role.Cars.transform.GetChild(0).gameObject);
-        Frames(30);
+        InProcessGame.Frames(30);
 
         Assert.Equal(up, role.Pic_scrawl.transform.localPosition);
     }
