@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The gold-rush mini-game's jobs through the player, started from the activity panel with a play
+/// The gold-rush mini-game played through the player, started from the activity panel with a play
 /// left: play (the countdown, the clock, the car driven into coins and bombs), the end with the
 /// score paid out as gold, and pause.
 /// </summary>

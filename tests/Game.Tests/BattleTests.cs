@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The battle's jobs through the player: a chapter level driven to its clear screen, pause and
+/// The battle played through the player: a chapter level driven to its clear screen, pause and
 /// exit, death with the revive offer, an endless run to its result, and the items. Battles are
 /// started from the menu as a player does: level 1 from the chapter map, the first endless track
 /// from the track list.

@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// The level select jobs through the player: chapters, the levels of chapter one, its star chests
+/// The level select played through the player: chapters, the levels of chapter one, its star chests
 /// and the endless tracks. Stars and gold that only battles or the shop give are put in a saved
 /// game in process, through GameData, between two runs.
 /// </summary>
