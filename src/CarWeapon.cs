@@ -198,7 +198,7 @@ public class CarWeapon : UIBase {
 
 
 				if (carPort.InfoFrame.transform.Find ("effect_qianghua") == null) {
-						EffectGo = (GameObject)LsTools.AddChild (carPort.InfoFrame, "Effect/UIEffect/effect_qianghua");
+						EffectGo = LsTools.AddChild (carPort.InfoFrame, "Effect/UIEffect/effect_qianghua");
 						EffectGo.transform.localPosition = new Vector3 (0, 60);
 						EffectGo.GetComponentInChildren<AudioSource> ().volume = CInstance<DataManager>.GetInstance ().playerData.musicValue;
 				}

@@ -54,7 +54,7 @@ public class DrawBulletPath : MonoBehaviour {
 	{
 		NGUITools.DestroyChildren (transform);
 		for (int i = 0; i < PointCount; i++) {
-			GameObject go = (GameObject)UnityEngine.Object.Instantiate (point);
+			GameObject go = UnityEngine.Object.Instantiate (point);
 
 			go.transform.parent = transform;
 			PathPoint pp = go.GetComponent<PathPoint> ();

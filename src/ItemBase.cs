@@ -185,7 +185,7 @@ public class ItemBase : MonoBehaviour
             GameObject destroyEffectObj = CInstance<PrefabRetrieveManager>.GetInstance().GetGameObject(DestroyEffect.name);
             if (destroyEffectObj == null)
             {
-                destroyEffectObj = GameObject.Instantiate(DestroyEffect) as GameObject;
+                destroyEffectObj = GameObject.Instantiate(DestroyEffect);
                 destroyEffectObj.transform.parent = CInstance<BattleFieldManager>.GetInstance().GetEffectLayer();
             }
             destroyEffectObj.transform.position = transform.position;
@@ -262,7 +262,7 @@ public class ItemBase : MonoBehaviour
             GameObject effObj = CInstance<PrefabRetrieveManager>.GetInstance().GetGameObject(TargetEffect.name);
             if (effObj == null)
             {
-                effObj = GameObject.Instantiate(TargetEffect) as GameObject;
+                effObj = GameObject.Instantiate(TargetEffect);
                 Transform effectControlTrans = car.GetEffectControl().transform;
                 effObj.transform.parent = effectControlTrans;
                 effObj.transform.localPosition = Vector3.zero;

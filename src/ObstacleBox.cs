@@ -60,7 +60,7 @@ public class ObstacleBox : ObstacleBase
 			// and given DestroyByTime.
 			if (go == null)
 			{
-				go  = GameObject.Instantiate( BombEffect.gameObject ) as GameObject;
+				go  = GameObject.Instantiate( BombEffect.gameObject );
 				go.transform.parent = CInstance<BattleFieldManager>.GetInstance().GetEffectLayer();
 
 				if (go.GetComponent<DestroyByTime>() == null)
