@@ -10,8 +10,7 @@ public class ItemHp : ItemBase
     {
         base.ItemFeature(car);
         // Role hpRecover scales each pickup. Example: Content 20 with hpRecover 0.1 heals 22.
-        float content_ = Content * (1 + car.GetConfig().hpRecover);
-        car.AddHp(content_, true);
+        car.AddHp(Content * (1 + car.GetConfig().hpRecover), true);
         SetItemAnimator(car, "HP");
     }
 }

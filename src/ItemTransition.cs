@@ -37,8 +37,7 @@ public class ItemTransition : ItemBase
         CarBase TempCar = carObj.GetComponentInChildren<CarBase>();
         TempCar.Init(battledata.PlayerConfig, DefineEnum.CarControlType.Player, () =>
         {
-            var c = cardata.color;
-            TempCar.GetBodyControl().SetColor(c);
+            TempCar.GetBodyControl().SetColor(cardata.color);
             TempCar.SetToPayer();
             TempCar.AddDamperToAllWhells(battledata.PlayerConfig.SpringDamper);
             TempCar.transform.localRotation = Quaternion.Euler(Vector3.zero);

@@ -75,8 +75,7 @@ public class PrefabRetrieveManager : CInstance<PrefabRetrieveManager> {
 
     public T GetGameObjectComp<T>(string objName) where T : Component
     {
-        Component t = null;
-        return t as T;
+        return null;
     }
 
 
