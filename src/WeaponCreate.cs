@@ -102,7 +102,7 @@ public class WeaponCreate : MonoBehaviour {
         GameObject tempWeapon = Instantiate(obj) as GameObject;
         // Data slot indices are offset by 71, so slot 71 maps to the first found slot (list index
         // 0).
-        tempWeapon.transform.parent = _GetSlotByIndex(dataConfig.SlotIndex-71);
+        tempWeapon.transform.parent = _GetSlotByIndex(dataConfig.SlotIndex - MountingType.TYPE_WEPON1);
         tempWeapon.transform.localPosition =Vector3.zero;
 
         WeaponBase weaponBase = tempWeapon.GetComponent<WeaponBase>();
