@@ -35,7 +35,7 @@ public class BulletLaser : BulletBase
     private Vector3 _ColliderSizeCache;
     private Vector3 _SelfRotCsche;
 
-    private int _PlayerLayerMask;
+    private int _PlayerLayer;
 
     protected override void Update()
     {
@@ -56,7 +56,7 @@ public class BulletLaser : BulletBase
 
         _MakeHurtFreCount = 0;
 
-        _PlayerLayerMask = LayerMask.NameToLayer(DefineLayerName.PlayerLayerName);
+        _PlayerLayer = LayerMask.NameToLayer(DefineLayerName.PlayerLayerName);
 
         RefreshLaserValue();
     }
@@ -66,16 +66,16 @@ public class BulletLaser : BulletBase
     {
 
         Vector3 direction = SelfLauncher.GetCurrentDirection();
-        Vector3 zero = SelfLauncher.GetFirePos().position;
+        Vector3 firePos = SelfLauncher.GetFirePos().position;
 
 
         RaycastHit hit;
-        bool collider = Physics.Raycast(zero, direction, out hit, _CurrentLength, ColliderMask);
+        bool collider = Physics.Raycast(firePos, direction, out hit, _CurrentLength, ColliderMask);
         if (collider)
         {
             // A hit clamps the beam to the contact point. The next ray uses that length, so it
             // only regrows once the target clears.
-            _CurrentLength = Vector3.Distance(zero, hit.point);
+            _CurrentLength = Vector3.Distance(firePos, hit.point);
         }
         else
         {
@@ -85,7 +85,7 @@ public class BulletLaser : BulletBase
             }
         }
         RefreshLaserValue();
-        _LineRender.SetPosition(0, zero);
+        _LineRender.SetPosition(0, firePos);
         _EndPos = direction * _LinePosCache.x + SelfLauncher.GetFirePos().position;
         _LineRender.SetPosition(1, _EndPos);
         
@@ -117,7 +117,7 @@ public class BulletLaser : BulletBase
     private float _MakeHurtFreCount = 0;
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer != _PlayerLayerMask)
+        if (other.gameObject.layer != _PlayerLayer)
         {
             return;
         }
@@ -126,7 +126,7 @@ public class BulletLaser : BulletBase
 
     void OnTriggerStay(Collider other)
     {
-        if (other.gameObject.layer != _PlayerLayerMask)
+        if (other.gameObject.layer != _PlayerLayer)
         {
             return;
         }
