@@ -24,9 +24,9 @@ public class DisplayControl : MonoBehaviour {
 
     bool _currentDisplayState;
 
-    const string property1 = "_Alpha";
+    const string AlphaProperty = "_Alpha";
 
-    const string property2 = "_Color";
+    const string ColorProperty = "_Color";
 
 	// Update is called once per frame
 	void Update () {
@@ -104,17 +104,17 @@ public class DisplayControl : MonoBehaviour {
     {
         // _Alpha wins over _Color when a material has both. The _Color path always resets RGB to
         // white.
-        if (mat.HasProperty(property1))
+        if (mat.HasProperty(AlphaProperty))
         {
             float alpha = isDisplay ? 1 : 0;
-            mat.SetFloat(property1, alpha);
+            mat.SetFloat(AlphaProperty, alpha);
         }
-        else if (mat.HasProperty(property2))
+        else if (mat.HasProperty(ColorProperty))
         {
             Color c = Color.white;
             // Hidden is 0.1, faint rather than invisible.
             c.a = isDisplay ? 1 : 0.1f;
-            mat.SetColor(property2, c);
+            mat.SetColor(ColorProperty, c);
         }
     }
 }
