@@ -125,9 +125,9 @@ public class ItemBase : MonoBehaviour
     public void SetItemAnimator(CarBase car, string itemName)
     {
 
-        Vector3 ukPos = CInstance<BattleFieldManager>.GetInstance().MainCamera.SelfCamera.WorldToScreenPoint(car.transform.position);
-        ukPos.z = 0;
-        Vector3 curTarget = UICamera.currentCamera.ScreenToWorldPoint(ukPos);
+        Vector3 screenPos = CInstance<BattleFieldManager>.GetInstance().MainCamera.SelfCamera.WorldToScreenPoint(car.transform.position);
+        screenPos.z = 0;
+        Vector3 curTarget = UICamera.currentCamera.ScreenToWorldPoint(screenPos);
         itemFly.position = curTarget;
         itemFly.gameObject.SetActive(true);
 

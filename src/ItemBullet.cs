@@ -23,9 +23,9 @@ public class ItemBullet : ItemBase
         sr.sprite = transform.GetComponentInChildren<SpriteRenderer>().sprite;
         bulletSpr.layer = LayerMask.NameToLayer("UI");
         bulletSpr.transform.localScale = Vector3.one*35;
-        Vector3 ukPos = CInstance<BattleFieldManager>.GetInstance().MainCamera.SelfCamera.WorldToScreenPoint(transform.position);
-        ukPos.z = 0;
-        Vector3 curTarget = UICamera.currentCamera.ScreenToWorldPoint(ukPos);
+        Vector3 screenPos = CInstance<BattleFieldManager>.GetInstance().MainCamera.SelfCamera.WorldToScreenPoint(transform.position);
+        screenPos.z = 0;
+        Vector3 curTarget = UICamera.currentCamera.ScreenToWorldPoint(screenPos);
         bulletSpr.transform.position = curTarget;
         bulletSpr.transform.DOLocalMove(new Vector2(-116f, -242.6f), 0.4f).OnComplete(delegate()
         {
