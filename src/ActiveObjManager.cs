@@ -22,23 +22,23 @@ public class ActiveObjManager : CInstance<ActiveObjManager>
         if (this._pool.ContainsKey(key) && this._pool[key].Count > 0)
         {
             // A reused object keeps its old parent when the parent passed in is null.
-            UnityEngine.GameObject gameObject = this._pool[key][0];
+            UnityEngine.GameObject pooledObj = this._pool[key][0];
             this._pool[key].RemoveAt(0);
             if (parent != null)
             {
-                gameObject.transform.parent = parent;
+                pooledObj.transform.parent = parent;
             }
-            gameObject.transform.position = birthPos;
-            gameObject.SetActive(true);
-            return gameObject;
+            pooledObj.transform.position = birthPos;
+            pooledObj.SetActive(true);
+            return pooledObj;
         }
-        UnityEngine.GameObject gameObject2 = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(obj);
+        UnityEngine.GameObject newObj = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(obj);
         if (parent != null)
         {
-            gameObject2.transform.parent = parent;
+            newObj.transform.parent = parent;
         }
-        gameObject2.transform.position = birthPos;
-        return gameObject2;
+        newObj.transform.position = birthPos;
+        return newObj;
     }
 
     public void Recycle(UnityEngine.GameObject obj)
