@@ -59,12 +59,12 @@ public class Daily : UIBase
 										// Day 7 gets its own larger effect with a different offset
 										// and scale.
 										if ((index + 1) == 7) {
-												effect = (GameObject)LsTools.AddChild (transform.Find ("pic_" + (index + 1)).gameObject, "Effect/UIEffect/effect_denglujiangli1");
+												effect = LsTools.AddChild (transform.Find ("pic_" + (index + 1)).gameObject, "Effect/UIEffect/effect_denglujiangli1");
 												effect.transform.localPosition = new Vector3 (-1.5f, 5, 0);
 												effect.transform.localScale = new Vector3 (500, 500, 0);
 			
 										} else {
-												effect = (GameObject)LsTools.AddChild (transform.Find ("pic_" + (index + 1)).gameObject, "Effect/UIEffect/effect_denglujiangli");
+												effect = LsTools.AddChild (transform.Find ("pic_" + (index + 1)).gameObject, "Effect/UIEffect/effect_denglujiangli");
 												effect.transform.localPosition = new Vector3 (0, 7, 0);
 												effect.transform.localScale = new Vector3 (700, 700, 0);
 										}

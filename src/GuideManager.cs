@@ -244,7 +244,7 @@ public class GuideManager
         if (!OldMask)
         {
 
-            OldMask = GameObject.Instantiate(GuideMask) as GameObject;
+            OldMask = GameObject.Instantiate(GuideMask);
         }
 
         // The shared mask moves under the current target; creating it lazily in each setter allows
@@ -257,7 +257,7 @@ public class GuideManager
     {
         if (!OldMask)
         {
-            OldMask = GameObject.Instantiate(GuideMask) as GameObject;
+            OldMask = GameObject.Instantiate(GuideMask);
         }
 
         Transform finger = OldMask.transform.FindChild("finger");
@@ -268,7 +268,7 @@ public class GuideManager
     {
         if (!OldMask)
         {
-            OldMask = GameObject.Instantiate(GuideMask) as GameObject;
+            OldMask = GameObject.Instantiate(GuideMask);
         }
 
         UILabel guideText = OldMask.transform.FindChild("guideText").GetComponent<UILabel>();
@@ -300,7 +300,7 @@ public class GuideManager
     {
         if (!OldMask)
         {
-            OldMask = GameObject.Instantiate(GuideMask) as GameObject;
+            OldMask = GameObject.Instantiate(GuideMask);
         }
 
         Transform model = OldMask.transform.FindChild("model");

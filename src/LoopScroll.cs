@@ -55,8 +55,8 @@ public class LoopScroll : UIScrollView {
 
 	void Init () {
 		GetChildTransforms (transform);
-		ChangePageEvent+=((UIMap)transform.parent.GetComponent<UIMap> ()).SetItems;
-		((UIMap)transform.parent.GetComponent<UIMap> ()).SetItems(Index);
+		ChangePageEvent+=transform.parent.GetComponent<UIMap> ().SetItems;
+		transform.parent.GetComponent<UIMap> ().SetItems(Index);
 	}
 
 	void GetChildTransforms (Transform grid) {

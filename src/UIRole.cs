@@ -961,7 +961,7 @@ public class UIRole : BaseMonoBehaviour
     }
     float GetDiv(float a, float b)
     {
-        return (a / (float)b);
+        return (a / b);
     }
 
     UsedData GetCarUsedData()
