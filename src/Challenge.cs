@@ -119,9 +119,7 @@ public class Challenge : UIBase
 				for (int i = 0; i < mapCount; i++) {
 						MapData mapData = CInstance<DataManager>.GetInstance ().read.GetMapDataById (mapList [i].id);
 
-						Syvenex_LoopItemData newItemData = new mapItemLoopData (mapData);
-						
-						dataList.Add (newItemData);
+						dataList.Add (new mapItemLoopData (mapData));
 						
 				}
 						

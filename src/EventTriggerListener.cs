@@ -178,8 +178,7 @@ public class EventTriggerListener : MonoBehaviour
         var count = grid.transform.childCount;
 		for (int i = 0; i < count; i++)
 		{
-            var temp = grid.transform.GetChild(i);
-            EventTriggerListener.Get(temp.gameObject).onClick = OnClick;
+            EventTriggerListener.Get(grid.transform.GetChild(i).gameObject).onClick = OnClick;
         }
     }
 }

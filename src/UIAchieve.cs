@@ -49,9 +49,7 @@ public class UIAchieve : BaseMonoBehaviour {
 	}
 	
 	private void Awake(){
-		Transform myTran = transform;
-		
-		InitGameObject( myTran );
+		InitGameObject( transform );
 		
 		Init();
 		AddListen();

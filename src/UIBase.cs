@@ -71,10 +71,9 @@ public class UIBase : MonoBehaviour
 		{
 			return;
 		}
-		UIButton[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			UIButton uIButton = array[i];
+			UIButton uIButton = componentsInChildren[i];
 			UIEventListener listener = UIEventListener.Get(uIButton.gameObject);
 			listener.onClick += new VoidDelegateGameObject(this.ButtonClick);
 		}

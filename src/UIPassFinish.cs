@@ -58,8 +58,7 @@ public class UIPassFinish : MonoBehaviour
         //转场胜利飞机展示/
         string pngPath = "Image/" + LocalData.GetValue("car", CarId.ToString(), "mainImg");
         Texture2D TempResult = AssetTool.LoadByPath(pngPath) as Texture2D;
-        Sprite tempSprite = GameTools.GetSprite(TempResult);
-        CarRender.sprite = tempSprite;
+        CarRender.sprite = GameTools.GetSprite(TempResult);
     }
 
     private bool IsOkOne = true;

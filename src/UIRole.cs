@@ -186,8 +186,7 @@ public class UIRole : BaseMonoBehaviour
 
     void Awake()
     {
-        Transform myTran = transform;
-        InitGameObject(myTran);
+        InitGameObject(transform);
         Init();
         AddListen();
     }
@@ -1256,9 +1255,8 @@ public class UIRole : BaseMonoBehaviour
     void SetCarModel(string pathImage)
     {
         Texture2D tex = AssetTool.LoadByPath(pathImage) as Texture2D;
-        Sprite sprite = GameTools.GetSprite(tex);
 
-        CarRender.sprite = sprite;
+        CarRender.sprite = GameTools.GetSprite(tex);
 
         Pic_car.SetActive(true);
     }

@@ -67,8 +67,7 @@ public class UITask : BaseMonoBehaviour
     /// </summary>
     void Awake()
     {
-        var myTran = transform;
-        InitGameObject(myTran);
+        InitGameObject(transform);
         Init();
         AddListen();
     }
