@@ -37,7 +37,7 @@ public class UILiBao : MonoBehaviour
     public void SetNum()
     {
         // ShopItem[0].costCount here is the number of cards the bundle gives.
-        int num = CInstance<DataManager>.GetInstance().read.shopDict[300004].ShopItem[0].costCount;
+        int num = CInstance<DataManager>.GetInstance().read.shopDict[SuperChangeShopId].ShopItem[0].costCount;
         transform.FindChild("pic_di/Lab_num2").GetComponent<UILabel>().text ="[FFF700FF]数量[-] " +num+ " 张超级变身卡" ;
         print(num + "----------------");
     }
