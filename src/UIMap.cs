@@ -38,7 +38,7 @@ public class UIMap : BaseMonoBehaviour {
         Scroll = transform.FindChild("Scroll");
         // The scroll gets one page per five levels, using integer division, so 30 levels give 6
         // pages.
-        Scroll.GetComponent<LoopScroll>().SetMaxIndex(GameData.GetInstance().GetGradeHaveLevels() / 5);
+        Scroll.GetComponent<LoopScroll>().SetMaxIndex(GameData.GetInstance().GetGradeHaveLevels() / OneHaveNum);
         Init();
         AddGuide();
     }
