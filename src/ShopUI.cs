@@ -279,7 +279,7 @@ public class ShopUI : UIBase
         Close();
     }
 
-    void iy()
+    void BringForwardAndReposition()
     {
         this.transform.localPosition = new Vector3(0, 0, -1000);
         dollarGrid.Reposition();
