@@ -920,15 +920,15 @@ public class UIRole : BaseMonoBehaviour
         int pointAdd = int.Parse(roleLvUpData["pointAdd"]);
         int goldAdd = int.Parse(roleLvUpData["goldAdd"]);
         float changeTime = float.Parse(roleLvUpData["changeTime"], CultureInfo.InvariantCulture);
-        string str5 = roleData["specialEffect"];
-        string str6 = roleData["specialEffectNum"];
+        string specialEffect = roleData["specialEffect"];
+        string specialEffectNum = roleData["specialEffectNum"];
         // -1 in specialEffectNum means the effect text has no number. Otherwise each "X" in the
         // text is replaced by that number.
-        if (int.Parse(str6) != -1)
+        if (int.Parse(specialEffectNum) != -1)
         {
-            str5 = str5.Replace("X", str6);
+            specialEffect = specialEffect.Replace("X", specialEffectNum);
         }
-        data.effectString = str5;
+        data.effectString = specialEffect;
         int roleMaxMaxHp = int.Parse(roleData["maxHp"]);
         int roleMaxPointAdd = int.Parse(roleData["maxScoreAdd"]);
         int roleMaxGoldAdd = int.Parse(roleData["maxGoldAdd"]);
