@@ -78,15 +78,15 @@ public class UIGuide
         OnGuideData = new GuideData();
         // The Guide table row is keyed by the id as text; each column must be present and numeric
         // where it is parsed.
-        Dictionary<string, string> s = LocalData.GetTableLine("Guide", GuideId.ToString());
-        OnGuideData.path = s["Path"];
-        OnGuideData.isCanClick = s["IsClick"] == "1" ? true : false;
-        OnGuideData.isWait = s["IsWait"] == "1" ? true : false;
-        OnGuideData.modelRotate = int.Parse(s["Rotate"]);
-        OnGuideData.modelPos = GetPos(s["ModelPos"]);
-        OnGuideData.textPos = GetPos(s["TextPos"]);
-        OnGuideData.textWidth = int.Parse(s["Wide"]);
-        OnGuideData.msc = s["Msc"];
+        Dictionary<string, string> row = LocalData.GetTableLine("Guide", GuideId.ToString());
+        OnGuideData.path = row["Path"];
+        OnGuideData.isCanClick = row["IsClick"] == "1" ? true : false;
+        OnGuideData.isWait = row["IsWait"] == "1" ? true : false;
+        OnGuideData.modelRotate = int.Parse(row["Rotate"]);
+        OnGuideData.modelPos = GetPos(row["ModelPos"]);
+        OnGuideData.textPos = GetPos(row["TextPos"]);
+        OnGuideData.textWidth = int.Parse(row["Wide"]);
+        OnGuideData.msc = row["Msc"];
     }
 
     Vector2 GetPos(string posString)
