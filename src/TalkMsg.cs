@@ -48,8 +48,8 @@ public class TalkMsg : UIBase
 		this.NPCModelLB = base.transform.Find("NPCModelLB").gameObject;
 		this.NPCModelRM = base.transform.Find("NPCModelRM").gameObject;
 		this.NPCModelLM = base.transform.Find("NPCModelLM").gameObject;
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/NPC/yingdao")) as GameObject;
-		this.npcAni = gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
+		GameObject npc = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/NPC/yingdao")) as GameObject;
+		this.npcAni = npc.GetComponent<Spine.Unity.SkeletonAnimation>();
 		this.npcAni.GetComponent<UnityEngine.Renderer>().sortingOrder = 41;
 		this.ShadeButton = base.transform.Find("Pic_Shade").GetComponent<UIButton>();
 		this.PlayTalkByID(this.playId);
@@ -169,24 +169,24 @@ public class TalkMsg : UIBase
 		}
 		// The target element is looked up on the second UI first, then on the main UI if that
 		// lookup fails.
-		Transform transform = this.StateGo.transform.Find(talk.UIimg);
-		if (transform == null)
+		Transform element = this.StateGo.transform.Find(talk.UIimg);
+		if (element == null)
 		{
 			this.StateGo = CInstance<GameManager>.GetInstance().uiMain;
 		}
-		transform = this.StateGo.transform.Find(talk.UIimg);
+		element = this.StateGo.transform.Find(talk.UIimg);
 		// The element is moved under this dialog so it draws above the shade; CompleteButton moves
 		// it back.
-		transform.parent = base.transform;
+		element.parent = base.transform;
 		// The element's original active state is kept so it can be restored when the step ends.
-		this.isActivite = transform.gameObject.activeSelf;
-		transform.gameObject.SetActive(true);
-		UISprite[] componentsInChildren = transform.GetComponentsInChildren<UISprite>();
+		this.isActivite = element.gameObject.activeSelf;
+		element.gameObject.SetActive(true);
+		UISprite[] sprites = element.GetComponentsInChildren<UISprite>();
 		this.SprorderList.Clear();
 		this.LaborderList.Clear();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		for (int i = 0; i < sprites.Length; i++)
 		{
-			UISprite uISprite = componentsInChildren[i];
+			UISprite uISprite = sprites[i];
 			// Raising sprite depth by 700 and labels by 800 lifts the element above the dialog's
 			// own widgets. Toggling enabled makes NGUI pick up the new depth.
 			uISprite.depth += 700;
@@ -194,10 +194,10 @@ public class TalkMsg : UIBase
 			uISprite.enabled = false;
 			uISprite.enabled = true;
 		}
-		UILabel[] componentsInChildren2 = transform.GetComponentsInChildren<UILabel>();
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		UILabel[] labels = element.GetComponentsInChildren<UILabel>();
+		for (int j = 0; j < labels.Length; j++)
 		{
-			UILabel uILabel = componentsInChildren2[j];
+			UILabel uILabel = labels[j];
 			uILabel.depth = 800 + uILabel.depth;
 			this.LaborderList.Add(uILabel.depth);
 			uILabel.enabled = false;
@@ -205,38 +205,38 @@ public class TalkMsg : UIBase
 		}
 		if (this.StateGo.name == "BattleFieldMainUI(Clone)")
 		{
-			UIButton[] componentsInChildren3 = transform.GetComponentsInChildren<UIButton>();
-			for (int k = 0; k < componentsInChildren3.Length; k++)
+			UIButton[] buttons = element.GetComponentsInChildren<UIButton>();
+			for (int k = 0; k < buttons.Length; k++)
 			{
-				componentsInChildren3[k].GetComponent<BoxCollider>().enabled = false;
+				buttons[k].GetComponent<BoxCollider>().enabled = false;
 			}
 		}
 		if (talk.isButton == 1)
 		{
-			this.NextButton = transform.GetComponent<BoxCollider>();
+			this.NextButton = element.GetComponent<BoxCollider>();
 			// The highlighted button stays disabled until the text finishes typing, so it cannot
 			// skip the line early.
 			this.NextButton.enabled = false;
 			if (this.NextButton.GetComponent<UIButton>())
 			{
-				EventDelegate.Add(transform.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.CompleteButton));
+				EventDelegate.Add(element.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.CompleteButton));
 			}
 			else
 			{
-				UIEventListener.Get(transform.gameObject).onClick = new VoidDelegateGameObject(this.UItoggleChange);
+				UIEventListener.Get(element.gameObject).onClick = new VoidDelegateGameObject(this.UItoggleChange);
 			}
 		}
 		else
 		{
 			EventDelegate.Add(this.ShadeButton.onClick, new EventDelegate.Callback(this.CompleteButton));
 		}
-		if (transform.gameObject)
+		if (element.gameObject)
 		{
-			this.tempGo = transform.gameObject;
+			this.tempGo = element.gameObject;
 		}
 		// The finger sits at the element's local position plus the arrow offset, e.g. element
 		// (100, 50) with arrows (0, -80) puts it at (100, -30).
-		this.finger.transform.localPosition = new Vector3(transform.localPosition.x + talk.arrows.x, transform.localPosition.y + talk.arrows.y, 0f);
+		this.finger.transform.localPosition = new Vector3(element.localPosition.x + talk.arrows.x, element.localPosition.y + talk.arrows.y, 0f);
 		if (talk.npcToward.Trim() == "0")
 		{
 			// Without an NPC panel, the bare label follows the finger, offset by the step's frame
@@ -282,18 +282,18 @@ public class TalkMsg : UIBase
 					parent = talkByID.UIimg.Substring(0, num);
 					this.tempGo.transform.parent = this.StateGo.transform.Find(parent);
 				}
-				UISprite[] componentsInChildren = this.tempGo.GetComponentsInChildren<UISprite>();
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				UISprite[] sprites = this.tempGo.GetComponentsInChildren<UISprite>();
+				for (int i = 0; i < sprites.Length; i++)
 				{
-					UISprite uISprite = componentsInChildren[i];
+					UISprite uISprite = sprites[i];
 					uISprite.depth -= 700;
 					uISprite.enabled = false;
 					uISprite.enabled = true;
 				}
-				UILabel[] componentsInChildren2 = this.tempGo.GetComponentsInChildren<UILabel>();
-				for (int j = 0; j < componentsInChildren2.Length; j++)
+				UILabel[] labels = this.tempGo.GetComponentsInChildren<UILabel>();
+				for (int j = 0; j < labels.Length; j++)
 				{
-					UILabel uILabel = componentsInChildren2[j];
+					UILabel uILabel = labels[j];
 					// Label depths are restored from the list saved when they were raised, matched
 					// by child order.
 					uILabel.depth = this.LaborderList[j] - 800;
@@ -302,10 +302,10 @@ public class TalkMsg : UIBase
 				}
 				if (this.StateGo.name == "BattleFieldMainUI(Clone)")
 				{
-					UIButton[] componentsInChildren3 = this.tempGo.GetComponentsInChildren<UIButton>();
-					for (int k = 0; k < componentsInChildren3.Length; k++)
+					UIButton[] buttons = this.tempGo.GetComponentsInChildren<UIButton>();
+					for (int k = 0; k < buttons.Length; k++)
 					{
-						componentsInChildren3[k].GetComponent<BoxCollider>().enabled = true;
+						buttons[k].GetComponent<BoxCollider>().enabled = true;
 					}
 				}
 				this.tempGo.gameObject.SetActive(this.isActivite);
