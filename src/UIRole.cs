@@ -186,8 +186,7 @@ public class UIRole : BaseMonoBehaviour
 
     void Awake()
     {
-        Transform myTran = transform;
-        InitGameObject(myTran);
+        InitGameObject(transform);
         Init();
         AddListen();
     }
@@ -921,15 +920,15 @@ public class UIRole : BaseMonoBehaviour
         int pointAdd = int.Parse(roleLvUpData["pointAdd"]);
         int goldAdd = int.Parse(roleLvUpData["goldAdd"]);
         float changeTime = float.Parse(roleLvUpData["changeTime"], CultureInfo.InvariantCulture);
-        string str5 = roleData["specialEffect"];
-        string str6 = roleData["specialEffectNum"];
+        string specialEffect = roleData["specialEffect"];
+        string specialEffectNum = roleData["specialEffectNum"];
         // -1 in specialEffectNum means the effect text has no number. Otherwise each "X" in the
         // text is replaced by that number.
-        if (int.Parse(str6) != -1)
+        if (int.Parse(specialEffectNum) != -1)
         {
-            str5 = str5.Replace("X", str6);
+            specialEffect = specialEffect.Replace("X", specialEffectNum);
         }
-        data.effectString = str5;
+        data.effectString = specialEffect;
         int roleMaxMaxHp = int.Parse(roleData["maxHp"]);
         int roleMaxPointAdd = int.Parse(roleData["maxScoreAdd"]);
         int roleMaxGoldAdd = int.Parse(roleData["maxGoldAdd"]);
@@ -961,7 +960,7 @@ public class UIRole : BaseMonoBehaviour
     }
     float GetDiv(float a, float b)
     {
-        return (a / (float)b);
+        return (a / b);
     }
 
     UsedData GetCarUsedData()
@@ -1256,9 +1255,8 @@ public class UIRole : BaseMonoBehaviour
     void SetCarModel(string pathImage)
     {
         Texture2D tex = AssetTool.LoadByPath(pathImage) as Texture2D;
-        Sprite sprite = GameTools.GetSprite(tex);
 
-        CarRender.sprite = sprite;
+        CarRender.sprite = GameTools.GetSprite(tex);
 
         Pic_car.SetActive(true);
     }
