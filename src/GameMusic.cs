@@ -110,7 +110,7 @@ public class GameMusic : MonoBehaviour
     }
     private AudioSource AddAudioSource()
     {
-        return gameObject.AddComponent<AudioSource>() as AudioSource;
+        return gameObject.AddComponent<AudioSource>();
     }
     public void PlayBGM(AudioClip clip)
     {

@@ -158,7 +158,7 @@ public class GameSceneStart : MonoBehaviour {
         {
             GameObject obj = (go as GameObject);
 
-            GameObject carObj = Instantiate(obj) as GameObject;
+            GameObject carObj = Instantiate(obj);
             carObj.transform.parent = PlayerLayer;
             carObj.transform.position = posCache;
 

@@ -35,7 +35,7 @@ public static class LsTools
             return null;
         }
 
-        return (obj != null) ? (GameObject)obj : null;
+        return (obj != null) ? obj : null;
     }
 
     #endregion
