@@ -54,8 +54,7 @@ public class AssetTool : BaseMonoBehaviour
     {
         if (index != finishs.Count)
         {
-            int tempIndex = (int)index;
-            base.StartCoroutine(WaitResIE(time, finishs, tempIndex));
+            base.StartCoroutine(WaitResIE(time, finishs, index));
         }
     }
 
@@ -196,8 +195,7 @@ public class AssetTool : BaseMonoBehaviour
 
     public static UnityEngine.Object LoadByPath(string path)
     {
-        UnityEngine.Object go = Resources.Load(path);
-        return go;
+        return Resources.Load(path);
     }
 
     public void PlayEffect(string name, Transform target, float time)
@@ -223,8 +221,7 @@ public class AssetTool : BaseMonoBehaviour
         // The name must exist under Resources/Effect/ as a GameObject, or Instantiate receives
         // null.
         GameObject go = LoadByPath(EffectTargetPath + name) as GameObject;
-        GameObject eff = Instantiate(go);
-        return eff;
+        return Instantiate(go);
     }
 
     private IEnumerator DestroyByTime(GameObject go, float time)

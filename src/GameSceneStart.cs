@@ -162,7 +162,6 @@ public class GameSceneStart : MonoBehaviour {
             carObj.transform.parent = PlayerLayer;
             carObj.transform.position = posCache;
 
-            BattleConfig battleData = battledata;
             CarBase TempCar = carObj.GetComponentInChildren<CarBase>();
 
             // Init here runs without a callback, so the setup below runs right after it.
@@ -175,7 +174,7 @@ public class GameSceneStart : MonoBehaviour {
             _InitZorder(carObj);
             //道具
             
-            BattleSkillManager.GetInstance().AddSkill(battleData.PlayerConfig.startWithItem, 1);
+            BattleSkillManager.GetInstance().AddSkill(battledata.PlayerConfig.startWithItem, 1);
             
             MainCameraCtr = GetComponentInChildren<MainCameraControl>();
             MainCameraCtr.PlayerCarObj = TempCar.gameObject;

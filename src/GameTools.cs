@@ -198,8 +198,7 @@ public class GameTools
     public static GameObject AddEffect(string path, Transform target)
     {
         // target is not used; the loaded prefab is returned without being instantiated.
-        GameObject GO = AssetTool.LoadByPath(path) as GameObject;
-        return GO;
+        return AssetTool.LoadByPath(path) as GameObject;
     }
     public static GameObject OpenUI(string path)
     {

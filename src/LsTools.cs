@@ -60,9 +60,7 @@ public static class LsTools
     }
     public static GameObject AddChild(GameObject parent, GameObject go)
     {
-        GameObject newGo = null;
-        newGo = NGUITools.AddChild(parent, go);
-        return newGo;
+        return NGUITools.AddChild(parent, go);
     }
     /// <summary>
     /// Deactivates before destroying because Unity defers destruction to the end of the frame; the
@@ -312,8 +310,7 @@ public static class LsTools
     public static string GetStreamingAssetPath()
     {
         // Addresses files inside the Android APK's assets folder.
-        string path = "jar:file://" + Application.dataPath + "!/assets/";
-        return path;
+        return "jar:file://" + Application.dataPath + "!/assets/";
     }
     public static BoxCollider ButtonAddBoxCollider(GameObject go)
     {
@@ -430,10 +427,8 @@ public static class LsTools
     // 获取int类型的位数
     public static int GetIntLength(int i)
     {
-        int len = 0;
         // A negative value counts the minus sign: -12 gives 3.
-        len = i.ToString().Length;
-        return len;
+        return i.ToString().Length;
     }
     // 在枚举list中寻找对应的值 返回角标 
     public static int FindIndexValInArr(object value, params object[] arr)
@@ -539,10 +534,8 @@ public static class LsTools
     /// <param name="fVal"></param>
     public static string Float2Percent(float fVal)
     {
-        string strPercentResult = string.Empty;
         // Mathf.Round rounds halves to even; 0.256 gives "26%".
-        strPercentResult = Mathf.Round(fVal * 100).ToString() + "%";
-        return strPercentResult;
+        return Mathf.Round(fVal * 100).ToString() + "%";
     }
     /// <summary>
     /// object类型float转换成float类型  如果接受值为null 返回0
@@ -897,8 +890,7 @@ public static class LsTools
     {
         // A missing asset makes the cast give null, and reading text then throws.
         TextAsset jsonText = (TextAsset)Resources.Load(path);
-        JsonData jsonObj = JsonMapper.ToObject(jsonText.text);
-        return jsonObj;
+        return JsonMapper.ToObject(jsonText.text);
     }
 
 
