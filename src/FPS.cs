@@ -120,6 +120,6 @@ public class FPS : MonoBehaviour {
     public static long TickToMilliSec(long tick)
     {
         // A DateTime tick is 100 ns, so 10,000 ticks make one millisecond.
-        return tick / 10000;
+        return tick / TimeSpan.TicksPerMillisecond;
     }
 }

@@ -194,14 +194,14 @@ public class GameSceneStart : MonoBehaviour {
         SpriteRenderer[] sprts= player.GetComponentsInChildren<SpriteRenderer>();
         for(int i = 0; i<sprts.Length;i++)
         {
-            sprts[i].sortingOrder = 3000 + sprts[i].sortingOrder;
+            sprts[i].sortingOrder = (int)DefineEnum.DisplayZorder.Player + sprts[i].sortingOrder;
         }
 
         SkeletonAnimation[] skelanm = player.GetComponentsInChildren<SkeletonAnimation>();
         for (int i = 0; i < skelanm.Length; i++)
         {
             Renderer rend = skelanm[i].GetComponent<Renderer>();
-            rend.sortingOrder = 3000 + rend.sortingOrder;
+            rend.sortingOrder = (int)DefineEnum.DisplayZorder.Player + rend.sortingOrder;
         }
     }
 }
