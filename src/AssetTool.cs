@@ -151,9 +151,9 @@ public class AssetTool : BaseMonoBehaviour
 
     private IEnumerator LoadIE(string path, GameTools.Finish<UnityEngine.Object> finish)
     {
-        ResourceRequest go = Resources.LoadAsync(path);
-        yield return go;
-        finish(go.asset);
+        ResourceRequest request = Resources.LoadAsync(path);
+        yield return request;
+        finish(request.asset);
     }
 
     private IEnumerator LoadUpDate(ResourceRequest go, GameTools.Finish<UnityEngine.Object> finish)

@@ -83,7 +83,7 @@ public class GameTools
 
     public delegate void Finish02(string name, Object go);
 
-    public delegate void Finish01(string t, string text);
+    public delegate void Finish01(string text, string name);
 
     public delegate void MoneyChange();
 

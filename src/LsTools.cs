@@ -88,11 +88,11 @@ public static class LsTools
     public static void SetUIZorder(GameObject go, int zOrder)
     {
         // Only widgets on go itself are changed, not those on its children.
-        UIWidget[] sss = go.GetComponents<UIWidget>();
-        for (int i = 0, imax = sss.Length; i < imax; i++)
+        UIWidget[] widgets = go.GetComponents<UIWidget>();
+        for (int i = 0, imax = widgets.Length; i < imax; i++)
         {
-            var ss = sss[i];
-            ss.depth = zOrder;
+            var widget = widgets[i];
+            widget.depth = zOrder;
         }
     }
 
@@ -480,10 +480,10 @@ public static class LsTools
         UnityEngine.Object material = Resources.Load("Materials/" + materialName);
         // A copy is assigned so changes do not touch the shared material asset. gobj without a
         // Renderer throws.
-        Material go = material != null ? UnityEngine.Object.Instantiate(material) as Material : null;
-        if (gobj != null && go != null)
+        Material copy = material != null ? UnityEngine.Object.Instantiate(material) as Material : null;
+        if (gobj != null && copy != null)
         {
-            gobj.GetComponent<Renderer>().material = go;
+            gobj.GetComponent<Renderer>().material = copy;
         }
         else
         {

@@ -159,13 +159,13 @@ public class NewBaseData
         // state and color.
         for (int i = num; i < max; i++)
         {
-            string ss = string.Empty;
+            string defaultColor = string.Empty;
             BaseData bs = new BaseData();
             bs.Level = 1;
             if (this._tableName == "car")
             {
-                ss = LocalData.GetValue("car", (i + 1001).ToString(), "defaultColor");//获得Car表里面的defaultColor字段
-                bs.color = int.Parse(ss);
+                defaultColor = LocalData.GetValue("car", (i + 1001).ToString(), "defaultColor");//获得Car表里面的defaultColor字段
+                bs.color = int.Parse(defaultColor);
             }
             // Only the first slot starts unlocked; every added slot after it starts locked.
             if (i == 0)
