@@ -54,8 +54,7 @@ public class AssetTool : BaseMonoBehaviour
     {
         if (index != finishs.Count)
         {
-            int tempIndex = (int)index;
-            base.StartCoroutine(WaitResIE(time, finishs, tempIndex));
+            base.StartCoroutine(WaitResIE(time, finishs, index));
         }
     }
 
@@ -152,9 +151,9 @@ public class AssetTool : BaseMonoBehaviour
 
     private IEnumerator LoadIE(string path, GameTools.Finish<UnityEngine.Object> finish)
     {
-        ResourceRequest go = Resources.LoadAsync(path);
-        yield return go;
-        finish(go.asset);
+        ResourceRequest request = Resources.LoadAsync(path);
+        yield return request;
+        finish(request.asset);
     }
 
     private IEnumerator LoadUpDate(ResourceRequest go, GameTools.Finish<UnityEngine.Object> finish)
@@ -196,8 +195,7 @@ public class AssetTool : BaseMonoBehaviour
 
     public static UnityEngine.Object LoadByPath(string path)
     {
-        UnityEngine.Object go = Resources.Load(path);
-        return go;
+        return Resources.Load(path);
     }
 
     public void PlayEffect(string name, Transform target, float time)
@@ -223,8 +221,7 @@ public class AssetTool : BaseMonoBehaviour
         // The name must exist under Resources/Effect/ as a GameObject, or Instantiate receives
         // null.
         GameObject go = LoadByPath(EffectTargetPath + name) as GameObject;
-        GameObject eff = Instantiate(go);
-        return eff;
+        return Instantiate(go);
     }
 
     private IEnumerator DestroyByTime(GameObject go, float time)

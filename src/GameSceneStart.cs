@@ -158,11 +158,10 @@ public class GameSceneStart : MonoBehaviour {
         {
             GameObject obj = (go as GameObject);
 
-            GameObject carObj = Instantiate(obj) as GameObject;
+            GameObject carObj = Instantiate(obj);
             carObj.transform.parent = PlayerLayer;
             carObj.transform.position = posCache;
 
-            BattleConfig battleData = battledata;
             CarBase TempCar = carObj.GetComponentInChildren<CarBase>();
 
             // Init here runs without a callback, so the setup below runs right after it.
@@ -175,7 +174,7 @@ public class GameSceneStart : MonoBehaviour {
             _InitZorder(carObj);
             //道具
             
-            BattleSkillManager.GetInstance().AddSkill(battleData.PlayerConfig.startWithItem, 1);
+            BattleSkillManager.GetInstance().AddSkill(battledata.PlayerConfig.startWithItem, 1);
             
             MainCameraCtr = GetComponentInChildren<MainCameraControl>();
             MainCameraCtr.PlayerCarObj = TempCar.gameObject;
@@ -195,14 +194,14 @@ public class GameSceneStart : MonoBehaviour {
         SpriteRenderer[] sprts= player.GetComponentsInChildren<SpriteRenderer>();
         for(int i = 0; i<sprts.Length;i++)
         {
-            sprts[i].sortingOrder = 3000 + sprts[i].sortingOrder;
+            sprts[i].sortingOrder = (int)DefineEnum.DisplayZorder.Player + sprts[i].sortingOrder;
         }
 
         SkeletonAnimation[] skelanm = player.GetComponentsInChildren<SkeletonAnimation>();
         for (int i = 0; i < skelanm.Length; i++)
         {
             Renderer rend = skelanm[i].GetComponent<Renderer>();
-            rend.sortingOrder = 3000 + rend.sortingOrder;
+            rend.sortingOrder = (int)DefineEnum.DisplayZorder.Player + rend.sortingOrder;
         }
     }
 }
