@@ -51,7 +51,7 @@ public class BackGroundRandomControl3D : BackGroundControl3D {
             // instance is parented here.
             GameObject NewObj = CInstance<PrefabRetrieveManager>.GetInstance().GetGameObject(SprRes.name);
             if (NewObj == null) {
-                NewObj = UnityEngine.Object.Instantiate(SprRes) as GameObject;
+                NewObj = UnityEngine.Object.Instantiate(SprRes);
                 NewObj.transform.parent = transform;
             }
 

@@ -315,12 +315,12 @@ public class BattleFieldManager : CInstance<BattleFieldManager>
 		// creates no background.
 		if(BackGroundPrefab != null)
 		{
-			GameObject backgroundBuNewed = GameObject.Instantiate( BackGroundPrefab ) as GameObject;
+			GameObject backgroundBuNewed = GameObject.Instantiate( BackGroundPrefab );
 			backgroundBuNewed.transform.parent = ParentTransform;
 		}	
         if (WeatherPrefab != null)
         {
-            GameObject WeatherPrefabBuNewed = GameObject.Instantiate(WeatherPrefab) as GameObject;
+            GameObject WeatherPrefabBuNewed = GameObject.Instantiate(WeatherPrefab);
 
             WeatherPrefabBuNewed.transform.parent = GetWeatherLayer();
             WeatherPrefabBuNewed.transform.localPosition = WeatherPrefab.transform.localPosition;

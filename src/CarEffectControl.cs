@@ -92,7 +92,7 @@ public class CarEffectControl : MonoBehaviour
 		GameObject Dot = PrefabRetrieveManager.GetInstance().GetGameObject(DestroyBomb.name);
 		if (Dot == null)
 		{
-			Dot = Instantiate(DestroyBomb) as GameObject;
+			Dot = Instantiate(DestroyBomb);
 			Dot.transform.parent = BattleFieldManager.GetInstance().GetEffectLayer().transform;
 		}
         DestroyByTime DestroyCom = Dot.GetComponent<DestroyByTime>();

@@ -260,7 +260,7 @@ public class RobotCreate : MonoBehaviour
     {
 		Vector3 pos = CInstance<BattleFieldManager>.GetInstance().TerrainCreateCtrl.GetBossPos();
         GameObject prefabBoss = CInstance<BattleFieldManager>.GetInstance().GetBossPrefab();
-        GameObject bossObj = Instantiate(prefabBoss) as GameObject;
+        GameObject bossObj = Instantiate(prefabBoss);
         bossObj.transform.parent = this.transform;
 
         CarConfig carConfig = new CarConfig();

@@ -91,7 +91,7 @@ public class TerrainCreateControl : MonoBehaviour
             prefab = manager.GetRandomTerrainPrefab(groupIndex);
         }
         groupIndex++;
-        GameObject group = Instantiate(prefab) as GameObject;
+        GameObject group = Instantiate(prefab);
         group.transform.parent = transform;
         group.transform.position = new Vector3(nextX, 0, 0);
         nextX += GroupLength;
