@@ -23,7 +23,7 @@ public class FirstFlyForCar : MonoBehaviour {
 		
 		_selfCar.UnUseRigidBody();
 		// Moves 25 * 2.5 = 62.5 units along local Z over 2.5 seconds.
-		transform.DOLocalMoveZ (transform.localPosition.z + SPEED * 2.5f, DURATION);
+		transform.DOLocalMoveZ (transform.localPosition.z + SPEED * DURATION, DURATION);
 		_selfCar.GetEffectControl().SetNitorgenEffect (true);
 		Invoke ("_Stop",DURATION);
 	}
