@@ -699,9 +699,7 @@ public class BattleFieldManager : CInstance<BattleFieldManager>
 	{
 		GameObject ownerNode = CInstance<GameManager>.GetInstance()._panelSecond;
 		
-		GameObject obj2 = AssetTool.LoadByPath("Prefabs/UI/PassFinishUI") as GameObject;
-		
-		NGUITools.AddChild (ownerNode, obj2);
+		NGUITools.AddChild (ownerNode, AssetTool.LoadByPath("Prefabs/UI/PassFinishUI") as GameObject);
 	}
 
 	void FnishData( bool isFinish )
@@ -801,8 +799,7 @@ public class BattleFieldManager : CInstance<BattleFieldManager>
             {
                 // With no scene layer an empty root object is created and cached, so effects are
                 // never parented to null.
-                GameObject count = new GameObject();
-                EffectLayer = count.transform;
+                EffectLayer = new GameObject().transform;
             }
         }
 

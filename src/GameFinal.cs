@@ -13,13 +13,10 @@ public class GameFinal : UIBase
     {
         int CarId = BattleFieldManager.GetInstance().battleConfig.PlayerConfig.CarID;
         int RoleId = BattleFieldManager.GetInstance().battleConfig.PlayerConfig.RoleID;
-        string _mainImgName = LocalData.GetValue("role", RoleId.ToString(), "cbRoleImg");
-        Role.spriteName = _mainImgName;
+        Role.spriteName = LocalData.GetValue("role", RoleId.ToString(), "cbRoleImg");
         string _mainImgName2D = "Image/" + LocalData.GetValue("car", CarId.ToString(), "mainImg");
         Texture2D _mainImgnTexturea = AssetTool.LoadByPath(_mainImgName2D) as Texture2D;
-        Sprite _newSpriteb = GameTools.GetSprite(_mainImgnTexturea);
-        
-        CarRender.sprite = _newSpriteb;
+        CarRender.sprite = GameTools.GetSprite(_mainImgnTexturea);
     }
     // Use this for initialization
     void Start()

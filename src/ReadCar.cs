@@ -292,8 +292,7 @@ public class ReadCar
 				string name = GetNameByID (UnityEngine.Random.Range (1, nameDict.Count)).name;
 				string img = GetNameByID (UnityEngine.Random.Range (1, nameDict.Count)).img;
 				string count = string.Format ("{0:D4}", UnityEngine.Random.Range (1, 9999));
-				string endName = name + img + count;
-				return endName;
+				return name + img + count;
 		}
 
 		public MapData GetMapDataById (int id)

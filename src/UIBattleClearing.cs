@@ -65,12 +65,10 @@ using UnityEngine;
         // key "1003", and role OnPlayId 2 gives key "40003".
         int num = GameData.GetInstance().NewCarData.OnPlayId + 0x3e9;
         int num2 = GameData.GetInstance().NewRoleData.OnPlayId + 0x9c41;
-        string str = LocalData.GetValue("role", num2.ToString(), "cbRoleImg");
-        this.Role.spriteName = str;
+        this.Role.spriteName = LocalData.GetValue("role", num2.ToString(), "cbRoleImg");
         string path = "Image/" + LocalData.GetValue("car", num.ToString(), "mainImg");
         Texture2D texture = AssetTool.LoadByPath(path) as Texture2D;
-        Sprite sprite = GameTools.GetSprite(texture);
-        this.CarRender.sprite = sprite;
+        this.CarRender.sprite = GameTools.GetSprite(texture);
     }
 
     public void ClickBack(GameObject button)

@@ -526,8 +526,7 @@ public class UIBattleFieldMain : UIBattleBase
         {
             string tSceneId = CInstance<DataManager>.GetInstance().SceneID.ToString();
             int num = int.Parse(tSceneId.Substring(1));
-            string tt = "第" + num + "关";
-            task.text = tt;
+            task.text = "第" + num + "关";
             name = CInstance<BattleFieldManager>.GetInstance().battleConfig.TargetTip;
             goalName.gameObject.SetActive(false);
         }
