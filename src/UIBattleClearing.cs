@@ -63,8 +63,8 @@ using UnityEngine;
     {
         // The config keys are the play ids plus fixed offsets. For example, car OnPlayId 2 gives
         // key "1003", and role OnPlayId 2 gives key "40003".
-        int num = GameData.GetInstance().NewCarData.OnPlayId + 0x3e9;
-        int num2 = GameData.GetInstance().NewRoleData.OnPlayId + 0x9c41;
+        int num = GameData.GetInstance().NewCarData.OnPlayId + 1001;
+        int num2 = GameData.GetInstance().NewRoleData.OnPlayId + 40001;
         this.Role.spriteName = LocalData.GetValue("role", num2.ToString(), "cbRoleImg");
         string path = "Image/" + LocalData.GetValue("car", num.ToString(), "mainImg");
         Texture2D texture = AssetTool.LoadByPath(path) as Texture2D;
