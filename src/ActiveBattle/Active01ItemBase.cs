@@ -36,8 +36,8 @@ namespace ActiveBattle
             // multiplier. For example, base 2 with addition 1 after 3 s gives 5, and times a
             // multiplier of 1.5 that is 7.5 units per second.
             this._currentSpeed += this.speedAddition * UnityEngine.Time.deltaTime;
-            float num = this.dropCtr.currentAddition * this._currentSpeed * UnityEngine.Time.deltaTime;
-            base.transform.Translate(0f, -num, 0f);
+            float step = this.dropCtr.currentAddition * this._currentSpeed * UnityEngine.Time.deltaTime;
+            base.transform.Translate(0f, -step, 0f);
             // Items that pass this height without a hit go back to the pool after spawning their
             // vanish effect.
             if (base.transform.position.y <= -1.4f)
@@ -51,17 +51,17 @@ namespace ActiveBattle
         {
             // The collider is assumed to belong to the player car. Any other trigger would return
             // null here and the next line would throw.
-            Active01_Player componentInParent = other.GetComponentInParent<Active01_Player>();
+            Active01_Player player = other.GetComponentInParent<Active01_Player>();
             if (this.Type == Active01ItemType.宝石)
             {
-                componentInParent.score += this.Value;
+                player.score += this.Value;
             }
             else if (this.Type == Active01ItemType.炸弹)
             {
                 // Value is added as-is, so a bomb needs a negative Value to cost lives.
-                componentInParent.hp += this.Value;
+                player.hp += this.Value;
             }
-            this._createEffect(this.hitedEffect, componentInParent.transform.position + UnityEngine.Vector3.up * 2f);
+            this._createEffect(this.hitedEffect, player.transform.position + UnityEngine.Vector3.up * 2f);
             // The item is recycled before the sound plays. UIClickMusic must therefore work on an
             // inactive object.
             this._toDestroy();
@@ -80,11 +80,11 @@ namespace ActiveBattle
             {
                 return;
             }
-            UnityEngine.GameObject gameObject = CInstance<ActiveObjManager>.GetInstance().CreateObj(targetEffect.gameObject, birthPos, null);
-            ActiveObjDestroy activeObjDestroy = gameObject.GetComponent<ActiveObjDestroy>();
+            UnityEngine.GameObject effect = CInstance<ActiveObjManager>.GetInstance().CreateObj(targetEffect.gameObject, birthPos, null);
+            ActiveObjDestroy activeObjDestroy = effect.GetComponent<ActiveObjDestroy>();
             if (activeObjDestroy == null)
             {
-                activeObjDestroy = gameObject.AddComponent<ActiveObjDestroy>();
+                activeObjDestroy = effect.AddComponent<ActiveObjDestroy>();
             }
             // Effects return to the pool after 3 seconds. Effect prefabs without ActiveObjDestroy
             // get the component added on their first use.

@@ -62,18 +62,18 @@ namespace ActiveBattle
             if (this._frequencyCount <= 0f)
             {
                 this._frequencyCount = this._currentFrequency;
-                float num = UnityEngine.Random.Range(0f, 1f);
+                float roll = UnityEngine.Random.Range(0f, 1f);
                 for (int i = 0; i < this.itemArr.Length; i++)
                 {
-                    if (num <= this.itemArr[i].percent)
+                    if (roll <= this.itemArr[i].percent)
                     {
                         UnityEngine.Vector3 birthPos = this._birthPosCache;
                         birthPos.x = UnityEngine.Random.Range(this.LimitWidth.x, this.LimitWidth.y);
-                        UnityEngine.GameObject gameObject = CInstance<ActiveObjManager>.GetInstance().CreateObj(this.itemArr[i].itemPrefab.gameObject, birthPos, base.transform);
-                        Active01ItemBase component = gameObject.GetComponent<Active01ItemBase>();
+                        UnityEngine.GameObject itemObj = CInstance<ActiveObjManager>.GetInstance().CreateObj(this.itemArr[i].itemPrefab.gameObject, birthPos, base.transform);
+                        Active01ItemBase item = itemObj.GetComponent<Active01ItemBase>();
                         // The controller is passed to the item because the item reads
                         // currentAddition from it every frame.
-                        component.Begin(this);
+                        item.Begin(this);
                         break;
                     }
                 }

@@ -42,9 +42,9 @@ namespace ActiveBattle
                 else
                 {
                     // The time is shown as minutes and seconds. For example, 125.7 shows as 02:05.
-                    int num = (int)this._timeSurplus / 60;
-                    int num2 = (int)this._timeSurplus % 60;
-                    this.TimeLab.text = num.ToString("00") + ":" + num2.ToString("00");
+                    int minutes = (int)this._timeSurplus / 60;
+                    int seconds = (int)this._timeSurplus % 60;
+                    this.TimeLab.text = minutes.ToString("00") + ":" + seconds.ToString("00");
                 }
             }
         }
