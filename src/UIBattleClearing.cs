@@ -42,16 +42,16 @@ using UnityEngine;
         {
             CInstance<GameManager>.GetInstance().AddGameState(GameState.EGameTalk);
         }
-        string name = "FinishFrame/MIDFrame/TOP/";
-        string str3 = "FinishFrame/MIDFrame/BOT/";
-        this.HistoryMaxScore = base.transform.FindChild(name + "Pic_BestScore/Lab_NumBestScore").GetComponent<UILabel>();
-        this.Score = base.transform.FindChild(name + "Pic_ThisScore/Lab_NumThisScore").GetComponent<UILabel>();
-        this.Distance = base.transform.FindChild(name + "Pic_Distance/Lab_NumDistance").GetComponent<UILabel>();
-        GameObject go = base.transform.FindChild("FinishFrame/MIDFrame/BOT/Btn_Back").gameObject;
-        EventTriggerListener.Get(go).onClick = new EventTriggerListener.VoidDelegate(this.ClickNext);
-        GameObject obj3 = base.transform.FindChild("FinishFrame/MIDFrame/BOT/Btn_Next").gameObject;
-        EventTriggerListener.Get(obj3).onClick = new EventTriggerListener.VoidDelegate(this.ClickBack);
-        this.RewardGold = base.transform.FindChild(str3 + "Pic_Jiangli/Lab_NumJiangli").GetComponent<UILabel>();
+        string topPath = "FinishFrame/MIDFrame/TOP/";
+        string botPath = "FinishFrame/MIDFrame/BOT/";
+        this.HistoryMaxScore = base.transform.FindChild(topPath + "Pic_BestScore/Lab_NumBestScore").GetComponent<UILabel>();
+        this.Score = base.transform.FindChild(topPath + "Pic_ThisScore/Lab_NumThisScore").GetComponent<UILabel>();
+        this.Distance = base.transform.FindChild(topPath + "Pic_Distance/Lab_NumDistance").GetComponent<UILabel>();
+        GameObject btnBack = base.transform.FindChild("FinishFrame/MIDFrame/BOT/Btn_Back").gameObject;
+        EventTriggerListener.Get(btnBack).onClick = new EventTriggerListener.VoidDelegate(this.ClickNext);
+        GameObject btnNext = base.transform.FindChild("FinishFrame/MIDFrame/BOT/Btn_Next").gameObject;
+        EventTriggerListener.Get(btnNext).onClick = new EventTriggerListener.VoidDelegate(this.ClickBack);
+        this.RewardGold = base.transform.FindChild(botPath + "Pic_Jiangli/Lab_NumJiangli").GetComponent<UILabel>();
     }
 
     private void Update()
@@ -63,10 +63,10 @@ using UnityEngine;
     {
         // The config keys are the play ids plus fixed offsets. For example, car OnPlayId 2 gives
         // key "1003", and role OnPlayId 2 gives key "40003".
-        int num = GameData.GetInstance().NewCarData.OnPlayId + 1001;
-        int num2 = GameData.GetInstance().NewRoleData.OnPlayId + 40001;
-        this.Role.spriteName = LocalData.GetValue("role", num2.ToString(), "cbRoleImg");
-        string path = "Image/" + LocalData.GetValue("car", num.ToString(), "mainImg");
+        int carId = GameData.GetInstance().NewCarData.OnPlayId + 1001;
+        int roleId = GameData.GetInstance().NewRoleData.OnPlayId + 40001;
+        this.Role.spriteName = LocalData.GetValue("role", roleId.ToString(), "cbRoleImg");
+        string path = "Image/" + LocalData.GetValue("car", carId.ToString(), "mainImg");
         Texture2D texture = AssetTool.LoadByPath(path) as Texture2D;
         this.CarRender.sprite = GameTools.GetSprite(texture);
     }
