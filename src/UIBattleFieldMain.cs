@@ -740,22 +740,22 @@ public class UIBattleFieldMain : UIBattleBase
         string OneMsc = unlockTable[type.ToString()]["inConditionHint"].Replace("X", OneNum.ToString());
         string TwoMsc = unlockTable[type2.ToString()]["inConditionHint"].Replace("X", TwoNum.ToString());
         string ThreeMsc = unlockTable[type3.ToString()]["inConditionHint"].Replace("X", ThreeNum.ToString());
-        string fileId1 = unlockTable[type.ToString()]["showNum"];
-        string fileId2 = unlockTable[type2.ToString()]["showNum"];
-        string fileId3 = unlockTable[type3.ToString()]["showNum"];
+        string showNum1 = unlockTable[type.ToString()]["showNum"];
+        string showNum2 = unlockTable[type2.ToString()]["showNum"];
+        string showNum3 = unlockTable[type3.ToString()]["showNum"];
         
         
-        if (fileId1.Equals("1"))
+        if (showNum1.Equals("1"))
         {
             Star1Text = OneMsc + "(***/" + OneNum + ")"; ;
             OneMsc = OneMsc + "(" + 0 + "/" + OneNum + ")";
         }
-        if (fileId2.Equals("1"))
+        if (showNum2.Equals("1"))
         {
             Star2Text = TwoMsc + "(***/" + TwoNum + ")"; ;
             TwoMsc = TwoMsc + "(" + 0 + "/" + TwoNum + ")";
         }
-        if (fileId3.Equals("1"))
+        if (showNum3.Equals("1"))
         {
             Star3Text = ThreeMsc + "(***/" + ThreeNum + ")"; ;
             ThreeMsc = ThreeMsc + "(" + 0 + "/" + ThreeNum + ")";
