@@ -15,8 +15,8 @@ public class GameFinal : UIBase
         int RoleId = BattleFieldManager.GetInstance().battleConfig.PlayerConfig.RoleID;
         Role.spriteName = LocalData.GetValue("role", RoleId.ToString(), "cbRoleImg");
         string _mainImgName2D = "Image/" + LocalData.GetValue("car", CarId.ToString(), "mainImg");
-        Texture2D _mainImgnTexturea = AssetTool.LoadByPath(_mainImgName2D) as Texture2D;
-        CarRender.sprite = GameTools.GetSprite(_mainImgnTexturea);
+        Texture2D _mainImgTexture = AssetTool.LoadByPath(_mainImgName2D) as Texture2D;
+        CarRender.sprite = GameTools.GetSprite(_mainImgTexture);
     }
     // Use this for initialization
     void Start()
