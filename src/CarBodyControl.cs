@@ -137,16 +137,16 @@ public class CarBodyControl : MonoBehaviour {
         // The color entry is expected to hold three semicolon-separated fields: hue, saturation
         // and value. A missing field or a non-number throws.
         string[] info = colorInfo.Split(';');
-        int l = int.Parse(info[0].Trim());
-        int i = int.Parse(info[1].Trim());
-        float c = float.Parse(info[2].Trim(), CultureInfo.InvariantCulture);
+        int hue = int.Parse(info[0].Trim());
+        int saturation = int.Parse(info[1].Trim());
+        float brightness = float.Parse(info[2].Trim(), CultureInfo.InvariantCulture);
         print(colorInfo);
-        SpriteRenderer[] dd = GetComponentsInChildren<SpriteRenderer>();
-        for (int j = 0; j < dd.Length; j++)
+        SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
+        for (int j = 0; j < renderers.Length; j++)
         {
-            dd[j].material.SetFloat("_Hue", l);
-            dd[j].material.SetInt("_Saturation", i);
-            dd[j].material.SetFloat("_Value", c);
+            renderers[j].material.SetFloat("_Hue", hue);
+            renderers[j].material.SetInt("_Saturation", saturation);
+            renderers[j].material.SetFloat("_Value", brightness);
         }
     }
 }
