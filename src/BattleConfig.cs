@@ -64,10 +64,10 @@ public class BattleConfig
         int pAdd = int.Parse(_rLevupData["pointAdd"]);
         int gAdd = int.Parse(_rLevupData["goldAdd"]);
         float cTime = float.Parse(_rLevupData["changeTime"], CultureInfo.InvariantCulture);
-        var _R = LocalData.GetTableLine("role", roleId.ToString());
-        string rolePrefabName = _R["warModel"];
-        int _startWithItemType = int.Parse(_R["specialEffectID"]);
-        float _startWithItemCount = float.Parse(_R["specialEffectNum"], CultureInfo.InvariantCulture);
+        var _roleConfigTable = LocalData.GetTableLine("role", roleId.ToString());
+        string rolePrefabName = _roleConfigTable["warModel"];
+        int _startWithItemType = int.Parse(_roleConfigTable["specialEffectID"]);
+        float _startWithItemCount = float.Parse(_roleConfigTable["specialEffectNum"], CultureInfo.InvariantCulture);
 
         _playerConfig = new CarConfig();
         _playerConfig.CarID = carId;
