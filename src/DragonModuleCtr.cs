@@ -80,7 +80,7 @@ public class DragonModuleCtr : MonoBehaviour {
 		SpriteRenderer[] Sps = GetComponentsInChildren<SpriteRenderer> ();
 		for (int i = 0; i < Sps.Length; i++) {
 			// Adds 3000 and keeps each sprite's relative order, so an order of 5 becomes 3005.
-			Sps [i].sortingOrder = 3000 + Sps [i].sortingOrder;
+			Sps [i].sortingOrder = (int)DefineEnum.DisplayZorder.Player + Sps [i].sortingOrder;
 		}
 	}
 

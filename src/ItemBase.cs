@@ -287,7 +287,7 @@ public class ItemBase : MonoBehaviour
         {
             // Adds 4000 so items draw above obstacles (3500) and cars (3000), which use the same
             // offset scheme.
-            childrenRenderers[i].sortingOrder = 4000 + childrenRenderers[i].sortingOrder;
+            childrenRenderers[i].sortingOrder = (int)DefineEnum.DisplayZorder.Item + childrenRenderers[i].sortingOrder;
         }
     }
 

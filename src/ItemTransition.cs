@@ -63,14 +63,14 @@ public class ItemTransition : ItemBase
         SpriteRenderer[] childrenRenderers = player.GetComponentsInChildren<SpriteRenderer>();
         for (int i = 0; i < childrenRenderers.Length; i++)
         {
-            childrenRenderers[i].sortingOrder = 3000 + childrenRenderers[i].sortingOrder;
+            childrenRenderers[i].sortingOrder = (int)DefineEnum.DisplayZorder.Player + childrenRenderers[i].sortingOrder;
         }
 
         SkeletonAnimation[] childrenSkeletonAnims = player.GetComponentsInChildren<SkeletonAnimation>();
         for (int i = 0; i < childrenSkeletonAnims.Length; i++)
         {
             Renderer r = childrenSkeletonAnims[i].GetComponent<Renderer>();
-            r.sortingOrder = 3000 + r.sortingOrder;
+            r.sortingOrder = (int)DefineEnum.DisplayZorder.Player + r.sortingOrder;
 
         }
     }

@@ -64,7 +64,7 @@ public class ObstacleBase : MonoBehaviour {
         for (int i = 0; i < childrenRenderers.Length; i++)
         {
             // Adds 3500, above cars (3000) and below items (4000).
-            childrenRenderers[i].sortingOrder = 3500 + childrenRenderers[i].sortingOrder;
+            childrenRenderers[i].sortingOrder = (int)DefineEnum.DisplayZorder.Obstacle + childrenRenderers[i].sortingOrder;
         }
     }
 }

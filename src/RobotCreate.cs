@@ -206,13 +206,13 @@ public class RobotCreate : MonoBehaviour
         {
             // Each robot gets its own band of 10 sorting orders above 1000. For example, the 3rd
             // robot draws at 1030 plus the sprite's own order.
-            sprites[i].sortingOrder = 1000 + RobotCreateCount * 10 + sprites[i].sortingOrder;
+            sprites[i].sortingOrder = (int)DefineEnum.DisplayZorder.Robot + RobotCreateCount * 10 + sprites[i].sortingOrder;
         }
         Spine.Unity.SkeletonAnimation[] anis = robot.GetComponentsInChildren<Spine.Unity.SkeletonAnimation>();
         for (int i = 0; i < anis.Length; ++ i)
         {
             var p = anis[i].GetComponent<Renderer>();
-            p.sortingOrder = 1000 + RobotCreateCount * 10 + p.sortingOrder;
+            p.sortingOrder = (int)DefineEnum.DisplayZorder.Robot + RobotCreateCount * 10 + p.sortingOrder;
         }
 
         // Wrapping past 150 keeps orders below roughly 2510 plus the sprite's order. New robots
